@@ -1,0 +1,6 @@
+namespace ConfigurationManagementLib
+{
+    class WebConfigComparer_dotnet_fwk
+    {
+    }
+}

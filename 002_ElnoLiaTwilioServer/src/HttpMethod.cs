@@ -1,0 +1,8 @@
+namespace ElnoLia.TwilioServer
+{
+    public enum HttpMethod
+    {
+        Get,
+        Post
+    }
+}

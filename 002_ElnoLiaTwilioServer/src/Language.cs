@@ -1,0 +1,10 @@
+namespace ElnoLia.TwilioServer
+{
+    public enum Language
+    {
+        English,
+        Spanish,
+        French,
+        German
+    }
+}

@@ -1,0 +1,9 @@
+namespace ElnoLia.TwilioServer
+{
+    public abstract class SayAttribute : VerbAttribute
+    {
+        protected SayAttribute()
+        {
+        }
+    }
+}

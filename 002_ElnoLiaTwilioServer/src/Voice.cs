@@ -1,0 +1,8 @@
+namespace ElnoLia.TwilioServer
+{
+    public enum Voice
+    {
+        Man,
+        Woman
+    }
+}

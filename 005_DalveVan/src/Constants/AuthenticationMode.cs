@@ -1,0 +1,11 @@
+namespace DalveVan.Constants
+{
+    /// <summary>
+    /// Values are stored codes; keep them fixed.
+    /// </summary>
+    public enum AuthenticationMode
+    {
+        Primary = 0,
+        SecondFactorOnly = 1
+    }
+}

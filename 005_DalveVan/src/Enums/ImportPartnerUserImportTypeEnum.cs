@@ -1,0 +1,11 @@
+namespace DalveVan.Enums
+{
+    /// <summary>
+    /// Import source; values are positional, so append new kinds only.
+    /// </summary>
+    public enum ImportPartnerUserImportTypeEnum
+    {
+        Text,
+        ActiveDirectory
+    }
+}

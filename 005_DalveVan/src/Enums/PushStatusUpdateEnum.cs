@@ -1,0 +1,14 @@
+namespace DalveVan.Enums
+{
+    public enum PushStatusUpdateEnum
+    {
+        /// <summary>
+        /// Push outcomes; values are positional, so append new members only.
+        /// </summary>
+        Accepted,
+
+        Rejected,
+
+        Timedout
+    }
+}

@@ -1,0 +1,18 @@
+namespace DalveVan.Enums
+{
+    /// <summary>
+    /// Support question categories; values are positional.
+    /// </summary>
+    public enum SupportQuestionsEnum
+    {
+        HowTo,
+
+        SystemProblem,
+
+        MajorSystemProblem,
+
+        GeneralQuestion,
+
+        TalkToAcountRep
+    }
+}

@@ -1,0 +1,4 @@
+namespace ElsaRix.Logger
+{
+    public delegate void OnLogError(string errorMessage);
+}
