@@ -189,6 +189,10 @@ namespace ElnoLia.TwilioServer {
 
     public Gather() : this(null) { }
 
+    public Gather(params GatherAttribute[] Attributes) {
+      _gatherAttributes = Attributes;
+    }
+
     protected override string Tag {
       get { return "Gather"; }
     }

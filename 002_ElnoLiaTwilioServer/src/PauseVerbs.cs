@@ -42,6 +42,10 @@ namespace ElnoLia.TwilioServer {
     /// </summary>
     public Pause(int Length) : this(new PauseAttribute[] { new PauseLength(Length) }) { }
 
+    public Pause(params PauseAttribute[] Attributes) {
+      _PauseAttributes = Attributes;
+    }
+
     private PauseAttribute[] _PauseAttributes;
 
     protected override string Tag {

@@ -39,6 +39,11 @@ namespace ElnoLia.TwilioServer {
 
     public Play(string AudioURL) : base(AudioURL, null) { }
 
+    public Play(string AudioURL, params PlayAttribute[] Attributes) {
+      _body = AudioURL;
+      _playAttributes = Attributes;
+    }
+
     private PlayAttribute[] _playAttributes;
 
     protected override string Tag {

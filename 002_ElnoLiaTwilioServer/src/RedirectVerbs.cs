@@ -47,6 +47,11 @@ namespace ElnoLia.TwilioServer {
 
     public Redirect() : this("", null) { }
 
+    public Redirect(string URL, params RedirectAttribute[] Attributes) {
+      _body = URL;
+      _RedirectAttributes = Attributes;
+    }
+
     private RedirectAttribute[] _RedirectAttributes;
 
     protected override string Tag {
