@@ -314,6 +314,20 @@ namespace ConfigurationManagementLib
                 return 0;
             return Convert.ToInt32(value);
         }//ToInt32()
+
+        /// <summary>
+        /// Masks all but the last charToShow characters, e.g. "123456789" with 4 shown gives
+        /// "*****6789"; a string no longer than charToShow is returned as it is, an empty one as null.
+        /// </summary>
+        public static string Mask(this string value, int charToShow, char maskChar)
+        {
+            if (value.IsNullOrEmpty())
+                return null;
+            int masked = value.Length - charToShow;
+            if (masked <= 0)
+                return value;
+            return new string(maskChar, masked) + value.Substring(masked);
+        }
     }
 
     public class RandomNumbers 

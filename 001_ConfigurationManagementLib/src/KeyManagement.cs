@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 
-using ElsaRix.Extensions;
 
 namespace ConfigurationManagementLib;
 

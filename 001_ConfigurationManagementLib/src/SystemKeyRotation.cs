@@ -4,9 +4,7 @@ using System.IO;
 
 using Microsoft.Data.SqlClient;
 
-using ElsaRix.ClassLib.OathAuthentication;
 using ElsaRix.Configuration.LegacyMfaServer;
-using ElsaRix.Extensions;
 
 namespace ConfigurationManagementLib;
 
@@ -113,7 +111,7 @@ public class SystemKeyRotation
             // we need to retrieve the connection string first to
             // reset all the keys, so try and get the "appSecrets" first - the new stuff
 
-            parser.GetSectionSetting("/configuration/appSecrets", "add", "Connection.Server",
+            parser.GetSectionSetting("/configuration/appSecrets", "key", "value",
                 out var dicSecrets, out _);
 
 
@@ -121,7 +119,7 @@ public class SystemKeyRotation
             if (dicSecrets == null)
             {
                 parser.GetSectionSetting("/configuration/appSettings",
-                    "add", "Connection.Server", out var dicSettings, out _);
+                    "key", "value", out var dicSettings, out _);
 
                 if (dicSettings == null)
                 {

@@ -14,10 +14,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
-using DataBaseLib;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using DalveVan.Extensions;
 
 namespace ConfigurationManagementLib
 {

@@ -19,7 +19,7 @@ namespace SystemConfigurationKeyRotationTool
             string existingInstallPath;
             string existingConfigFilePath;
             string systemDrive = Util.GetProductRootFolder();
-            (existingInstallPath, existingConfigFilePath) = Util.FindCurrentProductionRootFolderPath(systemDrive);
+            (existingInstallPath, _) = Util.FindCurrentProductionRootFolderPath(systemDrive);
             if (existingInstallPath != null)
             {
                 string installationAnswer = ConsoleManager.PromptForQuestion("yes", $"Is " + existingInstallPath + " the correct PelreZa installation? Enter=Yes, NO=Select another folder or Q=Quit");
@@ -51,8 +51,9 @@ namespace SystemConfigurationKeyRotationTool
                 }
                 else
                 {
-                    existingConfigFilePath = Util.CheckMfaServerPathExists(systemDrive, Path.Combine(existingInstallPath, "MfaServer"));
-                    if (existingConfigFilePath == null) existingConfigFilePath = Util.CheckMfaServerPathExists(systemDrive, Path.Combine(existingInstallPath));
+                    var installRoot = Path.IsPathRooted(existingInstallPath) ? "" : systemDrive;
+                    existingConfigFilePath = Util.CheckMfaServerPathExists(installRoot, Path.Combine(existingInstallPath, "MfaServer"));
+                    if (existingConfigFilePath == null) existingConfigFilePath = Util.CheckMfaServerPathExists(installRoot, Path.Combine(existingInstallPath));
                     if (existingConfigFilePath == null)
                     {
                         ConsoleManager.WriteLine($"Could not find MfaServer folder in {existingInstallPath}. Please try again.");

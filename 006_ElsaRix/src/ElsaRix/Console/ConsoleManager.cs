@@ -1,0 +1,32 @@
+namespace ElsaRix.Console
+{
+    /// <summary>
+    /// Console prompts of the command-line tools.
+    /// </summary>
+    public static class ConsoleManager
+    {
+        public static void WriteLine(string message)
+        {
+            System.Console.WriteLine(message);
+        }
+
+        /// <summary>
+        /// Shows the prompt and returns the answer, or the default answer when it is empty.
+        /// </summary>
+        public static string PromptForQuestion(string defaultAnswer, string prompt)
+        {
+            System.Console.Write(prompt + " ");
+            var answer = System.Console.ReadLine();
+            return string.IsNullOrWhiteSpace(answer) ? defaultAnswer : answer.Trim();
+        }
+
+        public static void PromptForAnyKeyToEnd(string prompt)
+        {
+            System.Console.WriteLine(prompt);
+            if (System.Console.IsInputRedirected)
+                System.Console.Read();
+            else
+                System.Console.ReadKey(true);
+        }
+    }
+}
