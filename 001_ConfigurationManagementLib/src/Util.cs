@@ -287,7 +287,7 @@ namespace ConfigurationManagementLib
             {
                 return null;
             }
-            return rootPelreZaFolder + release.Replace("\\MfaServer", ""); 
+            return rootPelreZaFolder + release.Replace(Path.DirectorySeparatorChar + "MfaServer", ""); 
         }
 
         public static string CheckServerReleaseFolderExists(string rootPelreZaFolder, string release)

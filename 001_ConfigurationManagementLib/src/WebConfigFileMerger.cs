@@ -34,7 +34,7 @@ namespace ConfigurationManagementLib
                     var key = sourceElement.GetAttribute("key");
                     var value = sourceElement.GetAttribute("value");
 
-                    var existingNode = (XmlElement)targetAppSettings.SelectSingleNode($"//add[@key='{key}']");
+                    var existingNode = (XmlElement)targetAppSettings.SelectSingleNode($"add[@key='{key}']");
                     if (existingNode != null)
                     {
                         existingNode.SetAttribute("value", value);
@@ -66,7 +66,7 @@ namespace ConfigurationManagementLib
                     var name = sourceElement.GetAttribute("name");
                     var connectionString = sourceElement.GetAttribute("connectionString");
 
-                    var existingNode = (XmlElement)targetConnectionStrings.SelectSingleNode($"//add[@name='{name}']");
+                    var existingNode = (XmlElement)targetConnectionStrings.SelectSingleNode($"add[@name='{name}']");
                     if (existingNode != null)
                     {
                         existingNode.SetAttribute("connectionString", connectionString);

@@ -247,9 +247,9 @@ namespace ConfigurationManagementLib
                     continue;
                 }
 
-                // The value comes from the third attribute for connectionStrings and from the
-                // second attribute for every other section.
-                var keyValue = sectionPath.Equals(ConnectionStringsSection) ? node.Attributes[2].InnerText : node.Attributes[1].InnerText;
+                // The value comes from the value attribute (else the third) for connectionStrings and
+                // from the second attribute for every other section.
+                var keyValue = sectionPath.Equals(ConnectionStringsSection) ? (node.Attributes[xmlKeyValueName] ?? node.Attributes[2]).InnerText : node.Attributes[1].InnerText;
                 try
                 {
                     // Dictionary.Add throws on a repeated key, so the first occurrence wins. For
@@ -1142,7 +1142,7 @@ namespace ConfigurationManagementLib
             
             // SMTP - Get the mailSetting.Smtp from source 'MfaServer/web.config'
             var smtpKeyName = GetSectionKeyText(_currentMfaDocument, SmtpSection);
-            UpdateSectionKeyText(_currentMfaDocument, SmtpSection, smtpKeyName);
+            UpdateSectionKeyText(_newMfaDocument ?? _currentMfaDocument, SmtpSection, smtpKeyName);
 
             // ConnectionStrings to copy from source.
             try
@@ -1163,7 +1163,7 @@ namespace ConfigurationManagementLib
                 
                 WriteLogInfo("Updating " + _targetMfaWebConfigPath + " ...");
                 // A new connection entry is added with providerName System.Data.EntityClient.
-                // Existing entries have their third attribute replaced with the rewritten value.
+                // Existing entries have their connectionString replaced with the rewritten value.
                 UpdateSectionItems(ConnectionStringsSection, _newMfaDocument, currentConnectionStringKeyValues, "name", "connectionString", out warnings, this);
                 if (_newSaml2Document != null)
                 {
@@ -1281,7 +1281,7 @@ namespace ConfigurationManagementLib
                     else if (doc.Attributes is { Count: 3 } && sectionPath.Equals(ConnectionStringsSection)) 
                     {
                         success = "UPDATING - " + xmlKeyName + "=" + keyName;
-                        doc.Attributes[2].InnerText = keyValue;
+                        (doc.Attributes[xmlKeyValueName] ?? doc.Attributes[2]).InnerText = keyValue;
                     }
                     else
                     {

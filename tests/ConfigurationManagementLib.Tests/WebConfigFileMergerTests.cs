@@ -1,0 +1,27 @@
+using System.IO;
+using Xunit;
+
+namespace ConfigurationManagementLib.Tests
+{
+    public class WebConfigFileMergerTests
+    {
+        [Fact]
+        public void MergesAppSettingsAndConnectionStringsIntoTarget()
+        {
+            var dir = Sample.Temp();
+            string source = Path.Combine(dir, "source.config"), target = Path.Combine(dir, "target.config");
+            File.WriteAllText(source, Sample.Config("<add key='Site.Name' value='Prod'/><add key='Connection.Database' value='AuthDb'/>", "",
+                "<add name='MFA' connectionString='Data Source=db1'/><add name='FIDOMDS' connectionString='Data Source=db2'/>"));
+            File.WriteAllText(target, Sample.Config("<add key='Site.Name' value='Default'/>", "<add key='Connection.Database' value='NewDb'/>"));
+
+            WebConfigFileMerger.MergeWebConfig(source, target);
+
+            string Value(string xpath) => Sample.Value(target, xpath);
+            Assert.Equal("Prod", Value("//appSettings/add[@key='Site.Name']/@value"));
+            Assert.Equal("AuthDb", Value("//appSettings/add[@key='Connection.Database']/@value"));
+            Assert.Equal("NewDb", Value("//appSecrets/add[@key='Connection.Database']/@value"));
+            Assert.Equal("Data Source=db1", Value("//connectionStrings/add[@name='MFA']/@connectionString"));
+            Assert.Equal("Data Source=db2", Value("//connectionStrings/add[@name='FIDOMDS']/@connectionString"));
+        }
+    }
+}
