@@ -1,8 +1,13 @@
 #!/usr/bin/env bash
-# Builds the solution and runs every test under Mono, starting the stand-ins the tests need.
+# Builds the solution and runs every test under Mono, with the stand-ins the tests need started
+# for the run and stopped after it.
 set -euo pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
+export STANDIN_SQL_PORT="${STANDIN_SQL_PORT:-14330}" STANDIN_SQL_DATA="${STANDIN_SQL_DATA:-/tmp/sqlstandin}"
+trap 'stubs/SqlServerStandIn/run.sh stop' EXIT
+stubs/SqlServerStandIn/run.sh start
+stubs/SqlServerStandIn/run.sh trust
 dotnet build Security.slnx -nologo -v q
 log=$(mktemp)
 status=0
