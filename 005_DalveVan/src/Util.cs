@@ -105,7 +105,7 @@ namespace DalveVan
         /// <param name="lastNameFirst">LastName First</param>
         /// <returns>Combined name</returns>
         /// <exception cref="Exception"></exception>
-		public static string CreateFullUserName(string firstName, string lastName, string seperator, bool lastNameFirst)
+		public static string CreateFullUserName(string firstName, string lastName, string seperator = " ", bool lastNameFirst = false)
 		{
 			string fullUserName = string.Empty;
 

@@ -231,28 +231,28 @@ namespace DalveVan.Crypto
 
         public byte[] RemoteEncVariableStringData(string data)
         {
-            var pkData = new ASCIIEncoding().GetBytes(data);
+            var pkData = new UTF8Encoding().GetBytes(data);
             var results = RemoteEncVariableData(pkData);
             return results;
         }
 
         public byte[] LocalEncVariableStringData(string data)
         {
-            var pkData = new ASCIIEncoding().GetBytes(data);
+            var pkData = new UTF8Encoding().GetBytes(data);
             var results = LocalEncVariableData(pkData);
             return results;
         }
 
         public string RemoteEncVariableStringDataToBase64(string data)
         {
-            var pkData = new ASCIIEncoding().GetBytes(data);
+            var pkData = new UTF8Encoding().GetBytes(data);
             var results = Convert.ToBase64String(RemoteEncVariableData(pkData));
             return results;
         }
 
         public string LocalEncVariableStringDataToBase64(string data)
         {
-            var pkData = new ASCIIEncoding().GetBytes(data);
+            var pkData = new UTF8Encoding().GetBytes(data);
             var results = Convert.ToBase64String(LocalEncVariableData(pkData));
             return results;
         }

@@ -16,7 +16,6 @@ using Newtonsoft.Json;
 using DalveVan.Configuration;
 using DalveVan.Enums;
 using DalveVan.Extensions;
-using DalveVan.Security;
 
 
 namespace DalveVan.Database
@@ -173,7 +172,7 @@ namespace DalveVan.Database
     /// Any id other than 1 reads slot 2; the result is null when the slot was never begun or was
     /// last committed or rolled back here.
     /// </summary>
-    public SqlTransaction GetSqlTransaction(int transId)
+    public SqlTransaction GetSqlTransaction(int transId = 1)
     {
       if (transId == 1)
         return _sqlTransaction1;
@@ -185,7 +184,7 @@ namespace DalveVan.Database
       SqlConn.Open();
     }
 
-    public bool SqlTransactionRequest(TransactionTypeEnum transactionType, int transId)
+    public bool SqlTransactionRequest(TransactionTypeEnum transactionType, int transId = 1)
     {
       if (transId != 1 && transId != 2)
         throw new Exception($"Connection.SqlTransactionRequest()-> TransID of {transactionType} is Invalid");

@@ -231,7 +231,7 @@ namespace DalveVan.Database
 
             var whereClause = "SELECT * FROM Device WHERE "
                               + "[Assigned Partner User Id] = " + partnerUserId + " AND "
-                              + "[Device Type] = " + (int)DalveVan.Constants.NetworkTokenTypes.FIDOSECURITYKEYRING + " AND "
+                              + "[Device Type] = " + (int)DalveVan.Enums.DeviceTypesEnum.FidoSecurityKeyRing + " AND "
                               + "[OTP Type] = " + fidoType;
 
             try
@@ -459,8 +459,8 @@ namespace DalveVan.Database
 	                         WHERE tokensTable.[Device Type] = {11})
 
                         SELECT * FROM @TokensTable
-                        ", partnerId, (int)DalveVan.Constants.DeviceStatusEnum.ENABLED, (int)DalveVan.Constants.DeviceStatusEnum.DISABLED,
-                                       (int)DalveVan.Constants.DeviceStatusEnum.NEW, (int)DalveVan.Enums.DeviceTypesEnum.HardToken, (int)DalveVan.Enums.DeviceTypesEnum.HardTokenSerial,
+                        ", partnerId, (int)DalveVan.Enums.DeviceEnabledStatusEnum.Enabled, (int)DalveVan.Enums.DeviceEnabledStatusEnum.Disabled,
+                                       (int)DalveVan.Enums.DeviceEnabledStatusEnum.New, (int)DalveVan.Enums.DeviceTypesEnum.HardToken, (int)DalveVan.Enums.DeviceTypesEnum.HardTokenSerial,
                                        (int)DalveVan.Enums.DeviceTypesEnum.FidoSecurityKeyRingCoreMobile, (int)DalveVan.Enums.DeviceTypesEnum.FidoSecurityKeyRingDesktop, (int)DalveVan.Enums.DeviceTypesEnum.Windows, (int)DalveVan.Enums.DeviceTypesEnum.MacOS,
                                        (int)DalveVan.Enums.DeviceTypesEnum.MobileApp, (int)DalveVan.Enums.DeviceTypesEnum.FidoSecurityKeyRing), "Tokens");
         }
@@ -788,12 +788,12 @@ namespace DalveVan.Database
                             // SHA-256 types, 64 for SHA-512 and X509. Any other OTP type keeps 20.
                             var nlength = 20; // for Hmac-Sha1
                             switch (deviceTemplate.OTPType) {
-                                case (int) DalveVan.Constants.OTPType.HMAC_SHA256:
-                                case (int) DalveVan.Constants.OTPType.HMAC_SHA256_TOTP:
+                                case (int) DalveVan.Enums.OTPType.HMAC_SHA256:
+                                case (int) DalveVan.Enums.OTPType.HMAC_SHA256_TOTP:
                                         nlength = 32;
                                         break;
-                                case (int) DalveVan.Constants.OTPType.HMAC_SHA512:
-                                case (int) DalveVan.Constants.OTPType.X509:
+                                case (int) DalveVan.Enums.OTPType.HMAC_SHA512:
+                                case (int) DalveVan.Enums.OTPType.X509:
                                         nlength = 64;
                                         break;
                             }
@@ -818,12 +818,12 @@ namespace DalveVan.Database
                             // base64 path's: 40, 64 and 128.
                             var nlength = 40; // for Hmac-Sha1
                             switch (deviceTemplate.OTPType) {
-                                case (int) DalveVan.Constants.OTPType.HMAC_SHA256:
-                                case (int) DalveVan.Constants.OTPType.HMAC_SHA256_TOTP:
+                                case (int) DalveVan.Enums.OTPType.HMAC_SHA256:
+                                case (int) DalveVan.Enums.OTPType.HMAC_SHA256_TOTP:
                                         nlength = 64;
                                         break;
-                                case (int) DalveVan.Constants.OTPType.HMAC_SHA512:
-                                case (int) DalveVan.Constants.OTPType.X509:
+                                case (int) DalveVan.Enums.OTPType.HMAC_SHA512:
+                                case (int) DalveVan.Enums.OTPType.X509:
                                         nlength = 128;
                                         break;
                             }
@@ -1017,7 +1017,7 @@ namespace DalveVan.Database
                 device.SecretKeyExpiration = null;
                 if (enableToken)
                 {
-                    device.Status = (Int16) DalveVan.Enums.TokenStatus.Enabled;
+                    device.Status = (Int16) DalveVan.Enums.DeviceEnabledStatusEnum.Enabled;
                     device.FailedOTPRequests = 0;
                 }
                 device.Update(conn);

@@ -1,3 +1,4 @@
+using System;
 using DalveVan.Enums;
 
 namespace DalveVan.Database;
@@ -69,12 +70,12 @@ public class InterfaceJob : renveRa
 
         try
         {
-            job.Type = (int)SyleLioJobTypeEnum.PrintMatrixCards;
+            job.Type = (int)JobTypesEnum.PrintMatrixCards;
             // One timestamp is used so CreatedOn and LastUpdated match exactly on a new job.
             var dtNow = DateTime.Now;
             job.LastUpdated = dtNow;
             job.CreatedOn = dtNow;
-            job.Status = (int)SyleLioJobStatusEnum.Pending;
+            job.Status = (int)JobStatusEnum.New;
             job.Add(conn);
 
             // The detail row needs the job's Id, which is read after job.Add, so the job must be

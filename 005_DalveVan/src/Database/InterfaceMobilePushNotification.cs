@@ -125,7 +125,7 @@ namespace DalveVan.Database
             try
             {
                 StringBuilder sql = new StringBuilder("SELECT DISTINCT ");
-                if (pushType == (short)PushTypeEnum.iOS)
+                if (pushType == (short)PushTypeEnum.iOs)
                 {
                     sql.Append("CONCAT(Token,':',ApnsTopic) as Token ");
                 }
@@ -144,10 +144,10 @@ namespace DalveVan.Database
                         .Append("WHERE [Token] <> '").Append(excludeToken.Replace("'", "''")).Append("'");
                 }
                 sql.Append(" AND [Push Type] = ").Append(pushType)
-                    .Append(" AND Device.Status != ").Append((short)DeviceStatusEnum.Deleted)
+                    .Append(" AND Device.Status != ").Append((short)DeviceEnabledStatusEnum.Deleted)
                     .Append(" AND Device.Id = MobilePushNotification.[Device Id]");
 
-                if (pushType == (short)PushTypeEnum.iOS)
+                if (pushType == (short)PushTypeEnum.iOs)
                 {
                     sql.Append(" AND [ApnsTopic] is not NULL AND [ApnsTopic] <> ''");
                 }

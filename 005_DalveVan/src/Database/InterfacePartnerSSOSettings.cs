@@ -1,3 +1,4 @@
+using System;
 using System.Security.Cryptography.X509Certificates;
 using DalveVan.Crypto;
 using DalveVan.Enums;

@@ -1,5 +1,3 @@
-using DalveVan.DAO;
-using DalveVan.Databases;
 using DalveVan.Enums;
 using DalveVan.Extensions;
 using System;

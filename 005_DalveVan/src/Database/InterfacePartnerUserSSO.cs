@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Data;
 using static DalveVan.Enums.TransactionTypeEnum;

@@ -3,23 +3,17 @@ using System.Data;
 using System.Data.SqlClient;
 using DalveVan.AuthServerAPI.Database;
 using DalveVan.Database;
-using DalveVan.Database.Operations;
 using DalveVan.Configuration;
 using System.Collections.Generic;
 
 namespace DalveVan.Database
 {
     using Constants;
-    using Operations;
-    using Operations.ProvisionOperation;
     using PelreZa.Services.Notification;
-    using PelreZa.Utilities.Logging;
     using DalveVan.AuthServerAPI.Database;
     using DalveVan.Configuration;
     using DalveVan.Enums;
-    using DalveVan.Extension;
     using DalveVan.Extensions;
-    using ElsaRix.Extension;
     using System.Text;
 
     public class TableDevice : PelreZaRepository, IPlaceholderToken

@@ -123,7 +123,7 @@ namespace DalveVan.Database {
             }
         }
 
-        public bool Select(Connection conn, string sql) {
+        public bool Select(Connection conn, string sql = null) {
             bool returnVal = false;
 
             string sqlSelect = @"SELECT * 

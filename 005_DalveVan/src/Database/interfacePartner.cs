@@ -266,7 +266,7 @@ namespace DalveVan.Database
 
                         if (sms_provider.Equals("TWILIO", StringComparison.OrdinalIgnoreCase))
                         {
-                            partner.SMSGatewayProvider = (short?)SMSGatewayProviderEnum.TWILIO;
+                            partner.SMSGatewayProvider = (short?)SmsProvidersEnum.Twilio;
                             if (!sms_accountextra.IsNullOrEmpty())
                             {
                                 partner.SMSGatewayProviderSpecific2 = sms_accountextra;
@@ -274,7 +274,7 @@ namespace DalveVan.Database
                         }
                         else
                         {
-                            partner.SMSGatewayProvider = (short?)SMSGatewayProviderEnum.CELLTRUST;
+                            partner.SMSGatewayProvider = (short?)SmsProvidersEnum.CellTrust;
                             if (!sms_accountextra.IsNullOrEmpty())
                             {
                                 partner.SMSGatewayProviderSpecific1 = sms_accountextra;
@@ -450,15 +450,15 @@ namespace DalveVan.Database
                     // Send the email via the email service
                     var emailService = new EmailService();
                     emailService.Send(
-                        fromEmail: SyleLioConfiguration.DefaultFromEmailAddress,
-                        fromName: SyleLioConfiguration.DefaultFromEmailName,
+                        fromEmailAddress: SyleLioConfiguration.DefaultFromEmailAddress,
+                        fromEmailName: SyleLioConfiguration.DefaultFromEmailName,
                         subject: renderSubject,
-                        messageBody: renderMessage,
-                        toEmails: userEmailAddresses,
-                        toName: name,
-                        bccEmail: string.Empty,
-                        priority: MailPriority.High,
-                        htmlFormat: htmlFormat);
+                        body: renderMessage,
+                        recipientEmailAddresses: userEmailAddresses,
+                        recipientName: name,
+                        bcc: string.Empty,
+                        mailPriority: MailPriority.High,
+                        isBodyHtml: htmlFormat);
                 }
             }
             catch (Exception ex)

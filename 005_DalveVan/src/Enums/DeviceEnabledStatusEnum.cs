@@ -9,6 +9,8 @@ namespace DalveVan.Enums
         New = -1,
         Enabled = 0,
         Disabled = 1,
-        TestMode = 2
+        TestMode = 2,
+        OTPLocked = 3,
+        Deleted = 4
     }
 }

@@ -9,6 +9,7 @@ namespace DalveVan.Enums
         ImportDevice = 1,
         ImportUser = 2,
         NewDevice = 3,
-        UpdateDevice = 4
+        UpdateDevice = 4,
+        All = 5
     }
 }

@@ -1,7 +1,8 @@
 namespace DalveVan.Enums
 {
     /// <summary>
-    /// Gaps at 2 and 3 keep stored codes for later types in place; None is -1.
+    /// Gaps at 2 and 3 keep stored codes for later types in place; None is -1. HardToken and
+    /// HardTokenSerial take those codes; FidoSecurityKeyRing and MobileApp name FIDO and the mobile app.
     /// </summary>
     public enum DeviceTypesEnum
     {
@@ -18,6 +19,14 @@ namespace DalveVan.Enums
         CellPhoneVoiceNoOTP = 11,
         FIDO = 12,
         NymiBand = 13,
-        Treo = 14
+        Treo = 14,
+        HardToken = 2,
+        HardTokenSerial = 3,
+        FidoSecurityKeyRing = FIDO,
+        MobileApp = SyleLioAuthenticatorMobile,
+        FidoSecurityKeyRingCoreMobile = 15,
+        FidoSecurityKeyRingDesktop = 16,
+        Windows = 17,
+        MacOS = 18
     }
 }

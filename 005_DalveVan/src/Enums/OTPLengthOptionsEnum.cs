@@ -44,6 +44,7 @@ namespace DalveVan.Enums
         /// Value 7 is listed after AnyDevice but stays distinct from it.
         /// </summary>
         [Description("Desktop-Auth")]
-        DesktopAuthenticator = 7
+        DesktopAuthenticator = 7,
+        All = 8
     }
 }

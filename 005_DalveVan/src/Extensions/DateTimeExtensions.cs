@@ -66,6 +66,14 @@ namespace DalveVan.Extensions
             return new DateTime(sToday.Year, sToday.Month, 1);
         }
 
+        /// <summary>
+        /// The same date at 23:59:59.
+        /// </summary>
+        public static DateTime ForceTimeToEndOfDay(this DateTime value)
+        {
+            return value.Date.AddDays(1).AddSeconds(-1);
+        }
+
         public static DateTime ToDateTime(this object value)
         {
             // A database null maps to DateTime.MinValue rather than throwing.

@@ -121,21 +121,21 @@ namespace DalveVan.Extensions
                 this TableDevice device
             )
         {
-            return device.DeviceType.IsTokenDesktopToken();
+            return ((DeviceTypesEnum)device.DeviceType).IsTokenDesktopToken();
         }
 
         public static bool IsTokenHardToken(
                 this TableDevice device
             )
         {
-            return device.DeviceType.IsTokenHardToken();
+            return ((DeviceTypesEnum)device.DeviceType).IsTokenHardToken();
         }
 
         public static bool IsTokenFidoKeyRing(
                 this TableDevice device
             )
         {
-            return device.DeviceType.IsTokenFidoKeyRing();
+            return ((DeviceTypesEnum)device.DeviceType).IsTokenFidoKeyRing();
         }
 
 
@@ -143,21 +143,21 @@ namespace DalveVan.Extensions
                 this TableDevice device
             )
         {
-            return device.DeviceType.IsTokenMobileToken();
+            return ((DeviceTypesEnum)device.DeviceType).IsTokenMobileToken();
         }
 
         public static bool IsTokenSoftToken(
                 this TableDevice device
             )
         {
-            return device.DeviceType.IsTokenSoftToken();
+            return ((DeviceTypesEnum)device.DeviceType).IsTokenSoftToken();
         }
 
         public static bool IsTokenVirtualMobileToken(
                 this TableDevice device
             )
         {
-            return device.DeviceType.IsTokenVirtualMobileToken();
+            return ((DeviceTypesEnum)device.DeviceType).IsTokenVirtualMobileToken();
         }
 
         #endregion

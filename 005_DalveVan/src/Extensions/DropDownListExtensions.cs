@@ -10,6 +10,7 @@ using DalveVan.Configuration;
 using DalveVan.Database;
 using WebForms = System.Web.UI.WebControls;
 using Constants = DalveVan.Constants;
+using static DalveVan.Constants.EnumExtensions;
 using DropDownList = System.Web.UI.WebControls.DropDownList;
 
 namespace DalveVan.Extensions

@@ -104,8 +104,10 @@ namespace DalveVan.Extensions
         /// <param name="value">The value.</param>
         /// <param name="size">The size.</param>
         /// <param name="isNullable">in the Is nullable.</param>
-        public static void AddAndSetParameterNVarchar(this SqlCommand command, string name, object value, int size, bool? isNullable = null)
+        /// <param name="emptyToNull">Sends an empty string as NULL.</param>
+        public static void AddAndSetParameterNVarchar(this SqlCommand command, string name, object value, int size, bool? isNullable = null, bool emptyToNull = false)
         {
+            if (emptyToNull && value is string text && text.Length == 0) value = null;
             command.AddParameter(name, SqlDbType.NVarChar, size, isOutput: false, isNullable: isNullable);
             command.SetParameter(name, value);
         }

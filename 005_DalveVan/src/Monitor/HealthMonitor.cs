@@ -31,11 +31,11 @@ namespace DalveVan.Monitor
         /// Created once in the static constructor; its trace lines go to AuditService as
         /// ServerAdmin trace records with ActionRequired severity.
         /// </summary>
-        private static readonly PelreZaDotNetFwk.Logger.SPLog Log;
+        private static readonly ElsaRix.Logger.SPLog Log;
 
         static HealthMonitor()
         {           
-            Log = new PelreZaDotNetFwk.Logger.SPLog(
+            Log = new ElsaRix.Logger.SPLog(
                     (string errorMessage) =>
                     {
                         AuditService.WriteAuditRecord(

@@ -222,8 +222,8 @@ namespace DalveVan.Services.Notification
                     recipients,
                     recipientName,
                     bcc,
-                    priority: MailPriority.High,
-                    isHtml: isHtml);
+                    mailPriority: MailPriority.High,
+                    isBodyHtml: isHtml);
 
                 return NotificationResult.Succeeded();
             }
@@ -655,8 +655,8 @@ namespace DalveVan.Services.Notification
                     request.Recipients,
                     recipientName,
                     request.BccAddresses,
-                    priority: MailPriority.High,
-                    isHtml: isHtml,
+                    mailPriority: MailPriority.High,
+                    isBodyHtml: isHtml,
                     linkedResource: qrCodeResource);
 
                 var result = NotificationResult.Succeeded();
@@ -843,9 +843,9 @@ namespace DalveVan.Services.Notification
                         : DalveVan.Constants.AuditResultCode.DiagnosticTrace,
                     severity: result.Success
                         ? DalveVan.Constants.AuditSeverity.Information
-                        : DalveVan.Constants.AuditSeverity.Error,
-                    auditType: DalveVan.Constants.AuditType.ServerPartnerAdmin,
-                    detail: message,
+                        : DalveVan.Constants.AuditSeverity.Severe,
+                    type: DalveVan.Constants.AuditType.ServerPartnerAdmin,
+                    result: message,
                     partnerId: request.PartnerId,
                     partnerUserId: request.PartnerUserId ?? 0,
                     ipAddressData: request.IpAddressData);
