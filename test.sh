@@ -7,9 +7,10 @@ export MONO_IOMAP=all
 export STANDIN_SQL_PORT="${STANDIN_SQL_PORT:-14330}" STANDIN_SQL_DATA="${STANDIN_SQL_DATA:-/tmp/sqlstandin}"
 export STANDIN_API_PORT="${STANDIN_API_PORT:-15080}"
 export APISERVER_STANDIN_URL="${APISERVER_STANDIN_URL:-http://127.0.0.1:$STANDIN_API_PORT/}"
-trap 'stubs/SqlServerStandIn/run.sh stop; stubs/ApiServerStandIn/run.sh stop' EXIT
+trap 'stubs/SqlServerStandIn/run.sh stop; stubs/ApiServerStandIn/run.sh stop; bash stubs/TwilioStandIn/run.sh --stop' EXIT
 stubs/SqlServerStandIn/run.sh start
 stubs/ApiServerStandIn/run.sh start
+bash stubs/TwilioStandIn/run.sh --system
 stubs/SqlServerStandIn/run.sh trust
 dotnet build Security.slnx -nologo -v q
 log=$(mktemp)

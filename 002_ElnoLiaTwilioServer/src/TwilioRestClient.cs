@@ -1165,9 +1165,9 @@ namespace ElnoLia.TwilioServer
             String url = ApiBaseUrl + "/" + VERSION + function;
 
             bool first = true ;
-            foreach (String key in parameters.Keys)
+            foreach (NameOperatorValue condition in parameters.AllValues)
             {
-                url += (first ? "?" : "&") + parameters[key].Name + LogicalOperator.OperatorValue(parameters[key].Operator) + parameters[key].Value;
+                url += (first ? "?" : "&") + condition.Name + LogicalOperator.OperatorValue(condition.Operator) + condition.Value;
                 first = false;
             }
 
