@@ -271,17 +271,17 @@ namespace DalveVan.Database
                             // For these stock apps the template values are prefixes. For example,
                             // a prefix ending in "/" with the domain "acme" gives
                             // "<prefix>acme/acs".
-                            if (stockApp.StockAppId == (int) StockAppEnum.Slack ||
-                                stockApp.StockAppId == (int) StockAppEnum.Wordpress ||
-                                stockApp.StockAppId == (int) StockAppEnum.Trello ||
-                                stockApp.StockAppId == (int) StockAppEnum.Discourse)
+                            if (stockApp.StockAppId == (int) SSOStockAppsEnum.Slack ||
+                                stockApp.StockAppId == (int) SSOStockAppsEnum.WordPress ||
+                                stockApp.StockAppId == (int) SSOStockAppsEnum.Trello ||
+                                stockApp.StockAppId == (int) SSOStockAppsEnum.Discourse)
                             {
                                 partnerApp.SSOAssertionConsumerServiceURL = partnerApp.SSOAssertionConsumerServiceURL + domainName + "/acs";
                                 partnerApp.SSOAudienceURI = partnerApp.SSOAudienceURI + domainName + "/acs";
                                 partnerApp.SSOSPIssuer = partnerApp.SSOSPIssuer + domainName + "/acs";
                                 partnerApp.SSOIdPIssuer = partnerApp.SSOIdPIssuer + "/acs";
                             }
-                            else if (stockApp.StockAppId == (int)StockAppEnum.Zendesk)
+                            else if (stockApp.StockAppId == (int)SSOStockAppsEnum.ZenDesk)
                             {
                                 // Replaces a whole value element with a bare URL that contains the
                                 // HTML-encoded domain.

@@ -74,6 +74,9 @@ namespace DalveVan.Enums
         YouSendit = 59,
         ZenApps = 60,
         Zoho = 61,
+        Slack = 62,
+        Trello = 63,
+        Discourse = 64,
         /// <summary>
         /// GenericStock sits far apart from the numbered catalog.
         /// </summary>

@@ -14,6 +14,9 @@ namespace DalveVan.Enums
         PushAppQuestion = 2,
 
         [Description("Push-Voice")]
-        PushVoice = 4
+        PushVoice = 4,
+
+        [Description("Push-Passkey-Expected")]
+        PushPasskeyExpected = 5
     }
 }

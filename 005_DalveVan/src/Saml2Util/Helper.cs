@@ -1,8 +1,4 @@
-using ComponentSpace.SAML2;
-using ComponentSpace.SAML2.Bindings;
-using ComponentSpace.SAML2.Configuration;
 using ComponentSpace.SAML2.Metadata;
-using ComponentSpace.SAML2.Protocols;
 using DalveVan.Configuration;
 using DalveVan.Database;
 using DalveVan.Extensions;

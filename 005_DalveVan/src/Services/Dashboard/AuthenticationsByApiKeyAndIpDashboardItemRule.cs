@@ -38,7 +38,7 @@ namespace DalveVan.Services.Dashboard
             var interfacePartnerUserAudit = new InterfacePartnerUserAudit();
             try
             {
-                if (Connection.Connect(isTrusted: false))
+                if (Connection.Connect(false))
                 {
                     Connection.OpenConnection();
 
@@ -59,8 +59,8 @@ namespace DalveVan.Services.Dashboard
                         partnerId,
                         startDate,
                         endDate,
-                        filterApiKeyName: apiKeyName,
-                        filterIpAddress: ipAddress);
+                        apiKeyName: apiKeyName,
+                        ipAddress: ipAddress);
 
                     // Prepare a new DataTable to separate data into two sets of rows: "failed" and "success".
                     DataTable dataTable = new DataTable("AuthenticationsByApiKeyAndIp");

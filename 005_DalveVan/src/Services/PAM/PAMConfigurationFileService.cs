@@ -35,8 +35,6 @@ namespace DalveVan.Services.PAM
                     stringBuilder.AppendLine($"# If the debug option is present additional logging is written to syslog.");
                 }
 
-                // When comments are included, debug is written active in both branches. The else
-                // branch writes the same line, so only the explanation differs.
                 stringBuilder.AppendLine($"debug");
 
             }
@@ -45,7 +43,7 @@ namespace DalveVan.Services.PAM
                 if (command.IncludeComments)
                 {
                     stringBuilder.AppendLine($"# If the debug option is present additional logging is written to syslog.");
-                    stringBuilder.AppendLine($"debug");
+                    stringBuilder.AppendLine($"#debug");
                 }
             }
 

@@ -43,9 +43,7 @@ namespace DalveVan.Services.WLM
             sb.AppendLine("AutoStartMethod=" + wlmFile.AutoStartMethod.Code);
             // Always written as 1; no property controls it and ParseLine never reads it.
             sb.AppendLine("OnlySecureWindowsLogin=1");  // When set to 1 the Windows Login Manager will use secure mode which encrypts the login and MFA codes before transmitting them to and from the users application.
-            // Unlike the other booleans this is written with bool.ToString (True or False), not
-            // ToInt32, so reading it back relies on ToBoolean accepting that text.
-            sb.AppendLine($"AllowUserToChangePassword={wlmFile.AllowUserToChangePassword}");
+            sb.AppendLine($"AllowUserToChangePassword={wlmFile.AllowUserToChangePassword.ToInt32()}");
             // New properties should go at the bottom of the list.
             // Old installs that have the ini file without the new properties will get the default value.
 
