@@ -535,6 +535,16 @@ namespace ConfigurationManagementLib
 
             string script = File.ReadAllText(sqlScriptPath);
 
+            return ExecuteSqlScriptWithTransaction(connectionString, script, out _, null);
+        }
+
+        /// <summary>
+        /// Runs script text, split on GO lines, in one transaction. lastStatement holds the batch
+        /// that ran last (the failing one when the result is false); log hears each step.
+        /// </summary>
+        public static bool ExecuteSqlScriptWithTransaction(string connectionString, string script, out string lastStatement, Action<string> log)
+        {
+            lastStatement = string.Empty;
             using (var conn = new SqlConnection(connectionString))
             {
                 conn.Open();
@@ -544,8 +554,10 @@ namespace ConfigurationManagementLib
                     {
                         // Split by GO statements
                         var commands = script.Split(new[] { "\r\nGO\r\n", "\nGO\n", "\rGO\r" }, StringSplitOptions.RemoveEmptyEntries);
-                        foreach (var commandText in commands)
+                        for (int i = 0; i < commands.Length; i++)
                         {
+                            var commandText = lastStatement = commands[i];
+                            log?.Invoke($"Executing batch {i + 1} of {commands.Length}");
                             using (var cmd = new SqlCommand(commandText, conn, tran))
                             {
                                 cmd.CommandType = CommandType.Text;
@@ -556,8 +568,9 @@ namespace ConfigurationManagementLib
                         tran.Commit();
                         return true;
                     }
-                    catch (Exception )
+                    catch (Exception ex)
                     {
+                        log?.Invoke("Failed, rolling back: " + ex.Message);
                         tran.Rollback();
                         return false;
                     }

@@ -61,6 +61,10 @@ namespace SystemUpdateAppCore
         /// </summary>
         private Dictionary<string, string> _currentConfigValues;
         /// <summary>
+        /// The section each of those values was read from, so that Save writes a key back where it is.
+        /// </summary>
+        private readonly Dictionary<string, string> _currentConfigSections = new Dictionary<string, string>();
+        /// <summary>
         /// Stays null until a web.config is found. Both backup paths copy this file, and the parser
         /// writes back to it.
         /// </summary>
@@ -474,7 +478,7 @@ namespace SystemUpdateAppCore
             table.Columns.Add("current_value");
 
             table.Rows.Add("Server Name", "Connection.Server", "varchar(255)", "", "Global", "Database", "Database server name");
-            table.Rows.Add("Database Name", "Connection.DatabaseName", "varchar(255)", "", "Global", "Database", "Database name");
+            table.Rows.Add("Database Name", "Connection.Database", "varchar(255)", "", "Global", "Database", "Database name");
 
             return table;
         }
@@ -489,6 +493,7 @@ namespace SystemUpdateAppCore
         private void LoadCurrentConfigurationValues()
         {
             _currentConfigValues = new Dictionary<string, string>();
+            _currentConfigSections.Clear();
 
             try
             {
@@ -516,6 +521,7 @@ namespace SystemUpdateAppCore
                 foreach (var kvp in configValue)
                 {
                     _currentConfigValues[kvp.Key] = kvp.Value;
+                    _currentConfigSections[kvp.Key] = sectionPath;
                 }
             }
         }
@@ -557,7 +563,7 @@ namespace SystemUpdateAppCore
 
                 var configKey = row["config_file_key"]?.ToString() ?? "";
                 // A template key that is absent from the file shows an empty Current Value. For
-                // example, "Connection.DatabaseName" missing from the file gives "".
+                // example, "Connection.Database" missing from the file gives "".
                 var currentValue = _currentConfigValues.ContainsKey(configKey) ? _currentConfigValues[configKey] : "";
 
                 // Mask sensitive values
@@ -1490,6 +1496,10 @@ namespace SystemUpdateAppCore
         // Helper method to determine configuration section based on key name
         private string DetermineConfigSection(string configKey)
         {
+            // A key already in the file stays in its section; the rules below place new keys.
+            if (_currentConfigSections.TryGetValue(configKey, out var currentSection))
+                return currentSection;
+
             // Connection strings
             if (configKey.Contains("Connection.") || configKey.EndsWith("ConnectionString") || configKey.Contains("ConnectionString"))
             {

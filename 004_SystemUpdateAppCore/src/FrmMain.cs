@@ -85,6 +85,8 @@ public partial class FrmMain : Form
     public FrmMain(IList<string>? args)
     {
         // Set STA thread state on the UI thread to ensure proper initialization.
+        // Mono throws on a running thread even when it is already STA ([STAThread] on Main).
+        if (System.Threading.Thread.CurrentThread.GetApartmentState() != System.Threading.ApartmentState.STA)
         System.Threading.Thread.CurrentThread.SetApartmentState(System.Threading.ApartmentState.STA);
 
         _args = args;
@@ -100,6 +102,10 @@ public partial class FrmMain : Form
 
         // The DPI, move and resize handlers are wired in code here, while Load is wired by the
         // designer.
+        // Mono's WinForms has no DpiChanged; a local function keeps it out of the constructor's code.
+        if (!WinFormsCompat.IsMono)
+            HookDpiChanged();
+        void HookDpiChanged() =>
         DpiChanged += FrmMain_DpiChanged;
         Move += FrmMain_Move;
         Resize += FrmMain_Resize;
@@ -214,9 +220,9 @@ public partial class FrmMain : Form
             _updateManager,
             _logger,
             _dialogService,
-            progressCallback: UpdateProgress,
-            showProgressCallback: ShowProgress,
-            setControlsEnabledCallback: SetControlsEnabled);
+            updateProgressAction: UpdateProgress,
+            showProgressAction: ShowProgress,
+            setControlsEnabledAction: SetControlsEnabled);
     }
 
     /// <summary>

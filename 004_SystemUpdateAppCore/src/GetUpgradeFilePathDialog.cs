@@ -88,6 +88,9 @@ namespace SystemUpdateAppCore
       // must follow it; the title set next replaces the designer's own Text.
       InitializeComponent();
       Text = dialogTitle;
+      if (!WinFormsCompat.IsMono)
+        HookDpiChanged();
+      void HookDpiChanged() =>
       DpiChanged += Dialog_DpiChanged;
       // Folder is selected before the CheckedChanged handlers are attached, so no handler fires
       // here and UpdateSourceInputUi is called once by hand to put the form into folder mode.

@@ -195,7 +195,7 @@ static class TSql
             var prev = i > 0 ? t[i - 1] : null; var next = i + 1 < t.Count ? t[i + 1] : null;
             string k = (main ?? kind).ToUpperInvariant(), w = x.Up;
             if (prev != null && (prev.IsAny("WITH", "ON", "UNION", "ALL", "EXCEPT", "INTERSECT") || prev.P("("))) continue;
-            if (w == "SELECT" && ((k == "INSERT" && !valuesSeen) || (kind.Equals("WITH", StringComparison.OrdinalIgnoreCase) && main == null) || k == "CREATE")) { main ??= "SELECT"; continue; }
+            if (w == "SELECT" && ((k == "INSERT" && !valuesSeen) || (kind.Equals("WITH", StringComparison.OrdinalIgnoreCase) && main == null) || k == "CREATE")) { main = "SELECT"; continue; }
             if (w is "INSERT" or "UPDATE" or "DELETE" or "MERGE" && kind.Equals("WITH", StringComparison.OrdinalIgnoreCase) && main == null) { main = w; continue; }
             if (w == "SET" && (k is "UPDATE" or "ALTER" or "MERGE")) continue;
             if (w == "WITH" && (next != null && next.P("(") || k is "BACKUP" or "RESTORE" or "ALTER" or "CREATE" or "DBCC" or "MERGE")) continue;

@@ -202,7 +202,7 @@ namespace SystemUpdateAppCore.Operations
             {
                 // Copy files to temporary location
                 await System.Threading.Tasks.Task.Run(() =>
-                    Util.CopyFolder(upgradeResult.SelectedSourceType, upgradeResult.UpgradeSourcePath, extractionFolder));
+                    Util.CopyFolder((Util.SourceType)upgradeResult.SelectedSourceType, upgradeResult.UpgradeSourcePath, extractionFolder));
             }
             else
             {
@@ -405,8 +405,7 @@ namespace SystemUpdateAppCore.Operations
                 configManagerHelper.PerformInplaceUpgradeEx(
                     context.CurrentProductionFolder,
                     upgradeTemplate,
-                    context.IsPreviewMode,
-                    noPrompt: false)
+                    context.IsPreviewMode)
             );
 
             if (!result)

@@ -163,10 +163,10 @@ namespace SystemUpdateAppCore.Operations
             {
                 SystemKeyRotation.Level.Debug => WebConfigMigrationHelper.Level.Debug,
                 SystemKeyRotation.Level.Info => WebConfigMigrationHelper.Level.Info,
-                SystemKeyRotation.Level.Warn => WebConfigMigrationHelper.Level.Warn,
+                SystemKeyRotation.Level.Warning => WebConfigMigrationHelper.Level.Warning,
                 SystemKeyRotation.Level.Error => WebConfigMigrationHelper.Level.Error,
-                SystemKeyRotation.Level.Success => WebConfigMigrationHelper.Level.Success,
-                SystemKeyRotation.Level.Failure => WebConfigMigrationHelper.Level.Failure,
+                SystemKeyRotation.Level.Critical => WebConfigMigrationHelper.Level.Critical,
+                SystemKeyRotation.Level.Verbose => WebConfigMigrationHelper.Level.Verbose,
                 _ => WebConfigMigrationHelper.Level.Info
             };
         }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Threading.Tasks;
 using SystemUpdateAppCore.Models;
@@ -317,7 +318,7 @@ namespace SystemUpdateAppCore.Operations
                     upgradeResult.DestinationFolderPath = extractionFolder;
                     
                     // Extract upgrade package using CopyFolder
-                    await Task.Run(() => ConfigurationManagementLib.Util.CopyFolder(upgradeResult.SelectedSourceType, upgradeResult.UpgradeSourcePath, extractionFolder));
+                    await Task.Run(() => ConfigurationManagementLib.Util.CopyFolder((ConfigurationManagementLib.Util.SourceType)upgradeResult.SelectedSourceType, upgradeResult.UpgradeSourcePath, extractionFolder));
                 }
 
                 progress?.Report(new ProgressInfo(25, "Validating package structure", ""));

@@ -102,8 +102,8 @@ namespace SystemUpdateAppCore.Operations
                 // The source is production and the target is the new installation, so swapping
                 // these two arguments would overwrite production configuration. The final false is
                 // passed as given. The synchronous sync runs on a worker thread.
-                var result = await Task.Run(() => configManagerHelper.SyncConfigFiles(
-                    WebConfigMigrationHelper.MigrationType.Bin,
+                var result = await Task.Run(() => configManagerHelper.SyncProductionInstallationConfigFilesToNewInstallationConfigFiles(
+                    WebConfigMigrationHelper.MigrationType.NewInstallation,
                     context.CurrentProductionFolder,
                     context.GenericOptionPath,
                     context.IsPreviewMode,

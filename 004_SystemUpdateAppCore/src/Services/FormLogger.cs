@@ -47,14 +47,13 @@ namespace SystemUpdateAppCore.Services
         }
 
         /// <summary>
-        /// Action becomes Critical, the only renamed level; any value not listed falls back to Info
-        /// instead of throwing.
+        /// Each level keeps its name; any value not listed falls back to Info instead of throwing.
         /// </summary>
         private static ListBoxLog.Level ConvertToListBoxLevel(Level level)
         {
             return level switch
             {
-                Level.Action => ListBoxLog.Level.Critical,
+                Level.Critical => ListBoxLog.Level.Critical,
                 Level.Error => ListBoxLog.Level.Error,
                 Level.Warning => ListBoxLog.Level.Warning,
                 Level.Info => ListBoxLog.Level.Info,
