@@ -185,29 +185,9 @@ static class Program
     }
 
     // Self-signed certificate for localhost/127.0.0.1, made at first start and kept as PEM in the data folder;
-    // trusting it is a step of its own (run.sh trust).
-    static X509Certificate2 LoadOrMakeCert()
-    {
-        string crt = Path.Combine(DataDir, "standin.crt"), key = Path.Combine(DataDir, "standin.key");
-        if (!File.Exists(crt) || !File.Exists(key))
-        {
-            using var rsa = RSA.Create(2048);
-            var req = new CertificateRequest("CN=localhost, O=SmtpStandIn", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-            var san = new SubjectAlternativeNameBuilder();
-            san.AddDnsName("localhost");
-            san.AddIpAddress(IPAddress.Loopback);
-            san.AddDnsName("127.0.0.1"); // Mono matches a host given as an address only against DNS names
-            req.CertificateExtensions.Add(san.Build());
-            req.CertificateExtensions.Add(new X509BasicConstraintsExtension(true, false, 0, true));
-            req.CertificateExtensions.Add(new X509KeyUsageExtension(
-                X509KeyUsageFlags.DigitalSignature | X509KeyUsageFlags.KeyEncipherment | X509KeyUsageFlags.KeyCertSign, true));
-            req.CertificateExtensions.Add(new X509EnhancedKeyUsageExtension(new OidCollection { new Oid("1.3.6.1.5.5.7.3.1") }, false));
-            req.CertificateExtensions.Add(new X509SubjectKeyIdentifierExtension(req.PublicKey, false));
-            using var c = req.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(10));
-            File.WriteAllText(crt, c.ExportCertificatePem() + "\n");
-            File.WriteAllText(key, rsa.ExportPkcs8PrivateKeyPem() + "\n");
-        }
-        var pem = X509Certificate2.CreateFromPemFile(crt, key);
-        return X509CertificateLoader.LoadPkcs12(pem.Export(X509ContentType.Pkcs12), null);
-    }
+    // trusting it is a step of its own (run.sh trust). 127.0.0.1 is a DNS name too: Mono matches a host given as an
+    // address only against DNS names.
+    static X509Certificate2 LoadOrMakeCert() =>
+        StandInCert.LoadOrMake(Path.Combine(DataDir, "standin.crt"), Path.Combine(DataDir, "standin.key"),
+            "CN=localhost, O=SmtpStandIn", "localhost", "127.0.0.1");
 }

@@ -345,28 +345,7 @@ static class Program
 
     // Self-signed certificate for api.twilio.com (and localhost, 127.0.0.1), made at first start and kept as PEM in the
     // data folder; trusting it is a step of its own (see run.sh).
-    static X509Certificate2 LoadOrMakeCert()
-    {
-        string crt = Path.Combine(DataDir, "twilio-standin.crt"), key = Path.Combine(DataDir, "twilio-standin.key");
-        if (!File.Exists(crt) || !File.Exists(key))
-        {
-            using var rsa = RSA.Create(2048);
-            var req = new CertificateRequest("CN=api.twilio.com, O=TwilioStandIn", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-            var san = new SubjectAlternativeNameBuilder();
-            san.AddDnsName("api.twilio.com");
-            san.AddDnsName("localhost");
-            san.AddIpAddress(IPAddress.Loopback);
-            req.CertificateExtensions.Add(san.Build());
-            req.CertificateExtensions.Add(new X509BasicConstraintsExtension(true, false, 0, true));
-            req.CertificateExtensions.Add(new X509KeyUsageExtension(
-                X509KeyUsageFlags.DigitalSignature | X509KeyUsageFlags.KeyEncipherment | X509KeyUsageFlags.KeyCertSign, true));
-            req.CertificateExtensions.Add(new X509EnhancedKeyUsageExtension(new OidCollection { new Oid("1.3.6.1.5.5.7.3.1") }, false));
-            req.CertificateExtensions.Add(new X509SubjectKeyIdentifierExtension(req.PublicKey, false));
-            using var c = req.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(10));
-            File.WriteAllText(crt, c.ExportCertificatePem() + "\n");
-            File.WriteAllText(key, rsa.ExportPkcs8PrivateKeyPem() + "\n");
-        }
-        var pem = X509Certificate2.CreateFromPemFile(crt, key);
-        return X509CertificateLoader.LoadPkcs12(pem.Export(X509ContentType.Pkcs12), null);
-    }
+    static X509Certificate2 LoadOrMakeCert() =>
+        StandInCert.LoadOrMake(Path.Combine(DataDir, "twilio-standin.crt"), Path.Combine(DataDir, "twilio-standin.key"),
+            "CN=api.twilio.com, O=TwilioStandIn", "api.twilio.com", "localhost");
 }
