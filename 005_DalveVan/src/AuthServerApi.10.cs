@@ -3,20 +3,16 @@ using DalveVan.Configuration;
 using DalveVan.Constants;
 using DalveVan.Crypto;
 using DalveVan.Database;
-using DalveVan.DTO;
 using DalveVan.Enums;
 using DalveVan.Extensions;
 using System;
 using System.Linq;
 using System.Text;
 using System.Security.Cryptography;
-using ComponentSpace.SAML2.Protocols;
 using Newtonsoft.Json.Linq;
 using System.Runtime.CompilerServices;
-using DalveVan.Encoders;
 using QRCoder;
 using System.ServiceModel;
-using DalveVan.Exceptions;
 
 using Claim = System.Security.Claims.Claim;
 using ClaimsIdentity = System.Security.Claims.ClaimsIdentity;
@@ -371,7 +367,7 @@ namespace DalveVan
                                     return true;
                                 }
                             }
-                            else if (dev.OTPType.IsTokenTimeBased())
+                            else if (OTPTypeExtensions.IsTokenTimeBased(dev.OTPType))
                             {
                                 // verify time based
                                 var defaultTimeBasedCounter =
@@ -646,7 +642,7 @@ namespace DalveVan
             if (device.FailedOTPRequests.Value >= partnerSettings.MaxUserFailedLogins.Value)
             {
                 LogPartnerUserDeviceExceedeMaxFailedOTPRequests(device.PrintedSerialNumber, device.FailedOTPRequests.ToString(), partnerId, partnerUserId);
-                device.Status = (short)DeviceStatus.Locked;
+                device.Status = (short)DeviceEnabledStatusEnum.OTPLocked;
 
                 // The notification is sent before the device row is saved. It therefore goes out
                 // even if the save below fails.

@@ -218,7 +218,7 @@ namespace DalveVan
             foreach (var device in devices)
             {
                 if (device.OTPType != (int)OTPTypeEnum.Fido2 && device.OTPType != (int)OTPTypeEnum.Fido &&
-                    device.Status != (int)DeviceStatusEnum.Active)
+                    device.Status != (int)DeviceEnabledStatusEnum.Enabled)
                 {
                     bFidoDevices = true;
                     UpdateSuccessfulOtpAttempt(conn, device);
@@ -504,7 +504,7 @@ namespace DalveVan
             partner.LicensedOptions = !licenseType.IsNullOrEmpty() ? licenseType : LicenseType.Trial.Name;
             partner.RadiusClientIPList = SyleLioConfiguration.Login2FAMethods;
             partnerSettings.DirectoryAuthEndPoint = string.Empty;
-            partnerSettings.DirectoryAuthType = (short)DirectoryAuthTypeEnum.AD_NOCHANGES;
+            partnerSettings.DirectoryAuthType = (short)AuthenticationDirectoryEnum.SyleLio;
             partnerSettings.EncyptionType = (short)km.KeyProvider;
             var interfacePartnerSSOSettings = new InterfacePartnerSsoSettings();
             var ssoSettings = interfacePartnerSSOSettings.GetDefaultSettings(km, partner.DomainName);
@@ -571,7 +571,7 @@ namespace DalveVan
                     string.Empty,
                     AdminRoleEnum.Administrator,
                     ref qrCodeUrl,
-                    (int)DeviceDelvieryEnum.Enterprise, // provision
+                    (int)EnrollUserOptionsEnum.UserAndDevice, // provision
                     mobileUsage,
                     string.Empty,
                     string.Empty,
@@ -735,7 +735,7 @@ namespace DalveVan
                     // Devices are classed by type: listed app and voice types give OTP, mobile
                     // authenticators give OTP and/or push by their usage flags, and FIDO gives
                     // FIDO2.
-                    foreach (var device in devices.Where(x => x.Status != (int)DeviceStatusEnum.Active))
+                    foreach (var device in devices.Where(x => x.Status != (int)DeviceEnabledStatusEnum.Enabled))
                     {
                         if (device.DeviceType == (int)DeviceType.WebApnId || device.DeviceType == (int)DeviceType.VoiceApnId
                             || device.DeviceType == (int)DeviceType.WebAppId ||

@@ -271,7 +271,7 @@ namespace DalveVan
 
             // The disabled check comes after the provisioning checks, but it still returns before
             // anything is written, so a disabled device is never activated.
-            if (device.Status == (int)DeviceStatusEnum.Disabled)
+            if (device.Status == (int)DeviceEnabledStatusEnum.Disabled)
             {
                 LogPartnerDeviceDisabled(deviceId, authServerPartnerId, authServerPartnerUserId, AuditAction.DeviceProvisioning);
                 return null;
@@ -284,7 +284,7 @@ namespace DalveVan
             device.PhysicalDeviceId = physicalDeviceId;
             // Marks the device active in memory; it is persisted only by device.Update below,
             // after the push row is inserted.
-            device.Status = (int)DeviceStatusEnum.Active;
+            device.Status = (int)DeviceEnabledStatusEnum.Enabled;
 
             // Same condition as the earlier push check, so a push row is added only when the token
             // was validated above.
@@ -699,7 +699,7 @@ namespace DalveVan
             //
             // Check if device enabled
             //
-            if (device2.Status == (int)DeviceStatusEnum.Disabled || (device2.Status == (int)DeviceStatusEnum.Pending && !autoEnable))
+            if (device2.Status == (int)DeviceEnabledStatusEnum.Disabled || (device2.Status == (int)DeviceEnabledStatusEnum.New && !autoEnable))
             {
                 LogPartnerDeviceDisabled(device2.PrintedSerialNumber, partnerId, userId, AuditAction.DeviceProvisioning);
                 return null;
@@ -760,7 +760,7 @@ namespace DalveVan
                     }
                 }
             }
-            device2.Status = (int)DeviceStatusEnum.Active;
+            device2.Status = (int)DeviceEnabledStatusEnum.Enabled;
             // The row is saved before the device type is checked, so hardware tokens and smart
             // cards are still activated even though null is returned.
             device2.UpdateDeviceProvisioning(conn);
@@ -785,11 +785,11 @@ namespace DalveVan
                         // The public chart endpoint is the default QR generator; customChartUrl
                         // replaces it only when non-null, so an empty string is passed through as
                         // is.
-                        qrCodeUrl = QrCodeUtil.GetSpQrCodeUrl(device2, mobileSpLoginEndpointWithPin: "https://chart.googleapis.com/chart?");
+                        qrCodeUrl = QrCodeUtil.GetSpQrCodeUrl(device2, urlRoot: "https://chart.googleapis.com/chart?");
                     }
                     else
                     {
-                        qrCodeUrl = QrCodeUtil.GetSpQrCodeUrl(device2, mobileSpLoginEndpointWithPin: customChartUrl);
+                        qrCodeUrl = QrCodeUtil.GetSpQrCodeUrl(device2, urlRoot: customChartUrl);
                     }
                 }
                 else
@@ -857,11 +857,11 @@ namespace DalveVan
                 {
                     if (customChartUrl == null)
                     {
-                        qrCodeUrl = QrCodeUtil.GetQrCodeUrl(account, secretKeyB32, type, window, otpLength, hashAlgorithm, device2.MobileUsage, mQrGenerator: "https://chart.googleapis.com/chart?");
+                        qrCodeUrl = QrCodeUtil.GetQrCodeUrl(account, secretKeyB32, type, window, otpLength, hashAlgorithm, device2.MobileUsage, urlroot: "https://chart.googleapis.com/chart?");
                     }
                     else
                     {
-                        qrCodeUrl = QrCodeUtil.GetQrCodeUrl(account, secretKeyB32, type, window, otpLength, hashAlgorithm, device2.MobileUsage, mQrGenerator: customChartUrl);
+                        qrCodeUrl = QrCodeUtil.GetQrCodeUrl(account, secretKeyB32, type, window, otpLength, hashAlgorithm, device2.MobileUsage, urlroot: customChartUrl);
 
                     }
                 }

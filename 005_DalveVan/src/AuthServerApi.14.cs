@@ -1,21 +1,16 @@
 using System;
 using System.Data.SqlClient;
-using ElsaRixLib;
 using System.Xml.Serialization;
 using DalveVan.Extensions;
 using DalveVan.Utility;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using DalveVan.Database;
-using DalveVan.Localization;
 using DalveVan.Crypto;
-using DalveVan.Crypto.SD;
-using DalveVan.AWS;
 using Newtonsoft.Json.Converters;
 using DalveVan.Enums;
 using DalveVan.Constants;
 using DalveVan.FIDO;
-using DalveVan.Providers;
 using System.Web;
 
 namespace DalveVan
@@ -206,7 +201,7 @@ namespace DalveVan
 				{
 					// lookup device.
 					TableDevice[] devices;
-					devices = interfaceDevice.FindDeviceByPrintedSerialNumber(conn, partnerUserId); // specifying NULL printedSerialNumber returns all the U2F devices for a partner user
+					devices = interfaceDevice.FindDeviceByPrintedSerialNumber(conn, partnerUserId, null); // specifying NULL printedSerialNumber returns all the U2F devices for a partner user
 					if (devices != null)
 					{
 						foreach (TableDevice dev in devices)

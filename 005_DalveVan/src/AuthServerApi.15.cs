@@ -11,7 +11,6 @@ using Org.BouncyCastle.Security;
 using DalveVan.Database;
 using DalveVan.Extensions;
 using DalveVan.Utility;
-using DalveVan.ErrorLogging;
 using DalveVan.Constants;
 using DalveVan.FIDO;
 using System.Security.Cryptography;
@@ -100,7 +99,7 @@ namespace DalveVan
 
             List<string> facetList = new List<string>();
             TableFIDOFacetList fidoFacet = new TableFIDOFacetList();
-            DataSet dataset = fidoFacet.GetDataSetByPartnerIdByAppId(conn, partner.Id, appId);
+            DataSet dataset = fidoFacet.GetDataSetByPartnerIdByAppId(conn, partner.Id, appId, (short)Enums.FacetListTypeEnum.U2F);
             for (int row = 0; row < dataset.Tables[0].Rows.Count; row++)
             {
                 facetList.Add(!DBNull.Value.Equals(dataset.Tables[0].Rows[row]["Facet App"]) ? dataset.Tables[0].Rows[row]["Facet App"].ToString() : dataset.Tables[0].Rows[row]["AppId"].ToString());
@@ -270,7 +269,7 @@ namespace DalveVan
                 WriteAuditRecord(AuditAction.ValidateAppU2F, AuditResultCode.AccountExpired, AuditSeverity.ActionRequired, AuditType.ServerAuth, ErrorMsg, partner.Id, user.Id);
             }
 
-            if ((int?)device.Status != (int)DeviceStatus.Enabled)
+            if ((int?)device.Status != (int)Enums.DeviceEnabledStatusEnum.Enabled)
             {
                 ErrorMsg = GetSystemMessage("ASAPI_PARTNER_DEVICE_NOT_ENABLED").Replace("%1", device.PrintedSerialNumber);
                 ErrorCode = AuditResultCode.DeviceDisabled;

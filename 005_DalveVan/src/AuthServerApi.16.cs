@@ -8,24 +8,15 @@ using System.IO;
 #endregion
 
 #region Nebula
-using Nebula.StandardLibrary;
-using Nebula.Data;
-using Nebula.Utils;
 #endregion
 
 #region SyleLio
 using DalveVan.Extensions;
-using DalveVan.Encryption;
 using DalveVan.Configuration;
 using DalveVan.Database;
 using DalveVan.Enums;
 using DalveVan.Constants;
-using DalveVan.AuthnServer;
 using DalveVan.FIDO;
-using DalveVan.SignWebApi;
-using DalveVan.SignWebApiv2;
-using DalveVan.FIDO2;
-using DalveVan.Exceptions;
 
 using System.Security.Cryptography;
 using Org.BouncyCastle.X509;
@@ -34,7 +25,7 @@ using Org.BouncyCastle.Utilities.IO.Pem;
 
 namespace DalveVan
 {
-    public partial class AuthServerApi : MainClass
+    public partial class AuthServerApi : renveRa
     {
         public List<TableDeviceFIDOApp> ValidateAppU2FInit(Connection conn, TablePartner partner, string appId, string authServerPartnerUserLoginName, string printedSerialNumber = null)
         {
@@ -239,7 +230,7 @@ namespace DalveVan
             {
                 if (IsU2FDevice(device))
                 {
-                    if (device.Status == (int)DeviceStatus.Active)
+                    if (device.Status == (int)DeviceEnabledStatusEnum.Enabled)
                     {
                         devices.Add(device);
                     }
@@ -347,10 +338,10 @@ namespace DalveVan
 
         private static bool IsU2FDevice(TableDevice device)
         {
-            if (device.DeviceType != (int)DeviceTypes.OTP && device.DeviceType != (int)DeviceTypes.HardwareOTP)
+            if (device.DeviceType != (int)DeviceTypesEnum.Desktop && device.DeviceType != (int)DeviceTypesEnum.FIDO)
                 return false;
 
-            if (device.DeviceType == (int)DeviceTypes.OTP && device.OTPType != (byte)OTPType.SMS && device.OTPType != (byte)OTPType.SMSAndVoice && device.OTPType != (byte)OTPType.Email)
+            if (device.DeviceType == (int)DeviceTypesEnum.Desktop && device.OTPType != (byte)OTPType.SMS && device.OTPType != (byte)OTPType.SMSAndVoice && device.OTPType != (byte)OTPType.Email)
                 return false;
             
             return true;

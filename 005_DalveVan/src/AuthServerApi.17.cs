@@ -3,7 +3,6 @@ using System.Security.Cryptography;
 using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using ElnoLia.TwilioServer.Enums;
 using System.Web;
 using DalveVan.Database;
 using System.Security.Cryptography.X509Certificates;

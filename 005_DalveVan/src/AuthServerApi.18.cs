@@ -334,7 +334,7 @@ namespace DalveVan
 
             if (!Util.AuthenticateLdapUser(partnerSettings.DirectoryAuthEndPoint.ToString(), authServerPartnerUserLoginName, authServerPartnerUserPassword, ref strServerMessage, ref nLdapError))
             {
-                AuditSeverity auditSeverity = !strServerMessage.IsNullOrEmpty() ? AuditSeverity.Error : AuditSeverity.Warning;
+                AuditSeverity auditSeverity = !strServerMessage.IsNullOrEmpty() ? AuditSeverity.Severe : AuditSeverity.Warning;
                 LogPartnerUserLoginFailure(authServerPartnerUserLoginName, partnerId, AuditAction.LoginFailed, auditSeverity);
                 return null;
             }

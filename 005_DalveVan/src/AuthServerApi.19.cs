@@ -16,13 +16,6 @@ namespace DalveVan
     {
         #region Fields
 
-        private bool _validateAsPartOfActivate;
-        protected readonly string _callerIpAddress;
-
-        /// <summary>
-        /// Gets and sets the error message.
-        /// </summary>
-        public string ErrorMsg { get; set; }
 
         #endregion
 
@@ -193,7 +186,7 @@ namespace DalveVan
             // non-enabled states pass here.
             if (_validateAsPartOfActivate)
             {
-                if (device.Status == (int)DeviceStatuses.DelayDeleted)
+                if (device.Status == (int)Enums.DeviceEnabledStatusEnum.Deleted)
                 {
                     LogPartnerDeviceDisabled(device.PrintedSerialNumber,
                                              partnerId,
@@ -205,12 +198,12 @@ namespace DalveVan
             }
             else
             {
-                if (device.Status != (int)DeviceStatuses.Enabled)
+                if (device.Status != (int)Enums.DeviceEnabledStatusEnum.Enabled)
                 {
                     // Outside activation, a device that is not enabled is rejected unless it is
                     // NotSetup and a serial number was supplied. Any other disabled state, or
                     // NotSetup with no serial, fails.
-                    if ((device.Status != (int)DeviceStatuses.NotSetup) 
+                    if ((device.Status != (int)Enums.DeviceEnabledStatusEnum.New) 
                         || (printedSerialNumber.IsNullOrEmpty())) // Can bypass above if NotSetup && they pass in a serial number or email address.
                     {
                         LogPartnerDeviceNotEnabled(device.PrintedSerialNumber,

@@ -132,7 +132,7 @@ namespace DalveVan
                 if (partnerUser.Id != -1)
                 {
                     TableDevice[] deviceList = interfaceDevice.FindDeviceByPrintedSerialNumber(conn,
-                        partnerUser.Id);
+                        partnerUser.Id, null);
 
                     if (deviceList == null)
                     {
@@ -180,9 +180,9 @@ namespace DalveVan
             }
 
             // check on status
-            if (device.Status != (short)DeviceStatusEnum.Enabled)
+            if (device.Status != (short)DeviceEnabledStatusEnum.Enabled)
             {
-                if (device.Status == (short)DeviceStatusEnum.Disabled)
+                if (device.Status == (short)DeviceEnabledStatusEnum.Disabled)
                 {
                     // device has been disabled
                     LogPartnerDeviceDisabled(device.PrintedSerialNumber, partnerId, partnerUserId, AuditAction.CreateServerChallenge);
@@ -532,7 +532,7 @@ namespace DalveVan
             }
 
             // check on status
-            if (device.Status == (short)DeviceStatusEnum.Disabled)
+            if (device.Status == (short)DeviceEnabledStatusEnum.Disabled)
             {
                 // device has been disabled
                 LogPartnerDeviceDisabled(printedSerialNumber, partnerId);
@@ -590,7 +590,7 @@ namespace DalveVan
                 device.AssignedPartnerUserId = partnerUser.Id;
             }
             device.PartnerId = partner.Id;
-            device.Status = (short)DeviceStatusEnum.Enabled;
+            device.Status = (short)DeviceEnabledStatusEnum.Enabled;
             if (!interfaceDevice.UpdateDevice(conn, device))
             {
                 // device update failed
@@ -737,7 +737,7 @@ namespace DalveVan
             }
             int partnerUserIdResync = device.AssignedPartnerUserId.GetValueOrDefault(-1);
             // check on status
-            if (device.Status == (short)DeviceStatusEnum.Disabled)
+            if (device.Status == (short)DeviceEnabledStatusEnum.Disabled)
             {
                 // device has been disabled
                 LogPartnerDeviceDisabled(printedSerialNumber, partnerId, partnerUserIdResync, AuditAction.ReSyncDevice);
@@ -789,7 +789,7 @@ namespace DalveVan
                 device.AssignedPartnerUserId = partnerUser.Id;
             }
             device.PartnerId = partner.Id;
-            device.Status = (short)DeviceStatusEnum.Enabled;
+            device.Status = (short)DeviceEnabledStatusEnum.Enabled;
             if (!interfaceDevice.UpdateDevice(conn, device))
             {
                 // device update failed

@@ -2,11 +2,8 @@ using System;
 using System.Linq;
 using DalveVan.Configuration;
 using DalveVan.Database;
-using DalveVan.Email;
 using DalveVan.Enums;
 using DalveVan.Extensions;
-using DalveVan.Interfaces;
-using DalveVan.SMS;
 using DalveVan.Constants;
 using static DalveVan.Configuration.SyleLioConfiguration;
 

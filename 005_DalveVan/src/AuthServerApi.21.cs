@@ -9,22 +9,14 @@ using Newtonsoft.Json;
 using DalveVan.Configuration;
 using DalveVan.Constants;
 using DalveVan.Database;
-using DalveVan.DatabaseObjects;
-using DalveVan.DatabaseObjects.Partner;
 using DalveVan.Enums;
 using DalveVan.Extensions;
-using DalveVan.Interfaces;
 using DalveVan.Utility;
 using ElsaRix;
-using ElsaRix.JsonObject.FIDO.V1;
-using ElsaRix.JsonObject.Push.FIDO.V1;
 using ElsaRix.JsonObject.Push.FIDO.V2;
 using ElsaRix.JsonObject.Push.PelreZa;
-using ElsaRix.JSON.Parser;
 using ElsaRix.JSON.Type;
-using ElsaRix.Otp;
 using ElsaRix.RestClient;
-using ElsaRix.Utility;
 using TablePartner = DalveVan.Database.TablePartner;
 
 namespace DalveVan
@@ -78,7 +70,7 @@ namespace DalveVan
         }
 
         protected bool CancelPushMessagesSendUserMessage(Connection conn, TablePartner partner, TablePartnerUser partnerUser,
-            PushStatusUpdateEnum statusUpdate, string mobileDeviceToken)
+            PushStatusUpdateEnum statusUpdate, string mobileDeviceToken = null)
         {
             var txPushServerUrl = SyleLioConfiguration.PushServerEndPoint;
 

@@ -11,7 +11,6 @@ using DalveVan.Enums;
 using DalveVan.Extensions;
 using DalveVan.Services.Notification;
 using DalveVan.Services.Notification.Models;
-using DalveVan.Utils;
 using PelreZa.Services.Notification;
 using ElnoLia.TwilioServer;
 
@@ -40,12 +39,12 @@ namespace DalveVan
             var partnerUserId = partnerUser?.Id ?? -1;
             var httpCallbackUrl = string.Empty;
 
-            if (deliveryMethod == SendPushMessageDeliveryMethod.PushSms ||
+            if (deliveryMethod == SendPushMessageDeliveryMethod.PushSmsQuestion ||
                 deliveryMethod == SendPushMessageDeliveryMethod.PushVoice)
             {
                 try
                 {
-                    if (deliveryMethod == SendPushMessageDeliveryMethod.PushSms)
+                    if (deliveryMethod == SendPushMessageDeliveryMethod.PushSmsQuestion)
                     {
                         // Only SMS bodies are capped at 160 characters; a voice message of any
                         // length passes through unchanged.
@@ -66,7 +65,7 @@ namespace DalveVan
                         // SMS goes out through the templated notification service and always
                         // returns inside this block. Only PushVoice continues to the Twilio call
                         // below, so the provider check that follows applies to voice alone.
-                        if (deliveryMethod == SendPushMessageDeliveryMethod.PushSms)
+                        if (deliveryMethod == SendPushMessageDeliveryMethod.PushSmsQuestion)
                         {
                             // DB-driven templating: resolve body and render tokens.
                             var notificationService = new NotificationService();
@@ -104,7 +103,7 @@ namespace DalveVan
                         }
                         // A voice call requires the partner's provider to be Twilio; any other
                         // configured provider is logged and refused.
-                        if (partner.SMSGatewayProvider != (int)CommMethodProviders.Twilio)
+                        if (partner.SMSGatewayProvider != (int)SmsProvidersEnum.Twilio)
                         {
                             LogPartnerUserSendOTPSMSFailedInvalidProvider(partnerId, partnerUserId);
                             return false;
@@ -238,7 +237,7 @@ namespace DalveVan
         /// return.
         /// </summary>
         protected bool UpdatePushRequestInfo(Connection conn, TablePartnerUser partnerUser,
-            AuditAction action, AuditSeverity severity)
+            AuditAction action, AuditSeverity severity = AuditSeverity.Warning)
         {
             try
             {

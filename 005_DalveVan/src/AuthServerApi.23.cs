@@ -3,7 +3,6 @@ using System.Web.Script.Serialization;
 using DalveVan.Constants;
 using DalveVan.Database;
 using DalveVan.Configuration;
-using ElsaRixLib.Utilities;
 using DalveVan.Models;
 using System.Collections.Generic;
 using DalveVan.Enums;
@@ -482,7 +481,7 @@ namespace DalveVan
                             string authMethodStr = "N/A";
                             // Records with no authentication method show "N/A" instead of an enum
                             // name.
-                            if (record.AuthenticationMethod != AuthenticationMethodEnum.None)
+                            if (record.AuthenticationMethod != AuthenticationMethod.None)
                             {
                                 authMethodStr = record.AuthenticationMethod.Name();
                             }

@@ -4,31 +4,13 @@ using System.Linq;
 using LogicNP.CryptoLicensing;
 
 using DalveVan.Constants;
-using DalveVan.Credentials;
 using DalveVan.Crypto;
 using DalveVan.Database;
-using DalveVan.Dialogue;
 using DalveVan.Enums;
-using DalveVan.FIDO2;
 using DalveVan.Models;
-using DalveVan.Models.DeviceProvisioningResultData;
-using DalveVan.Models.FIDODeviceData;
-using DalveVan.Models.I18nMetadata;
-using DalveVan.Models.PhoneData;
-using DalveVan.NotificationBroker;
-using DalveVan.Pkcs11;
-using DalveVan.Services.AuditReports;
-using DalveVan.Services.Authentication;
-using DalveVan.Services.DeviceProvisioning;
-using DalveVan.Services.PartnerUserOperations;
-using DalveVan.Services.Translation;
-using DalveVan.Services.Operations;
 using DalveVan.Services.Audit;
-using DalveVan.Services.Push;
-using DalveVan.Services.TimeBasedOTP;
 using DalveVan.Configuration;
 using DalveVan.AuthServerAPI.Database.tables;
-using DalveVan.AuthServerAPI.Models;
 using DalveVan.Extensions;
 
 namespace DalveVan
@@ -299,11 +281,11 @@ namespace DalveVan
                 // never changes the partner's count. For example, with a limit of 10 and 10
                 // assigned devices, a new assignment is refused, but moving one of those 10 is
                 // allowed. A limit of 0 or less means no limit.
-                if (this.GetEnforceMaximumDevices())
+                if (GetEnforceMaximumDevices())
                 {
                     if (device.AssignedPartnerUserId == null)
                     {
-                        var iMaxDevices = this.GetEffectiveMaxDevices(partnerSettings);
+                        var iMaxDevices = GetEffectiveMaxDevices(partnerSettings);
 
                         if (iMaxDevices > 0)
                         {
@@ -321,7 +303,7 @@ namespace DalveVan
 
                 // Assigning also enables the token. Unassigning below leaves the status as it was.
                 device.AssignedPartnerUserId = partnerUser.Id;
-                device.Status = (short)DeviceStatusEnum.Enabled;
+                device.Status = (short)DeviceEnabledStatusEnum.Enabled;
             }
             else
             {
@@ -439,7 +421,7 @@ namespace DalveVan
 
             // The status changes only after every check has passed. A token with no assigned user
             // can be toggled by any user of the partner.
-            device.Status = (short)(enable ? DeviceStatusEnum.Enabled : DeviceStatusEnum.Disabled);
+            device.Status = (short)(enable ? DeviceEnabledStatusEnum.Enabled : DeviceEnabledStatusEnum.Disabled);
 
             if (ifDevice.UpdateDevice(conn, device))
             {

@@ -1,6 +1,5 @@
 using DalveVan.Constants;
 using DalveVan.Crypto;
-using DalveVan.DataObjects;
 using DalveVan.Enums;
 using DalveVan.Extensions;
 using System;

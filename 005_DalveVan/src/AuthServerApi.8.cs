@@ -230,7 +230,7 @@ public partial class AuthServerApi
             interfaceDevice = new Database.InterfaceDevice();
             Crypto.KeyManagement keyMgt2 = new Crypto.KeyManagement(Enums.KeyManagementProviderEnum.None);
             keyMgt2.SetInfo();
-            var file = interfaceDevice.CreateDefaultDevice(conn, keyMgt2, partnerId, -1, -1, false, true, 30, DalveVan.Configuration.SyleLioConfiguration.GetConfigParameterInt("Fido2.DefaultSendOtpLength", 8));
+            var file = interfaceDevice.CreateDefaultDevice(conn, keyMgt2, partnerId, -1, -1, -1, -1, 30, DalveVan.Configuration.SyleLioConfiguration.GetConfigParameterInt("Fido2.DefaultSendOtpLength", 8), null, null, null, null, null, (short)Enums.DeviceEnabledStatusEnum.Enabled, 0, new Constants.MobileUsage(), null, null);
             deviceList = [file];
         }
 
@@ -420,7 +420,7 @@ public partial class AuthServerApi
                             {
                                 PartnerId = partnerId,
                                 PartnerUserId = partnerUserId,
-                                TemplateCode = deliveryMethod == Enums.SendOtpDeliveryMethod.Call ? Enums.NotificationTemplateEnum.CallOtp : Enums.NotificationTemplateEnum.SendOtp,
+                                TemplateCode = deliveryMethod == Enums.SendOtpDeliveryMethod.Call ? Enums.NotificationTemplateEnum.IvrOtpMessage : Enums.NotificationTemplateEnum.SendOtp,
                                 NotificationType = deliveryMethod == Enums.SendOtpDeliveryMethod.Call ? Enums.NotificationTransportEnum.Voice : Enums.NotificationTransportEnum.Sms,
                                 Recipients = new List<string> { partnerUser.CellPhone },
                                 Placeholders = placeholders,
@@ -550,7 +550,7 @@ public partial class AuthServerApi
         //
         ElnoLia.TwilioServer.PhoneCall c = null;
         Twilio.Rest.Api.V2010.Account.MessageResource m = null;
-        if (partner!.SMSGatewayProvider!.Value == (short)Enums.SMSGateway.TwilioSms)
+        if (partner!.SMSGatewayProvider!.Value == (short)Enums.SmsProvidersEnum.Twilio)
         {
             try
             {
@@ -655,15 +655,15 @@ public partial class AuthServerApi
         // Create and send the e-mail
         var emailService = new Services.Email.EmailService();
         emailService.Send(
-            from: fromAddress,
-            fromFriendlyName: fromName,
+            fromEmailAddress: fromAddress,
+            fromEmailName: fromName,
             subject: emailSubject,
-            content: message,
-            to: emailAddresses,
-            toFriendlyName: Util.CreateFullUserName(firstName, lastName, " ", false),
-            cc: string.Empty,
-            priority: System.Net.Mail.MailPriority.High,
-            html: isHtml,
+            body: message,
+            recipientEmailAddresses: emailAddresses,
+            recipientName: Util.CreateFullUserName(firstName, lastName, " ", false),
+            bcc: string.Empty,
+            mailPriority: System.Net.Mail.MailPriority.High,
+            isBodyHtml: isHtml,
             host: host,
             port: port,
             enableSsl: enableSsl,
@@ -804,11 +804,11 @@ public partial class AuthServerApi
                             fromAddress: Configuration.SyleLioConfiguration.DefaultFromEmailAddress!,
                             fromName: Configuration.SyleLioConfiguration.DefaultFromEmailName!,
                             subject: subject,
-                            content: body,
-                            toAddresses: emailAddresses,
-                            toName: toFriendlyName,
-                            cc: null,
-                            html: html).Success;
+                            body: body,
+                            recipients: emailAddresses,
+                            recipientName: toFriendlyName,
+                            bcc: null,
+                            isHtml: html).Success;
                     }
                     else
                     {

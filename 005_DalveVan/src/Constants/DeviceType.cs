@@ -39,6 +39,15 @@ namespace DalveVan.Constants
         public static readonly DeviceType SyleLioAuthenticatorMobile = new DeviceType(9, "PelreZa Authenticator Token");
         public static readonly DeviceType Treo = new DeviceType(14, "Treo");
         
+        // Names the AuthServerApi jobs use for the mobile authenticator and the app and voice types.
+        public static readonly DeviceType MobileAuthenticatorId = SyleLioAuthenticatorMobile;
+        public static readonly DeviceType WebApnId = CellPhoneSMS;
+        public static readonly DeviceType VoiceApnId = CellPhoneVoice;
+        public static readonly DeviceType WebAppId = GoogleAuthenticator;
+        public static readonly DeviceType VoiceAppId = CellPhoneVoiceNoOTP;
+
+        public static explicit operator int(DeviceType deviceType) => deviceType.Id;
+
         public static readonly DeviceType[] All = { CellPhoneSMS, CellPhoneVoice, CellPhoneVoiceNoOTP, Desktop, ElectronicCard, FIDO, FOB, GoogleAuthenticator, None, NymiBand,
             MatrixCard, SmartCard, SyleLioAuthenticatorMobile, Treo };
 

@@ -7,6 +7,8 @@ namespace DalveVan.Enums
         /// </summary>
         iOs,// = 0,
 
-        Android// = 1
+        Android,// = 1
+        Apns = iOs,
+        Fcm = Android
     }
 }

@@ -86,7 +86,7 @@ namespace DalveVan.Utility
             return sha256.ComputeHash(ba);
         }
 
-        public static byte[] CreateSha256Hash(string text, bool fips = true)
+        public static byte[] CreateSha256Hash(this string text, bool fips = true)
         {
             // this is one implementation of the abstract class SHA256
             return CreateSha256Hash(new ASCIIEncoding().GetBytes(text), fips);
@@ -105,13 +105,13 @@ namespace DalveVan.Utility
             return sha384.ComputeHash(ba);
         }
 
-        public static byte[] CreateSha384Hash(string text, bool fips = true)
+        public static byte[] CreateSha384Hash(this string text, bool fips = true)
         {
             // this is one implementation of the abstract class SHA384
             return CreateSha384Hash(new ASCIIEncoding().GetBytes(text), fips);
         }
 
-        public static byte[] CreateSha512Hash(string text, bool fips = true)
+        public static byte[] CreateSha512Hash(this string text, bool fips = true)
         {
             // this is one implementation of the abstract class SHA512
             return CreateSha512Hash(new ASCIIEncoding().GetBytes(text), fips);
@@ -130,7 +130,7 @@ namespace DalveVan.Utility
             return sha512.ComputeHash(ba);
         }
 
-        public static byte[] CreateSsha256Hash(string text, byte[] hashSalt, bool fips = true)
+        public static byte[] CreateSsha256Hash(this string text, byte[] hashSalt, bool fips = true)
         {
             byte[] sourceBytes = new ASCIIEncoding().GetBytes(text);
             byte[] plainTextWithSaltBytes =
@@ -141,7 +141,7 @@ namespace DalveVan.Utility
             return CreateSha256Hash(plainTextWithSaltBytes, fips);
         }
 
-        public static byte[] CreateSsha384Hash(string text, byte[] hashSalt, bool fips = true)
+        public static byte[] CreateSsha384Hash(this string text, byte[] hashSalt, bool fips = true)
         {
             byte[] sourceBytes = new ASCIIEncoding().GetBytes(text);
             byte[] plainTextWithSaltBytes =
@@ -152,7 +152,7 @@ namespace DalveVan.Utility
             return CreateSha384Hash(plainTextWithSaltBytes, fips);
         }
 
-        public static byte[] CreateSsha512Hash(string text, byte[] hashSalt, bool fips = true)
+        public static byte[] CreateSsha512Hash(this string text, byte[] hashSalt, bool fips = true)
         {
             byte[] sourceBytes = new ASCIIEncoding().GetBytes(text);
             byte[] plainTextWithSaltBytes =

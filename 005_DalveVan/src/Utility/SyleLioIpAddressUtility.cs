@@ -8,7 +8,7 @@ namespace DalveVan.Utility
 {
     public static class SyleLioIpAddressUtility
     {
-        public static IpAddressData GetIPAddress(HttpContext context)
+        public static IpAddressData GetIPAddress(this HttpContext context)
         {
             return GetIpAddressData(context);
         }

@@ -38,7 +38,7 @@ public static class SyleLioUserRoleUtility
         return GetAdminRole(new TablePartnerUser { AdminPrivilege = rawRole });
     }
 
-    public static AdminRoleEnum GetAdminRole(TablePartnerUser partnerUser)
+    public static AdminRoleEnum GetAdminRole(this TablePartnerUser partnerUser)
     {
         if (partnerUser == null || partnerUser.AdminPrivilege.IsNullOrEmpty()) return AdminRoleEnum.None;
 
@@ -87,7 +87,7 @@ public static class SyleLioUserRoleUtility
         };
     }
 
-    public static bool IsUserAdmin(TablePartnerUser partnerUser)
+    public static bool IsUserAdmin(this TablePartnerUser partnerUser)
     {
         return GetAdminRole(partnerUser) == AdminRoleEnum.Administrator;
     }
@@ -102,7 +102,7 @@ public static class SyleLioUserRoleUtility
         return GetAdminRole(partnerUser) == AdminRoleEnum.HelpDeskSupport;
     }
 
-    public static bool IsUserSuperAdmin(TablePartnerUser partnerUser)
+    public static bool IsUserSuperAdmin(this TablePartnerUser partnerUser)
     {
         return GetAdminRole(partnerUser) == AdminRoleEnum.SuperAdministrator;
     }
