@@ -55,12 +55,13 @@ namespace SystemUpdateAppCore.Tests
     {
         public UpgradeDialogResult Package { get; set; }
         public bool Confirm { get; set; } = true;
+        public SqlConnectionResult Sql { get; set; }
         public List<string> Errors { get; } = new List<string>();
 
         public Task<UpgradeDialogResult> ShowUpgradeDialogAsync() => ShowUpgradeDialogAsync("");
         public Task<UpgradeDialogResult> ShowUpgradeDialogAsync(string dialogTitle) => Task.FromResult(Package);
         public Task<bool> ShowTaskSummaryAsync(UpgradeDialogResult upgradeResult, bool dbUpgradeFileExists) => Task.FromResult(Confirm);
-        public Task<SqlConnectionResult> ShowSqlConnectionDialogAsync(UpgradeDialogResult upgradeResult, UpdateContext context) => Task.FromResult<SqlConnectionResult>(null);
+        public Task<SqlConnectionResult> ShowSqlConnectionDialogAsync(UpgradeDialogResult upgradeResult, UpdateContext context) => Task.FromResult(Sql);
         public Task<bool> ShowConfirmationAsync(string message, string title) => Task.FromResult(Confirm);
         public void ShowError(string message, string title = "Error") => Errors.Add(title + ": " + message);
         public void ShowWarning(string message, string title = "Warning") => Errors.Add(title + ": " + message);
