@@ -17,10 +17,10 @@ namespace DalveVan.Tests
         }
 
         [Fact]
-        public void LocalKeyWithoutSettingsIsRefused()
+        public void KeyWithoutSettingsIsRefused()
         {
-            // The test host's config holds no System.IV / System.Key.
-            Assert.False(new KeyManagement(KeyManagementProviderEnum.SyleLioLocal).SetInfo());
+            // The test config holds a local key but no KMS key.
+            Assert.False(new KeyManagement(KeyManagementProviderEnum.Kms).SetInfo());
         }
     }
 }

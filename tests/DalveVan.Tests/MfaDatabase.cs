@@ -6,6 +6,9 @@ using System.Text.RegularExpressions;
 using System.Xml;
 using Xunit;
 
+// The tests share one test config and one database: they run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace DalveVan.Tests
 {
     /// <summary>
