@@ -125,5 +125,80 @@ namespace DalveVan.Tests
                 Assert.Null(api.ValidateAppU2FInit(conn, partner, appId, user.LoginName));
             }
         }
-    }
+            [Fact]
+        public void SamlCacheOnSqlServerStopsReplaysAndKeepsSessions()
+        {
+            var cache = new SqlServerSamlSessionCache();
+            var id = "_req" + Guid.NewGuid().ToString("N");
+            Assert.True(cache.TryAddRequestId(id));
+            Assert.False(cache.TryAddRequestId(id));
+            Assert.True(cache.ContainsRequestId(id));
+
+            var user = "saml-" + Guid.NewGuid().ToString("N");
+            foreach (var index in new[] { "_s1" + user, "_s2" + user })
+                Assert.True(cache.AddSession(new SamlSessionInfo { SessionIndex = index, UserId = user, PartnerId = 3, SpEntityId = "https://sp.example/saml", NameId = user, NameIdFormat = "urn:oasis:names:tc:SAML:2.0:nameid-format:persistent", SpLogoutUrl = "https://sp.example/slo", AuthnRequestId = id }), cache.GetLastError());
+            var session = cache.GetSession("_s1" + user);
+            Assert.Equal("https://sp.example/slo", session.SpLogoutUrl);
+            Assert.Equal(3, session.PartnerId);
+            Assert.True(session.ExpiresAt > DateTime.UtcNow.AddHours(7));
+            Assert.Equal(2, cache.GetSessionsByUser(user).Count);
+            Assert.True(cache.RemoveSession("_s1" + user));
+            Assert.Null(cache.GetSession("_s1" + user));
+            Assert.Equal(1, cache.RemoveSessionsByUser(user));
+            Assert.Empty(cache.GetSessionsByUser(user));
+            Assert.True(cache.ForceCleanup() >= 0, cache.GetLastError());
+            Assert.Null(cache.GetLastError());
+        }
+
+        [Fact]
+        public void OidcClientFromMetadataAndItsCodesTokensConsentsAndRevocations()
+        {
+            var meta = OidcClientMetadataImporter.Parse("{\"client_id\":\" app1 \",\"client_name\":\"App\",\"redirect_uris\":[\"https://rp/cb\",\"https://rp/cb\"],\"scope\":\"openid email,profile\",\"token_endpoint_auth_method\":\"none\",\"extra\":1}");
+            Assert.Equal("app1", meta.ClientId);
+            Assert.Equal(new[] { "https://rp/cb" }, meta.RedirectUris);
+            Assert.Equal(new[] { "openid", "email", "profile" }, meta.Scopes);
+            Assert.True(meta.IsPublicClient);
+            Assert.Throws<FormatException>(() => OidcClientMetadataImporter.Parse("{"));
+
+            using (var conn = Open())
+            {
+                var partner = Seed(conn).partner;
+                var clients = new InterfaceOidcClient();
+                Assert.True(clients.AddOidcClient(conn, new TableOidcClient { PartnerId = partner.Id, ClientId = meta.ClientId, ClientName = meta.ClientName, RedirectUris = string.Join(" ", meta.RedirectUris), AllowedScopes = string.Join(" ", meta.Scopes), AllowedGrantTypes = "authorization_code" }), clients.GetLastError());
+                var client = clients.GetOidcClientByClientId(conn, partner.Id, "app1");
+                Assert.Equal("https://rp/cb", client.RedirectUris);
+                Assert.True(client.RequirePkce);
+                Assert.Single(clients.GetOidcClientsByPartnerId(conn, partner.Id));
+
+                var codes = new InterfaceOidcAuthorizationCode();
+                var hash = Guid.NewGuid().ToString("N");
+                Assert.True(codes.AddAuthorizationCode(conn, new TableOidcAuthorizationCode { CodeHash = hash, PartnerId = partner.Id, ClientId = "app1", RedirectUri = "https://rp/cb", Subject = "ann", Scope = "openid", ExpiresAt = DateTime.UtcNow.AddMinutes(5) }), codes.GetLastError());
+                var code = codes.GetAuthorizationCodeByHash(conn, hash);
+                Assert.True(codes.ConsumeAuthorizationCode(conn, code));
+                Assert.False(codes.ConsumeAuthorizationCode(conn, code));
+                Assert.True(codes.RecordAccessTokenJti(conn, code, "jti-1"), codes.GetLastError());
+                Assert.Equal("jti-1", codes.GetAuthorizationCodeByHash(conn, hash).AccessTokenJti);
+
+                var tokens = new InterfaceOidcRefreshToken();
+                Assert.True(tokens.AddRefreshToken(conn, new TableOidcRefreshToken { TokenHash = hash, PartnerId = partner.Id, ClientId = "app1", Subject = "ann", Scope = "openid", ExpiresAt = DateTime.UtcNow.AddDays(1) }), tokens.GetLastError());
+                var token = tokens.GetRefreshTokenByHash(conn, hash);
+                Assert.True(tokens.RotateRefreshToken(conn, token));
+                Assert.False(tokens.RotateRefreshToken(conn, token));
+                Assert.Equal(1, tokens.RevokeAllForSubject(conn, partner.Id, "ann"));
+
+                var consents = new InterfaceOidcConsentGrant();
+                Assert.True(consents.SaveGrant(conn, partner.Id, "app1", "ann", "openid"), consents.GetLastError());
+                Assert.True(consents.SaveGrant(conn, partner.Id, "app1", "ann", "openid email"), consents.GetLastError());
+                Assert.Equal("openid email", consents.GetActiveGrant(conn, partner.Id, "app1", "ann").GrantedScopes);
+                Assert.Equal(1, consents.RevokeAllForSubject(conn, partner.Id, "ann"));
+                Assert.Null(consents.GetActiveGrant(conn, partner.Id, "app1", "ann"));
+
+                var revoked = new InterfaceOidcRevokedAccessToken();
+                Assert.False(revoked.IsAccessTokenRevoked(conn, "jti-1"));
+                Assert.True(revoked.RevokeAccessToken(conn, partner.Id, "app1", "ann", "jti-1", DateTime.UtcNow.AddHours(1), "logout"), revoked.GetLastError());
+                Assert.True(revoked.IsAccessTokenRevoked(conn, "jti-1"));
+                Assert.True(clients.DeleteOidcClient(conn, client), clients.GetLastError());
+            }
+        }
+}
 }
