@@ -6,6 +6,7 @@ using DalveVan.Crypto;
 using DalveVan.Database;
 using DalveVan.Enums;
 using DalveVan.Extensions;
+using DalveVan.Policies;
 using DalveVan.Utility;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
@@ -198,6 +199,33 @@ namespace DalveVan.Tests
                 Assert.True(revoked.RevokeAccessToken(conn, partner.Id, "app1", "ann", "jti-1", DateTime.UtcNow.AddHours(1), "logout"), revoked.GetLastError());
                 Assert.True(revoked.IsAccessTokenRevoked(conn, "jti-1"));
                 Assert.True(clients.DeleteOidcClient(conn, client), clients.GetLastError());
+            }
+        }
+        [Fact]
+        public void FederationPolicyReadsTheUsersPoliciesFromTheDatabase()
+        {
+            using (var conn = Open())
+            {
+                var (partner, user, _) = Seed(conn);
+                var app = new TablePartnerSSOApps { PartnerId = partner.Id, SSOAppName = "Wiki", SSOAppType = 1, SSOSPIssuer = "https://wiki.example" };
+                var apps = new InterfacePartnerSsoApps();
+                Assert.True(apps.AddPartnerSsoCustomApp(conn, app), apps.GetLastError());
+                Assert.True(app.SSOAppId > 0);
+                var policy = new TablePartnerSSOAppsPolicies { PartnerId = partner.Id, AppPolicyName = "office", IPWhiteListPrefix = "10.1.0.0/16", PartnerUserIdentityType = (short)PolicyViolationEnforcementEnum.Enforce };
+                var policies = new InterfacePartnerSsoAppsPolicies();
+                Assert.True(policies.InsertPartnerSsoAppsPolicies(conn, policy), policies.GetLastError());
+                var role = new TablePartnerSSORoles { PartnerId = partner.Id, Name = "staff", Description = "Staff" };
+                var roles = new InterfacePartnerSsoRoles();
+                Assert.True(roles.InsertPartnerSsoRoles(conn, role), roles.GetLastError());
+                new TablePartnerSSOAppsPoliciesApps { PartnerId = partner.Id, SSOAppId = app.SSOAppId, SSOAppsPoliciesId = policy.Id }.Add(conn);
+                new TablePartnerSSORolesUsers { PartnerId = partner.Id, PartnerUserId = user.Id, RoleId = role.Id }.Add(conn);
+                new TablePartnerUserSSO { PartnerId = partner.Id, PartnerGroupId = role.Id, AppPolicyId = policy.Id }.Add(conn);
+
+                var inside = new FederationPolicyDecision(conn, user, app.SSOAppId, "10.1.2.3");
+                Assert.True(inside.Evaluate(FederationInitiator.SP));
+                Assert.Equal(1, inside.Result.Summary.ValidPolicies);
+                var outside = new FederationPolicyDecision(conn, user, app.SSOAppId, "192.0.2.1");
+                Assert.False(outside.Evaluate(FederationInitiator.SP));
             }
         }
 }
