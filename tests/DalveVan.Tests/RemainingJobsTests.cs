@@ -228,5 +228,61 @@ namespace DalveVan.Tests
                 Assert.False(outside.Evaluate(FederationInitiator.SP));
             }
         }
+        [Fact]
+        public void DashboardItemsAndTrueUpReportCountTheSeededData()
+        {
+            TablePartner partner;
+            TablePartnerUser user;
+            using (var conn = Open())
+            {
+                (partner, user, _) = Seed(conn, (int)DeviceTypesEnum.FIDO);
+                Seed(conn, (int)DeviceTypesEnum.FIDO); // another partner's rows stay out of the counts
+            }
+            var api = new AuthServerApi();
+            api.WriteAuditRecord(Constants.AuditAction.OTPValidation, Constants.AuditResultCode.Success, Constants.AuditSeverity.Success, Constants.AuditType.ServerAuth, "ok", partner.Id, user.Id);
+            api.WriteAuditRecord(Constants.AuditAction.OTPValidation, Constants.AuditResultCode.PartnerUserLoginFailed, Constants.AuditSeverity.ActionRequired, Constants.AuditType.ServerAuth, "bad", partner.Id, user.Id);
+
+            var factory = new DalveVan.Services.Dashboard.DashboardItemFactory();
+            var rows = Constants.DashboardItem.All.ToDictionary(item => item.Id, item =>
+                Assert.Single(factory.Rules, r => r.Applies(item)).GetDataSet(partner.Id, "UTC", DateTime.Today.AddDays(-40), DateTime.Today.AddDays(1)).Tables[0]);
+            Assert.Equal(new object[] { 1, 1, 2 }, rows[1].Rows[0].ItemArray.Take(3));
+            Assert.Equal(1, rows[2].Rows[0]["ActionRequiredThisWeekCount"]);
+            Assert.Equal(1, rows[3].Rows[0]["FidoTokenCount"]);
+            Assert.Equal(1, rows[4].Rows[0]["EnabledPartnerUserCountThisWeek"]);
+            foreach (var id in new[] { 5, 6, 7, 8 })
+                Assert.Equal(2, rows[id].Rows.Cast<System.Data.DataRow>().Sum(r => Convert.ToInt32(r["Count"])));
+
+            var report = new DalveVan.Services.TrueUpReport.TrueUpReportService().GenerateReportData(partner.Id, partner.PartnerName, 0, DateTime.Today.AddMonths(3),
+                new Models.TrueUpReportSettings(true, true, true, true, false, false, false, false, false, true, 2m));
+            Assert.Contains(user.LoginName + ", 4", report.Content);
+            Assert.Equal(report.Content.Length, report.ContentLength);
+        }
+        [Fact]
+        public void DirectorySyncAddsNewUsersAndUpdatesKnownOnes()
+        {
+            using (var conn = Open())
+            {
+                var (partner, user, _) = Seed(conn);
+                var api = new AuthServerApi();
+                var directory = new[]
+                {
+                    new AuthServerApi.SyncDirectoryUser { Username = user.LoginName, GivenName = "Anna", MobileNumber = "(202) 555-0143" },
+                    new AuthServerApi.SyncDirectoryUser { Username = "bob", GivenName = "Bob", SirName = "Ray", Email = "bob@example.com", MobileNumber = "202-555-0199" },
+                    new AuthServerApi.SyncDirectoryUser { Username = "NULL", GivenName = "Nobody" },
+                };
+                Assert.True(api.SyncDirectory(conn, partner, directory, 1, true), api.ErrorMsg);
+
+                var users = new InterfacePartnerUser();
+                var ann = users.FindPartnerUser(conn, partner.Id, user.LoginName);
+                Assert.Equal("Anna", ann.FirstName);
+                Assert.Equal("Lee", ann.LastName);
+                Assert.Equal("+12025550143", ann.CellPhone);
+                var bob = users.FindPartnerUser(conn, partner.Id, "bob");
+                Assert.Equal("bob@example.com", bob.Email);
+                Assert.Equal("+12025550199", bob.CellPhone);
+                Assert.NotEqual(string.Empty, bob.LoginPassword);
+                Assert.Null(users.FindPartnerUser(conn, partner.Id, "NULL"));
+            }
+        }
 }
 }
