@@ -284,5 +284,44 @@ namespace DalveVan.Tests
                 Assert.Null(users.FindPartnerUser(conn, partner.Id, "NULL"));
             }
         }
+        [Fact]
+        public void LicenceWrittenByTheGeneratorWithATestKeyIsStillRefused()
+        {
+            var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dalvevan-gen-" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(dir);
+            try
+            {
+                using (var rsa = new System.Security.Cryptography.RSACryptoServiceProvider(2048))
+                {
+                    var generator = new MfaServerLicenseGenerator(rsa.ExportParameters(true), rsa.ExportParameters(false));
+                    var data = new LicenseUserData { Product = new Product(100, 50, false, new string[0]) { Edition = "Enterprise" }, Licensing = new Licensing { IssueDate = DateTime.UtcNow, ExpirationDate = DateTime.UtcNow.AddYears(1) } };
+                    Assert.True(generator.CreateEnterpriseLicense(data, System.IO.Path.Combine(dir, "site.lic"), LicenseVersion.V2_Json, LicenseFormat.PelreZa), generator.LastError);
+                    Assert.False(generator.CreateEnterpriseLicense(data, System.IO.Path.Combine(dir, "v1.lic"), LicenseVersion.V1_CommaSeparated, LicenseFormat.PelreZa));
+                }
+                Assert.Contains("\"MaxUsers\":50", System.IO.File.ReadAllText(System.IO.Path.Combine(dir, "site.lic")).Replace(" ", ""));
+                var license = new MfaServerLicense(new MfaServerLicenseSettings { MfaServerLicenseFilePath = dir, MfaServerLicenseFileName = "site.lic" });
+                Assert.False(license.ReadLicenseFile());
+                Assert.NotEqual(50, license.MaxUsers);
+            }
+            finally
+            {
+                System.IO.Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void DropDownListsAreFilledAndSelected()
+        {
+            var list = new System.Web.UI.WebControls.DropDownList();
+            list.PopulateOneTimePasscodeType();
+            Assert.Equal(Constants.OneTimePasscodeType.All.Count(), list.Items.Count);
+            Assert.Equal(Constants.OneTimePasscodeType.SMS.Id.ToString(), list.SelectedValue);
+            var zone = TimeZoneInfo.GetSystemTimeZones().Last().Id; // IANA ids under Mono on Linux
+            list.PopulateTimeZone(zone);
+            Assert.Equal(zone, list.SelectedValue);
+            list.PopulateAmPm(true);
+            Assert.Equal(2, list.Items.Count);
+            Assert.Equal(1, list.SelectedIndex);
+        }
 }
 }
