@@ -42,6 +42,7 @@ namespace DalveVan.Tests
                 Password = Port("STANDIN_SQL_PASSWORD", "StandIn#Pass1")
             };
             var database = ConfigurationManager.GetSection("appSecrets") is System.Collections.Specialized.NameValueCollection secrets ? secrets["Connection.Database"] : "MfaTest";
+            SqlConnection.ClearAllPools(); // tests outside the collection may have audited into the old database
             using (var master = new SqlConnection(builder.ConnectionString))
             {
                 master.Open();
@@ -61,7 +62,7 @@ namespace DalveVan.Tests
         }
     }
 
-    [CollectionDefinition("MfaDb")]
+    [CollectionDefinition("MfaDb", DisableParallelization = true)]
     public class MfaDbCollection : ICollectionFixture<MfaDatabase>
     {
     }

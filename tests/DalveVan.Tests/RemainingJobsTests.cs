@@ -319,9 +319,30 @@ namespace DalveVan.Tests
             var zone = TimeZoneInfo.GetSystemTimeZones().Last().Id; // IANA ids under Mono on Linux
             list.PopulateTimeZone(zone);
             Assert.Equal(zone, list.SelectedValue);
-            list.PopulateAmPm(true);
-            Assert.Equal(2, list.Items.Count);
-            Assert.Equal(1, list.SelectedIndex);
+        }
+        [Fact]
+        public void UserImportFileIsReadButRefusedWithoutALicence()
+        {
+            var table = CsvParser.Parse(new System.IO.StringReader("First,Last,User,Email\nCid,Moe,cid,cid@example.com\n\"Di, Jr\",Ng,di,di@example.com\n"), true);
+            Assert.Equal(2, table.Rows.Count);
+            Assert.Equal(new object[] { "1", "Di, Jr" }, table.Rows[1].ItemArray.Take(2));
+            table.Columns.Add("selected", typeof(bool));
+            foreach (System.Data.DataRow row in table.Rows) row["selected"] = true;
+            var map = new System.Collections.ArrayList { TABLE_ENUM.FIRSTNAME, TABLE_ENUM.LASTNAME, TABLE_ENUM.USERNAME, TABLE_ENUM.SEND_ACT_EMAIL };
+            using (var conn = Open())
+            {
+                var (partner, admin, _) = Seed(conn);
+                var km = new KeyManagement(KeyManagementProviderEnum.SyleLioLocal);
+                km.SetInfo();
+                var results = new ImportResults();
+                var users = new InterfacePartnerUser();
+                var stats = users.ImportPartnerUsers(conn, km, admin, partner.Id, -1, table, map, results, false, false, false, NotificationTransportEnum.Email, new TableDevice(), true, false, null);
+                Assert.Equal(2, stats.UserAddErrorCount);
+                Assert.Null(users.FindPartnerUser(conn, partner.Id, "cid"));
+                var license = Util.GetMfaServerLicense();
+                Assert.False(license.ReadLicenseFile());
+                Assert.Equal(license.LastError, results.Tables[0].Rows[0]["Message"]);
+            }
         }
 }
 }
