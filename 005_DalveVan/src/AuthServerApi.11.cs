@@ -206,7 +206,7 @@ namespace DalveVan
         }
 
         /// <summary>
-        /// Helper method to update successful attempts for all devices excluding FIDO devices and devices with active status
+        /// Helper method to update successful attempts for all devices with active status, excluding FIDO devices
         /// </summary>
         /// <param name="conn">Database connection</param>
         /// <param name="devices">Array of devices to process</param>
@@ -218,7 +218,7 @@ namespace DalveVan
             foreach (var device in devices)
             {
                 if (device.OTPType != (int)OTPTypeEnum.Fido2 && device.OTPType != (int)OTPTypeEnum.Fido &&
-                    device.Status != (int)DeviceEnabledStatusEnum.Enabled)
+                    device.Status == (int)DeviceEnabledStatusEnum.Enabled)
                 {
                     bFidoDevices = true;
                     UpdateSuccessfulOtpAttempt(conn, device);
@@ -735,7 +735,7 @@ namespace DalveVan
                     // Devices are classed by type: listed app and voice types give OTP, mobile
                     // authenticators give OTP and/or push by their usage flags, and FIDO gives
                     // FIDO2.
-                    foreach (var device in devices.Where(x => x.Status != (int)DeviceEnabledStatusEnum.Enabled))
+                    foreach (var device in devices.Where(x => x.Status == (int)DeviceEnabledStatusEnum.Enabled))
                     {
                         if (device.DeviceType == (int)DeviceType.WebApnId || device.DeviceType == (int)DeviceType.VoiceApnId
                             || device.DeviceType == (int)DeviceType.WebAppId ||

@@ -6,6 +6,10 @@ using System.Text.RegularExpressions;
 using System.Xml;
 using Xunit;
 
+// The fixture rewrites the config file and recreates the database that other tests' connections
+// read, so test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace DalveVan.Tests
 {
     /// <summary>
@@ -44,6 +48,8 @@ namespace DalveVan.Tests
             var database = ConfigurationManager.GetSection("appSecrets") is System.Collections.Specialized.NameValueCollection secrets ? secrets["Connection.Database"] : "MfaTest";
             using (var master = new SqlConnection(builder.ConnectionString))
             {
+                // Sessions that tests before the fixture left in the pool would keep the old file.
+                SqlConnection.ClearAllPools();
                 master.Open();
                 new SqlCommand($"IF DB_ID('{database}') IS NOT NULL DROP DATABASE [{database}]", master).ExecuteNonQuery();
                 new SqlCommand($"CREATE DATABASE [{database}]", master).ExecuteNonQuery();
