@@ -6,7 +6,8 @@ using System.Text.RegularExpressions;
 using System.Xml;
 using Xunit;
 
-// The tests share one test config and one database: they run one after another.
+// The fixture rewrites the config file and recreates the database that other tests' connections
+// read, so test classes run one after another.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace DalveVan.Tests
@@ -48,6 +49,8 @@ namespace DalveVan.Tests
             SqlConnection.ClearAllPools(); // tests outside the collection may have audited into the old database
             using (var master = new SqlConnection(builder.ConnectionString))
             {
+                // Sessions that tests before the fixture left in the pool would keep the old file.
+                SqlConnection.ClearAllPools();
                 master.Open();
                 new SqlCommand($"IF DB_ID('{database}') IS NOT NULL DROP DATABASE [{database}]", master).ExecuteNonQuery();
                 new SqlCommand($"CREATE DATABASE [{database}]", master).ExecuteNonQuery();
