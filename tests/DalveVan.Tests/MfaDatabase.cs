@@ -49,8 +49,6 @@ namespace DalveVan.Tests
             SqlConnection.ClearAllPools(); // tests outside the collection may have audited into the old database
             using (var master = new SqlConnection(builder.ConnectionString))
             {
-                // Sessions that tests before the fixture left in the pool would keep the old file.
-                SqlConnection.ClearAllPools();
                 master.Open();
                 new SqlCommand($"IF DB_ID('{database}') IS NOT NULL DROP DATABASE [{database}]", master).ExecuteNonQuery();
                 new SqlCommand($"CREATE DATABASE [{database}]", master).ExecuteNonQuery();
@@ -68,7 +66,7 @@ namespace DalveVan.Tests
         }
     }
 
-    [CollectionDefinition("MfaDb", DisableParallelization = true)]
+    [CollectionDefinition("MfaDb")]
     public class MfaDbCollection : ICollectionFixture<MfaDatabase>
     {
     }
