@@ -116,7 +116,8 @@ partial class Session
     void BeginTran(TokenWriter w)
     {
         if (tranCount++ > 0) return;
-        Catalog.Run(conn, "BEGIN IMMEDIATE");
+        // Deferred, as SQL Server's BEGIN TRAN takes no lock until a statement does: another connection may still write meanwhile.
+        Catalog.Run(conn, "BEGIN");
         tranId = Interlocked.Increment(ref tranSeq);
         w.EnvChangeBin(8, BitConverter.GetBytes(tranId), Array.Empty<byte>());
     }

@@ -436,7 +436,9 @@ namespace DalveVan.Database
 
 	        szSQL = szSQL + " ORDER BY Id";
 
-	        return tablePartnerUserAudit.Get(szSQL, partnerId);
+	        // No row read leaves Id 0: null then tells the caller that nothing is pending.
+	        tablePartnerUserAudit.Get(szSQL, partnerId);
+	        return tablePartnerUserAudit.Id > 0 ? tablePartnerUserAudit : null;
         }
 
         /// <summary>
