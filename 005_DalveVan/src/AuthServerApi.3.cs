@@ -508,7 +508,8 @@ namespace DalveVan
             InterfaceDevice ifDevice = new InterfaceDevice();
             // The lookup is scoped to the partner id, so another partner's device is reported as
             // not found.
-            TableDevice device = ifDevice.FindDeviceByUniqueIdentifier(conn, iPartnerID, uniqueId);
+            TableDevice device = ifDevice.FindDeviceByUniqueIdentifier(conn, -1, uniqueId);
+            if (device != null && device.PartnerId != iPartnerID) device = null;
 
             if (device != null)
             {

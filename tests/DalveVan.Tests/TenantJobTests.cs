@@ -8,9 +8,6 @@ using DalveVan.Enums;
 using DalveVan.Models;
 using Xunit;
 
-// Other classes write audit records to the same database through the config; none may run while
-// the MfaDb fixture drops and remakes it.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace DalveVan.Tests
 {
