@@ -64,7 +64,7 @@ namespace DalveVan
 				       {
 					       SessionOptions =
 					       {
-						       SecureSocketLayer = true,
+						       SecureSocketLayer = ldapUseTls,
 						       ProtocolVersion = 3
 					       },
 					       AuthType = AuthType.Basic
