@@ -6,11 +6,13 @@ cd "$(dirname "$0")"
 export MONO_IOMAP=all
 export STANDIN_SQL_PORT="${STANDIN_SQL_PORT:-14330}" STANDIN_SQL_DATA="${STANDIN_SQL_DATA:-/tmp/sqlstandin}"
 export STANDIN_API_PORT="${STANDIN_API_PORT:-15080}"
+export STANDIN_KMS_PORT="${STANDIN_KMS_PORT:-15090}"
 export APISERVER_STANDIN_URL="${APISERVER_STANDIN_URL:-http://127.0.0.1:$STANDIN_API_PORT/}"
-trap 'stubs/SqlServerStandIn/run.sh stop; stubs/ApiServerStandIn/run.sh stop; stubs/SmtpStandIn/run.sh stop; bash stubs/TwilioStandIn/run.sh --stop' EXIT
+trap 'stubs/SqlServerStandIn/run.sh stop; stubs/ApiServerStandIn/run.sh stop; stubs/SmtpStandIn/run.sh stop; stubs/KmsStandIn/run.sh stop; bash stubs/TwilioStandIn/run.sh --stop' EXIT
 stubs/SqlServerStandIn/run.sh start
 stubs/ApiServerStandIn/run.sh start
 stubs/SmtpStandIn/run.sh start
+stubs/KmsStandIn/run.sh start
 stubs/SmtpStandIn/run.sh trust
 bash stubs/TwilioStandIn/run.sh --system
 stubs/SqlServerStandIn/run.sh trust

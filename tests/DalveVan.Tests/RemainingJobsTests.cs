@@ -152,6 +152,37 @@ namespace DalveVan.Tests
         }
 
         [Fact]
+        public void SamlCacheProviderBuildsTheConfiguredSqlServerCacheOnce()
+        {
+            SamlSessionCacheProvider.Reset();
+            Assert.Equal(SamlSessionCacheProvider.SqlServerProvider, SamlSessionCacheProvider.CurrentProviderName);
+            var cache = Assert.IsType<SqlServerSamlSessionCache>(SamlSessionCacheProvider.Instance);
+            Assert.Same(cache, SamlSessionCacheProvider.Instance);
+            var index = "_p" + Guid.NewGuid().ToString("N");
+            Assert.True(cache.AddSession(new SamlSessionInfo { SessionIndex = index, UserId = index, SpEntityId = "https://sp.example", NameId = index }), cache.GetLastError());
+            // app.config's SamlCache.SessionExpirationHours is 2 (the default is 8).
+            Assert.InRange(cache.GetSession(index).ExpiresAt, DateTime.UtcNow.AddHours(1.9), DateTime.UtcNow.AddHours(2.1));
+            SamlSessionCacheProvider.SetInstance(null);
+            Assert.Null(SamlSessionCacheProvider.Instance);
+            SamlSessionCacheProvider.Reset();
+        }
+
+        [Fact]
+        public void OidcSessionCacheTracksParticipantsForBackChannelLogout()
+        {
+            var sid = Guid.NewGuid().ToString("N");
+            Assert.False(OidcSessionCache.AddParticipant(new OidcSessionParticipant { SessionId = sid }));
+            Assert.True(OidcSessionCache.AddParticipant(new OidcSessionParticipant { SessionId = sid, ClientId = "a", Subject = "s" + sid, BackchannelLogoutUri = "https://a/bcl" }));
+            Assert.True(OidcSessionCache.AddParticipant(new OidcSessionParticipant { SessionId = sid, ClientId = "b", Subject = "s" + sid, ExpiresAt = DateTime.UtcNow.AddSeconds(-1) }));
+            Assert.Equal("https://a/bcl", Assert.Single(OidcSessionCache.GetParticipants(sid)).BackchannelLogoutUri);
+            Assert.Equal(new[] { sid }, OidcSessionCache.GetSessionIdsByUser("s" + sid));
+            Assert.Equal(1, OidcSessionCache.ForceCleanup());
+            Assert.Equal(1, OidcSessionCache.RemoveSessionsByUser("s" + sid));
+            Assert.Empty(OidcSessionCache.GetParticipants(sid));
+            Assert.Empty(OidcSessionCache.GetSessionIdsByUser("s" + sid));
+        }
+
+        [Fact]
         public void OidcClientFromMetadataAndItsCodesTokensConsentsAndRevocations()
         {
             var meta = OidcClientMetadataImporter.Parse("{\"client_id\":\" app1 \",\"client_name\":\"App\",\"redirect_uris\":[\"https://rp/cb\",\"https://rp/cb\"],\"scope\":\"openid email,profile\",\"token_endpoint_auth_method\":\"none\",\"extra\":1}");
