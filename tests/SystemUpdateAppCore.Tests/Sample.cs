@@ -6,6 +6,10 @@ using ConfigurationManagementLib;
 using SystemUpdateAppCore.Models;
 using SystemUpdateAppCore.Services;
 
+// Tests that show forms answer them through timers that look at every open form, and Mono's
+// WinForms does not run two message loops at once: the test classes run one after another.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace SystemUpdateAppCore.Tests
 {
     /// <summary>Sample installations in a temp folder, and the logger and dialogs the operations talk to.</summary>
