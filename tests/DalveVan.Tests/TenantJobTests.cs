@@ -161,6 +161,26 @@ namespace DalveVan.Tests
             }
         }
 
+        // Directory login (type 2) against Debian's slapd, started by test.sh with directory.ldif.
+        [Fact]
+        public void LdapLoginBindsAsTheDirectoryUser()
+        {
+            using (var conn = Open())
+            {
+                var partner = Tenant(conn, "ldap");
+                User(conn, partner, "lena");
+                Settings(conn, partner, s => { s.DirectoryAuthType = 2; s.DirectoryAuthEndPoint = "127.0.0.1:" + (Environment.GetEnvironmentVariable("STANDIN_LDAP_PORT") ?? "3890"); });
+                var api = new AuthServerApi();
+
+                Assert.Equal("lena", api.ValidateUser(conn, partner, "lena", "Ldap#Pass1", true, LoginUserTypeEnum.LoginByUser, true).LoginName);
+                Assert.Null(api.ValidateUser(conn, partner, "lena", Pin, true, LoginUserTypeEnum.LoginByUser, true));
+                string message = "";
+                int code = 0;
+                Assert.False(Util.AuthenticateLdapUser("127.0.0.1:1", "lena", "Ldap#Pass1", ref message, ref code));
+                Assert.Equal(-1, code);
+            }
+        }
+
         private static string MailDir => Path.Combine(Environment.GetEnvironmentVariable("STANDIN_SMTP_DATA") ?? "/tmp/smtpstandin", "mail");
 
         [Fact]
