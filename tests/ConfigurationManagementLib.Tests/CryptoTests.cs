@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using Xunit;
 using static ConfigurationManagementLib.KeyManagement;
@@ -14,6 +15,9 @@ namespace ConfigurationManagementLib.Tests
         private static string Pfx(string dir)
         {
             var rsa = new RSACryptoServiceProvider(1024);
+            // Mono drops a PFX's private key when one of its numbers begins with a zero byte: such keys are made again.
+            for (var p = rsa.ExportParameters(true); new[] { p.D, p.DP, p.DQ, p.InverseQ }.Any(n => n[0] == 0); p = rsa.ExportParameters(true))
+                rsa = new RSACryptoServiceProvider(1024);
             var builder = new Mono.Security.X509.X509CertificateBuilder(3)
             {
                 SerialNumber = new byte[] { 1 }, IssuerName = "CN=Test", SubjectName = "CN=Test",
