@@ -109,28 +109,28 @@ public class KeyManagement
 
     public byte[] RemoteEncVariableStringData(string data)
     {
-        var asciiString = new ASCIIEncoding();
+        var asciiString = new UTF8Encoding();
         var asciiData = asciiString.GetBytes(data);
         return RemoteEncVariableData(asciiData);
     }
 
     public byte[] LocalEncVariableStringData(string data)
     {
-        var asciiString = new ASCIIEncoding();
+        var asciiString = new UTF8Encoding();
         var asciiData = asciiString.GetBytes(data);
         return LocalEncVariableData(asciiData);
     }
 
     public string RemoteEncVariableStringDataToBase64(string data)
     {
-        var asciiString = new ASCIIEncoding();
+        var asciiString = new UTF8Encoding();
         var asciiData = asciiString.GetBytes(data);
         return Convert.ToBase64String(RemoteEncVariableData(asciiData));
     }
 
     public string LocalEncVariableStringDataToBase64(string data)
     {
-        var asciiString = new ASCIIEncoding();
+        var asciiString = new UTF8Encoding();
         var asciiData = asciiString.GetBytes(data);
         return Convert.ToBase64String(LocalEncVariableData(asciiData));
     }

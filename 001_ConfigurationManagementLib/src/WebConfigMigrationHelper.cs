@@ -473,9 +473,8 @@ namespace ConfigurationManagementLib
 
                     // Backup the existing appsettings.json file
                     WriteLogInfo($">>> Copying backup of {appSettingsPath} to {appSettingsPath}-bkup");
-                    // File.Copy without overwrite throws when a -bkup file already exists. The
-                    // catch then returns false, and the original file is never rewritten.
-                    File.Copy(appSettingsPath, appSettingsPath + "-bkup");
+                    // A -bkup file left by an earlier run is overwritten.
+                    File.Copy(appSettingsPath, appSettingsPath + "-bkup", true);
 
                     // Save the new JSON file
                     using (StreamWriter sw = new StreamWriter(appSettingsPath))
@@ -1181,9 +1180,10 @@ namespace ConfigurationManagementLib
                 
                 // Do the appsettings file, it may or may not exist.
                 WriteLogInfo("Updating appsettings file.");
-                // The JSON file is looked up under the current production folder. A false result
-                // is logged inside the call and does not stop the web.config steps.
-                CreateNewAppSettingsJson(currentProductionFolder, preview);
+                // The JSON file is looked up under the folder being migrated to (the current
+                // production folder in place). A false result is logged inside the call and does
+                // not stop the web.config steps.
+                CreateNewAppSettingsJson(_upgradeType == MigrationType.InPlace ? currentProductionFolder : newProductionFolder, preview);
                 
                 // Preview returns before any backup or save. The JSON step above has already
                 // applied the same preview rule.
@@ -1196,9 +1196,8 @@ namespace ConfigurationManagementLib
                 // When not in preview mode we save our changes to the 'MfaServer/web.config'.
                 // Set a a copy of the current 'Server/web.config' file as a backup before migrating.
                 WriteLogInfo("Copying backup of " + _targetMfaWebConfigPath + " to " + _targetMfaWebConfigPath + "-bkup");
-                // File.Copy without overwrite throws when a -bkup file remains from an earlier
-                // run. The catch then returns false, and the target is not saved.
-                File.Copy(_targetMfaWebConfigPath, _targetMfaWebConfigPath + "-bkup");
+                // A -bkup file remaining from an earlier run is overwritten.
+                File.Copy(_targetMfaWebConfigPath, _targetMfaWebConfigPath + "-bkup", true);
                 // Create a new 'MFAServer/web.config' file.
                 WriteLogInfo("Saving changes to " + _targetMfaWebConfigPath + "....");
                 WriteLogInfo(" Saving changes to " + _targetMfaWebConfigPath + ". DONE");
@@ -1212,7 +1211,7 @@ namespace ConfigurationManagementLib
                     WriteLogInfo("Copying backup of  " + _targetSaml2WebConfigPath +  " to " + _targetSaml2WebConfigPath + "-bkup");
                     // Taken only when a Saml2 target was loaded, with the same backup-before-save
                     // rule as the MfaServer file.
-                    File.Copy(_targetSaml2WebConfigPath, _targetSaml2WebConfigPath + "-bkup");
+                    File.Copy(_targetSaml2WebConfigPath, _targetSaml2WebConfigPath + "-bkup", true);
                     // Secondly we will save the current with our updates to the new 'Saml2IdP/web.config' file.
                     WriteLogInfo("Saving changes to " + _targetSaml2WebConfigPath + "....");
                     this._newSaml2Document.Save(_targetSaml2WebConfigPath ?? "");

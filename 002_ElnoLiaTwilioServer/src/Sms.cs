@@ -137,6 +137,7 @@ namespace ElnoLia.TwilioServer {
         FromState = Source["FromState"],
         FromZip = Source["FromZip"],
         SmsSid = Source["SmsSid"],
+        SmsMessageSid = Source["SmsMessageSid"],
         To = Source["To"],
         ToCity = Source["ToCity"],
         ToCountry = Source["ToCountry"],

@@ -1167,7 +1167,7 @@ namespace ElnoLia.TwilioServer
             bool first = true ;
             foreach (NameOperatorValue condition in parameters.AllValues)
             {
-                url += (first ? "?" : "&") + condition.Name + LogicalOperator.OperatorValue(condition.Operator) + condition.Value;
+                url += (first ? "?" : "&") + condition.Name + LogicalOperator.OperatorValue(condition.Operator) + HttpUtility.UrlEncode(condition.Value);
                 first = false;
             }
 

@@ -262,6 +262,9 @@ namespace SystemUpdateAppCore
             // displayed text of sensitive keys without altering the stored value.
             gridView.CellValueChanged += GridView_CellValueChanged;
             gridView.CellFormatting += GridView_CellFormatting;
+            // Under Mono the grid makes its columns again when its handle is made, so they are
+            // configured each time binding completes.
+            gridView.DataBindingComplete += (s, e) => ConfigureGridColumns(gridView);
 
             // The Fill grid is added before the Top panel on purpose. WinForms docks controls in
             // reverse z-order, so the panel, added last, takes the top strip first and the grid

@@ -87,7 +87,7 @@ public partial class FrmMain : Form
         // Set STA thread state on the UI thread to ensure proper initialization.
         // Mono throws on a running thread even when it is already STA ([STAThread] on Main).
         if (System.Threading.Thread.CurrentThread.GetApartmentState() != System.Threading.ApartmentState.STA)
-        System.Threading.Thread.CurrentThread.SetApartmentState(System.Threading.ApartmentState.STA);
+            System.Threading.Thread.CurrentThread.SetApartmentState(System.Threading.ApartmentState.STA);
 
         _args = args;
         // User painting, with all painting done in WM_PAINT into an off-screen buffer, draws the
@@ -106,7 +106,7 @@ public partial class FrmMain : Form
         if (!WinFormsCompat.IsMono)
             HookDpiChanged();
         void HookDpiChanged() =>
-        DpiChanged += FrmMain_DpiChanged;
+            DpiChanged += FrmMain_DpiChanged;
         Move += FrmMain_Move;
         Resize += FrmMain_Resize;
     }
@@ -930,7 +930,7 @@ public partial class FrmMain : Form
             // UseShellExecute must be true to open a document or URL with its associated
             // application. .NET Core and later default it to false, which would try to run the
             // file as an executable.
-            System.Diagnostics.Process.Start(processInfo);
+            WinFormsCompat.StartShell(processInfo);
             
             _logger?.LogInfo($"Successfully opened {displayName} ({fileType} format)");
         }
@@ -961,7 +961,7 @@ public partial class FrmMain : Form
                 UseShellExecute = true
             };
             
-            System.Diagnostics.Process.Start(processInfo);
+            WinFormsCompat.StartShell(processInfo);
             
             _logger?.LogInfo($"Opened {displayName} in browser");
         }

@@ -91,7 +91,7 @@ namespace SystemUpdateAppCore
       if (!WinFormsCompat.IsMono)
         HookDpiChanged();
       void HookDpiChanged() =>
-      DpiChanged += Dialog_DpiChanged;
+        DpiChanged += Dialog_DpiChanged;
       // Folder is selected before the CheckedChanged handlers are attached, so no handler fires
       // here and UpdateSourceInputUi is called once by hand to put the form into folder mode.
       radioButtonFolder.Checked = true;

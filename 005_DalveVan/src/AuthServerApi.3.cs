@@ -509,7 +509,10 @@ namespace DalveVan
             // The lookup is scoped to the partner id, so another partner's device is reported as
             // not found.
             TableDevice device = ifDevice.FindDeviceByUniqueIdentifier(conn, -1, uniqueId);
-            if (device != null && device.PartnerId != iPartnerID) device = null;
+            if (device != null && device.PartnerId != iPartnerID)
+            {
+                device = null;
+            }
 
             if (device != null)
             {

@@ -1,7 +1,7 @@
 // SqlServerStandIn: a stand-in for SQL Server, used for tests and tries. It is NOT part of the product.
 // It speaks TDS 7.4 (the SQL Server wire protocol: PRELOGIN, TLS, LOGIN7, SQL batches, RPC, transactions,
-// MARS, attention) on 127.0.0.1 and keeps each database as a SQLite file, running the T-SQL it gets
-// rewritten for SQLite (see Sql.cs).
+// attention; MARS only with STANDIN_SQL_MARS=1) on 127.0.0.1 and keeps each database as a SQLite file,
+// running the T-SQL it gets rewritten for SQLite (see TSql.cs).
 // Settings (command line wins over environment):
 //   --port N       / STANDIN_SQL_PORT      (default 14330)
 //   --data DIR     / STANDIN_SQL_DATA      (default /tmp/sqlstandin): <db>.db files, standin.crt/.key

@@ -36,7 +36,7 @@ namespace ConfigurationManagementLib.Tests
         {
             var km = new KeyManagement(KeyManagementProviderEnum.SyleLioLocal, Sample.Iv, Sample.Key, "AB");
 
-            Assert.Equal("s3cret value", km.LocalDecVariableStringFromBase64(km.LocalEncVariableStringDataToBase64("s3cret value")));
+            Assert.Equal("Grüße-Straße-2024", km.LocalDecVariableStringFromBase64(km.LocalEncVariableStringDataToBase64("Grüße-Straße-2024")));
             var master = OathAuthenticationApi.CreateMasterKey(km);
             var plain = OathAuthenticationApi.GetData(km, master);
             Assert.Equal(40, plain.Length);

@@ -19,7 +19,7 @@ namespace ConfigurationManagementLib.Tests
             var current = Sample.Installation(Sample.Config(Settings, Sample.Secrets).Replace("</configuration>",
                 "<system.net><mailSettings><smtp><network host='mail.example'/></smtp></mailSettings></system.net></configuration>"));
             var target = Sample.Installation(Sample.Config("<add key='Site.Name' value='Default'/>", "<add key='Connection.Database' value=''/>")
-                .Replace("</configuration>", "<system.net><mailSettings><smtp/></mailSettings></system.net></configuration>"));
+                .Replace("</configuration>", "<system.net><mailSettings><smtp/></mailSettings></system.net></configuration>"), Sample.Json);
 
             Assert.True(new WebConfigMigrationHelper().SyncProductionInstallationConfigFilesToNewInstallationConfigFiles(
                 MigrationType.NewInstallation, current, target, false));
@@ -37,6 +37,8 @@ namespace ConfigurationManagementLib.Tests
                 Assert.True(File.Exists(file + "-bkup"));
             }
             Assert.Equal("mail.example", Sample.Value(Path.Combine(target, "MfaServer", "web.config"), "//smtp/network/@host"));
+            Assert.Equal("data source=db1;initial catalog=AuthDb;uid=sa;pwd=pw",
+                (string)JObject.Parse(File.ReadAllText(Path.Combine(target, "ApiServer", "appsettings.json")))["ConnectionStrings"]["MFA"]);
         }
 
         [Fact]

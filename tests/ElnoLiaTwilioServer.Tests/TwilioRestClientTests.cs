@@ -20,7 +20,7 @@ namespace ElnoLiaTwilioServer.Tests
 
         static readonly Random Numbers = new Random();
 
-        static string NewNumber() => "555" + Numbers.Next(1000000, 9999999);
+        static string NewNumber() => "+1555" + Numbers.Next(1000000, 9999999);
 
         static string TwimlFile(string twiml)
         {

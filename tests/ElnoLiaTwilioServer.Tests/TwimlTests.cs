@@ -54,9 +54,9 @@ namespace ElnoLiaTwilioServer.Tests
         [Fact]
         public void InboundSmsIsLoadedFromTheQueryString()
         {
-            var request = new HttpRequest("", "http://localhost/sms", "SmsSid=SM123&AccountSid=AC1&From=%2B15551234567&To=%2B15557654321&Body=STOP&FromCity=Austin");
+            var request = new HttpRequest("", "http://localhost/sms", "SmsSid=SM123&SmsMessageSid=SM123&AccountSid=AC1&From=%2B15551234567&To=%2B15557654321&Body=STOP&FromCity=Austin");
             var values = SmsRequestValues.Load(request);
-            Assert.Equal("SM123", values.SmsSid);
+            Assert.Equal(("SM123", "SM123"), (values.SmsSid, values.SmsMessageSid));
             Assert.Equal("AC1", values.AccountSid);
             Assert.Equal("+15551234567", values.From);
             Assert.Equal("+15557654321", values.To);

@@ -51,8 +51,9 @@ namespace SystemUpdateAppCore.Tests
         {
             using (var viewer = new ConfigurationViewerDialog(_production, new WebConfigMigrationHelper()))
             {
-                viewer.CreateControl();
+                viewer.Show();
                 var grid = Grid(viewer);
+                Assert.True(grid.Columns["Config Key"].ReadOnly && !grid.Columns["Current Value"].ReadOnly && !grid.Columns["Scope"].Visible);
                 Assert.Equal("srv", Row(grid, "Connection.Server").Cells["Current Value"].Value);
                 Assert.Equal("***MASKED***", Row(grid, "System.Key").Cells["Current Value"].Value);
 

@@ -114,6 +114,20 @@ namespace SystemUpdateAppCore.Tests
         }
 
         [Fact]
+        public async Task SecondUpgradeOfTheSameInstallationReplacesTheBackups()
+        {
+            Package("INSERT INTO Setting (Name) VALUES ('a')");
+            Assert.True(await Run(), string.Join("\n", _log.Lines));
+            Package("INSERT INTO Setting (Name) VALUES ('b')");
+            await Task.Delay(1000); // the backup zip is named to the second
+
+            Assert.True(await Run(), string.Join("\n", _log.Lines));
+
+            Assert.Equal(2, Rows());
+            Assert.Contains("ApiServer.InternalBaseURL", File.ReadAllText(Path.Combine(_production, "MfaServer", "web.config-bkup")));
+        }
+
+        [Fact]
         public async Task FailingStatementRollsBackTheScriptAndIsReported()
         {
             Package("INSERT INTO Setting (Name) VALUES ('a')\nGO\nINSERT INTO Missing (Name) VALUES ('b')\n");

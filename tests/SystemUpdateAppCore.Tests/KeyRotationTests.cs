@@ -27,7 +27,7 @@ namespace SystemUpdateAppCore.Tests
                 File.WriteAllText(path, File.ReadAllText(path).Replace("value=\"u\"", $"value=\"{StandIn.Login}\"").Replace("value=\"p\"", $"value=\"{password}\"")
                     .Replace("value=\"k\"", $"value=\"{Key}\"").Replace("value=\"iv\"", $"value=\"{Iv}\"").Replace("value=\"s\"", "value=\"AB\""));
             }
-            StandIn.Scalar(_db, "INSERT INTO PartnerUser ([Login Password]) VALUES (@p0)", SystemKeyRotation.GetDefaultKeyManagementInfo(Iv, Key, "AB").LocalEncVariableStringDataToBase64("user pw"));
+            StandIn.Scalar(_db, "INSERT INTO PartnerUser ([Login Password]) VALUES (@p0)", SystemKeyRotation.GetDefaultKeyManagementInfo(Iv, Key, "AB").LocalEncVariableStringDataToBase64("Grüße-Straße-2024"));
             return root;
         }
 
@@ -50,7 +50,7 @@ namespace SystemUpdateAppCore.Tests
 
             Assert.NotEqual(Key, Secret(root, "System.Key"));
             var km = SystemKeyRotation.GetDefaultKeyManagementInfo(Secret(root, "System.IV"), Secret(root, "System.Key"), Secret(root, "System.Salt"));
-            Assert.Equal("user pw", km.LocalDecVariableStringFromBase64((string)StandIn.Scalar(_db, "SELECT [Login Password] FROM PartnerUser")));
+            Assert.Equal("Grüße-Straße-2024", km.LocalDecVariableStringFromBase64((string)StandIn.Scalar(_db, "SELECT [Login Password] FROM PartnerUser")));
         }
 
         [Fact]
@@ -61,7 +61,7 @@ namespace SystemUpdateAppCore.Tests
             Assert.False(await Run(root));
 
             Assert.Equal(Key, Secret(root, "System.Key"));
-            Assert.Equal("user pw", SystemKeyRotation.GetDefaultKeyManagementInfo(Iv, Key, "AB").LocalDecVariableStringFromBase64((string)StandIn.Scalar(_db, "SELECT [Login Password] FROM PartnerUser")));
+            Assert.Equal("Grüße-Straße-2024", SystemKeyRotation.GetDefaultKeyManagementInfo(Iv, Key, "AB").LocalDecVariableStringFromBase64((string)StandIn.Scalar(_db, "SELECT [Login Password] FROM PartnerUser")));
         }
     }
 }

@@ -30,7 +30,7 @@ namespace SystemUpdateAppCore.Properties
             set => this[nameof(LastOperation)] = value;
         }
 
-        [UserScopedSetting, DefaultSettingValue("False")]
+        [UserScopedSetting, DefaultSettingValue("True")]
         public bool PreviewModeEnabled
         {
             get => (bool)this[nameof(PreviewModeEnabled)];

@@ -11,12 +11,14 @@ namespace ElsaRix.Console
         }
 
         /// <summary>
-        /// Shows the prompt and returns the answer, or the default answer when it is empty.
+        /// Shows the prompt and returns the answer, or the default answer when it is empty. At the end
+        /// of input it answers "Q", as a user quits.
         /// </summary>
         public static string PromptForQuestion(string defaultAnswer, string prompt)
         {
             System.Console.Write(prompt + " ");
             var answer = System.Console.ReadLine();
+            if (answer == null) return "Q";
             return string.IsNullOrWhiteSpace(answer) ? defaultAnswer : answer.Trim();
         }
 
