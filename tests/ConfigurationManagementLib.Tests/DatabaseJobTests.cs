@@ -1,12 +1,12 @@
 using System;
+using System.Diagnostics;
 using System.IO;
-using System.Text;
 using Microsoft.Data.SqlClient;
 using Xunit;
 
 namespace ConfigurationManagementLib.Tests
 {
-    /// <summary>001's database jobs against the SQL Server stand-in (stubs/SqlServerStandIn, started by test.sh).</summary>
+    /// <summary>001's database jobs, and 007's key rotation on them, against the SQL Server stand-in (stubs/SqlServerStandIn, started by test.sh).</summary>
     public class DatabaseJobTests
     {
         private static string Env(string name, string fallback) => Environment.GetEnvironmentVariable(name) ?? fallback;
@@ -79,8 +79,9 @@ namespace ConfigurationManagementLib.Tests
             Assert.Equal("kept", Scalar(db, "SELECT Name FROM T"));
         }
 
+        /// <summary>007's key-rotation tool, run as a user runs it (as root), with its answers on standard input.</summary>
         [Fact]
-        public void RotatesKeysOfDatabaseAndWebConfigs()
+        public void KeyRotationToolRotatesKeysOfDatabaseAndWebConfigs()
         {
             var db = Database("CREATE TABLE Partner (Id INT IDENTITY(1,1) PRIMARY KEY, [Master Seed] NVARCHAR(128))\nGO\n"
                 + "CREATE TABLE PartnerUser (Id INT IDENTITY(1,1) PRIMARY KEY, [Login Password] NVARCHAR(175))\nGO\n"
@@ -88,15 +89,25 @@ namespace ConfigurationManagementLib.Tests
             var old = SystemKeyRotation.GetDefaultKeyManagementInfo(Sample.Iv, Sample.Key, "AB");
             const string secret = "3132333435363738393031323334353637383930", challenge = "0a0b0c0d0e0f101112131415161718191a1b1c1d";
             Scalar(db, "INSERT INTO Partner ([Master Seed]) VALUES (@p0)", OathAuthenticationApi.CreateMasterKey(old));
-            Scalar(db, "INSERT INTO PartnerUser ([Login Password]) VALUES (@p0)", old.LocalEncVariableStringDataToBase64("user pw"));
+            Scalar(db, "INSERT INTO PartnerUser ([Login Password]) VALUES (@p0)", old.LocalEncVariableStringDataToBase64("Grüße-Straße-2024"));
             Scalar(db, "INSERT INTO Device ([Secret Key], [Secret Key Challenge Server], [Secret Key Challenge Client]) VALUES (@p0, @p1, NULL)",
                 OathAuthenticationApi.SetData(old, secret), OathAuthenticationApi.SetData(old, challenge));
             var root = Sample.Installation(Sample.Config("", Sample.Secrets.Replace("'AuthDb'", $"'{db}'").Replace("'db1'", $"'{Server}'")
                 .Replace("'sa'", $"'{Login}'").Replace("'pw'", $"'{Password}'")));
-            var log = new StringBuilder();
+            var tool = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SystemConfigurationKeyRotationTool.exe") + "\"")
+            {
+                UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true
+            };
+            string output;
+            using (var process = Process.Start(tool))
+            {
+                process.StandardInput.Write(root + "\nROTATE\nYES\n");
+                process.StandardInput.Close();
+                output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+            }
 
-            Assert.True(new SystemKeyRotation { WriteFormattedLog = (m, l) => log.AppendLine(m) }
-                .RotateKeys(root, new WebConfigMigrationHelper()), log.ToString());
+            Assert.Contains("Rotation ended. Return code = True", output);
 
             string Setting(string site, string key) =>
                 Sample.Value(Path.Combine(root, site, "web.config"), $"/configuration/appSecrets/add[@key='{key}']/@value");
@@ -108,7 +119,7 @@ namespace ConfigurationManagementLib.Tests
                 Assert.Equal(keys, (Setting(site, "System.IV"), Setting(site, "System.Key"), Setting(site, "System.Salt")));
                 Assert.Equal((Sample.Iv, Sample.Key, "AB"), (Setting(site, "IGNORE_OLD.System.IV"), Setting(site, "IGNORE_OLD.System.Key"), Setting(site, "IGNORE_OLD.System.Salt")));
             }
-            Assert.Equal("user pw", km.LocalDecVariableStringFromBase64((string)Scalar(db, "SELECT [Login Password] FROM PartnerUser")));
+            Assert.Equal("Grüße-Straße-2024", km.LocalDecVariableStringFromBase64((string)Scalar(db, "SELECT [Login Password] FROM PartnerUser")));
             Assert.Equal(secret, OathAuthenticationApi.GetData(km, (string)Scalar(db, "SELECT [Secret Key] FROM Device")));
             Assert.Equal(challenge, OathAuthenticationApi.GetData(km, (string)Scalar(db, "SELECT [Secret Key Challenge Server] FROM Device")));
             Assert.Null(Scalar(db, "SELECT [Secret Key Challenge Client] FROM Device WHERE [Secret Key Challenge Client] IS NOT NULL"));
