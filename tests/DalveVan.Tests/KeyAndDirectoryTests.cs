@@ -26,8 +26,7 @@ namespace DalveVan.Tests
         [Fact]
         public void Pkcs11ProviderUnwrapsTheDataKeyOnSoftHsmToEncryptAndDecrypt()
         {
-            // Needs Debian's softhsm2 (apt-get install -y softhsm2); without it there is no token to use.
-            if (!File.Exists("/usr/lib/softhsm/libsofthsm2.so")) return;
+            // Needs Debian's softhsm2 (apt-get install -y softhsm2, as .ci/run does).
             // A token of this run in a temp folder, holding the AES key that wrapped app.config's Pkcs11.WrappedKey.
             var dir = Path.Combine(Path.GetTempPath(), "hsm" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(dir, "tokens"));

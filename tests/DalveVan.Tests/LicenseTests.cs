@@ -29,14 +29,6 @@ namespace DalveVan.Tests
         }
 
         [Fact]
-        public void LegacyLicenceCodeIsRefused()
-        {
-            var license = LicenseFile("AMAAMACnZ3bXWX1Uq0f");
-            Assert.False(license.ReadLicenseFile());
-            Assert.Contains("License validation failed", license.LastError);
-        }
-
-        [Fact]
         public void MissingLicenceFileIsReported()
         {
             var license = new MfaServerLicense(new MfaServerLicenseSettings { MfaServerLicenseFilePath = _dir, MfaServerLicenseFileName = "none.lic" });

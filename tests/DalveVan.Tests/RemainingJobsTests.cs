@@ -147,8 +147,22 @@ namespace DalveVan.Tests
             Assert.Null(cache.GetSession("_s1" + user));
             Assert.Equal(1, cache.RemoveSessionsByUser(user));
             Assert.Empty(cache.GetSessionsByUser(user));
-            Assert.True(cache.ForceCleanup() >= 0, cache.GetLastError());
+            // Cleanup removes the expired request id and session, and keeps the unexpired request id.
+            int Run(string sql)
+            {
+                using (var conn = Open())
+                using (var cmd = new System.Data.SqlClient.SqlCommand(sql, conn.SqlConn))
+                {
+                    cmd.Parameters.AddWithValue("@id", "_old" + user);
+                    cmd.Parameters.AddWithValue("@past", DateTime.UtcNow.AddHours(-1));
+                    return Convert.ToInt32(cmd.ExecuteScalar());
+                }
+            }
+            Run("INSERT INTO SamlRequestIds (RequestId, ExpiresAt) VALUES (@id, @past); INSERT INTO SamlSessions (SessionIndex, ExpiresAt) VALUES (@id, @past)");
+            Assert.True(cache.ForceCleanup() >= 2, cache.GetLastError());
             Assert.Null(cache.GetLastError());
+            Assert.Equal(0, Run("SELECT (SELECT COUNT(*) FROM SamlRequestIds WHERE RequestId = @id) + (SELECT COUNT(*) FROM SamlSessions WHERE SessionIndex = @id)"));
+            Assert.True(cache.ContainsRequestId(id));
         }
 
         [Fact]
