@@ -422,9 +422,10 @@ namespace DalveVan
                                     // the less aggressive ones dont need to worry about re-use in the window - and we
                                     // dont need to check the entire window for that case.
                                     if (dev.OTPType == (int)TokenTypeEnum.Hotp_Time ||
-                                        dev.OTPType == (int)TokenTypeEnum.Hotp_Time_Pin)
+                                        dev.OTPType == (int)TokenTypeEnum.Hotp_Time_Pin ||
+                                        dev.OTPType == (int)OTPTypeEnum.Soft4QRSha256 || dev.OTPType == (int)OTPTypeEnum.Soft4QRSha512)
                                     {
-                                        // Only these two types are checked against the used-code
+                                        // Only these types are checked against the used-code
                                         // table. A matching code already recorded for this counter
                                         // and serial number is refused.
                                         if (ipou.IsTimeOtpUsed(conn, counter.ToString(), dev.PrintedSerialNumber))

@@ -73,6 +73,12 @@ namespace DalveVan
 				keyManagement.SetInfo();
 			}
 
+            if (account.ProvisionDate == null)
+            {
+                LogPartnerAccountIdNotProvisioned(deviceId, partnerId, partnerUserId);
+                return null;
+            }
+
 			var partnerUserPassword = account.Password.ToString();
 
 			// SyleLioLocal decrypts in process, the listed providers decrypt through the remote
@@ -116,19 +122,11 @@ namespace DalveVan
 
 			partnerUserId = partnerUser.Id;
 
-			// A disabled user is refused even when the account has been provisioned, because the
-			// disabled check runs first.
 			if (partnerUser.DisabledDate != null)
 			{
                 LogPartnerUserAccountDisabled(partnerId, partnerUserId, AuditAction.ActivateSSOAccount);
                 return null;
 			}
-
-            if (account.ProvisionDate == null)
-            {
-                LogPartnerAccountIdNotProvisioned(deviceId, partnerId, partnerUserId);
-                return null;
-            }
 
             var interfacePartnerUserSso = new InterfacePartnerUserSso();
 

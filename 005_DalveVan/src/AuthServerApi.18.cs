@@ -101,11 +101,11 @@ namespace DalveVan
             {
                 case FindUserFilterTypeEnum.Name:
                     {
-                        strQuery += @" [Login Name] LIKE '" + safeQueryValue + @"' 
+                        strQuery += @" ([Login Name] LIKE '" + safeQueryValue + @"' 
                                 OR [First Name] LIKE '" + safeQueryValue + @"' 
                                 OR [Last Name] LIKE '" + safeQueryValue + @"' 
                                 OR [Email] LIKE '%" + safeQueryValue + @"' 
-                                OR [Cell Phone] LIKE '" + safeQueryValue + @"'";
+                                OR [Cell Phone] LIKE '" + safeQueryValue + @"')";
                         break;
                     }
                 case FindUserFilterTypeEnum.Email:

@@ -451,7 +451,7 @@ namespace DalveVan
 
         private bool ValidateClientIp(string partnerIpList)
         {
-            return Util.ValidateClientIp(partnerIpList, _callerIpAddress);
+            return Util.ValidateClientIp(partnerIpList, IpAddressData.ToString());
         }
 
         #endregion

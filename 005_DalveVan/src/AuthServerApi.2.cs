@@ -355,7 +355,7 @@ namespace DalveVan
 
             // keyManagement, suite, key, counter, challenge, pin, sessionInformation, timestamp;
             return oathAuthenticationApi.GenerateOcra(keyManagement,
-                string.Format("OCRA-1:HOTP-SHA1-{0}:QN10", device.OTPLength), // suite
+                string.Format("OCRA-1:HOTP-SHA1-{0}:QN10{1}", device.OTPLength, pin.IsNullOrEmpty() ? string.Empty : "-PSHA1"), // suite
                 secretKey, // key
                 string.Empty, // counter
                 challenge, // challenge

@@ -165,7 +165,8 @@ namespace DalveVan
 
                     string logline = "%1 | %2 | %3 | %4 | %5 | %6 | %7 | %8 | %9 | %10 ";
 
-                    logline = logline.Replace("%1", a.Date.ToString("yyyy-MM-dd HH:mm:ss.fff") ?? "");
+                    logline = logline.Replace("%10", a.PrintedSerialNumber.IsNullOrEmpty() ? "" : a.PrintedSerialNumber)
+                        .Replace("%1", a.Date.ToString("yyyy-MM-dd HH:mm:ss.fff") ?? "");
 
                     string userName = string.Empty;
                     // The system feed shows "System". A partner user is looked up only when
@@ -205,8 +206,7 @@ namespace DalveVan
                         .Replace("%6", GetSeverity(a.Severity))
                         .Replace("%7", a.IPv4.IsNullOrEmpty() ? "" : a.IPv4)
                         .Replace("%8", a.IPv6.IsNullOrEmpty() ? "" : a.IPv6)
-                        .Replace("%9", a.ApiKeyName.IsNullOrEmpty() ? "" : a.ApiKeyName)
-                        .Replace("%10", a.PrintedSerialNumber.IsNullOrEmpty() ? "" : a.PrintedSerialNumber);
+                        .Replace("%9", a.ApiKeyName.IsNullOrEmpty() ? "" : a.ApiKeyName);
 
 
                     returnItem = new EventLogSyncItem()

@@ -271,17 +271,19 @@ namespace DalveVan.Tests
             }
             var api = new AuthServerApi();
             api.WriteAuditRecord(Constants.AuditAction.OTPValidation, Constants.AuditResultCode.Success, Constants.AuditSeverity.Success, Constants.AuditType.ServerAuth, "ok", partner.Id, user.Id);
+            api.WriteAuditRecord(Constants.AuditAction.OTPValidation, Constants.AuditResultCode.Success, Constants.AuditSeverity.Success, Constants.AuditType.ServerAuth, "ok", partner.Id, user.Id);
             api.WriteAuditRecord(Constants.AuditAction.OTPValidation, Constants.AuditResultCode.PartnerUserLoginFailed, Constants.AuditSeverity.ActionRequired, Constants.AuditType.ServerAuth, "bad", partner.Id, user.Id);
 
             var factory = new DalveVan.Services.Dashboard.DashboardItemFactory();
             var rows = Constants.DashboardItem.All.ToDictionary(item => item.Id, item =>
                 Assert.Single(factory.Rules, r => r.Applies(item)).GetDataSet(partner.Id, "UTC", DateTime.Today.AddDays(-40), DateTime.Today.AddDays(1)).Tables[0]);
-            Assert.Equal(new object[] { 1, 1, 2 }, rows[1].Rows[0].ItemArray.Take(3));
+            Assert.Equal(new object[] { 2, 1, 3 }, rows[1].Rows[0].ItemArray.Take(3));
             Assert.Equal(1, rows[2].Rows[0]["ActionRequiredThisWeekCount"]);
             Assert.Equal(1, rows[3].Rows[0]["FidoTokenCount"]);
             Assert.Equal(1, rows[4].Rows[0]["EnabledPartnerUserCountThisWeek"]);
+            int Count(int id, string type) => rows[id].Rows.Cast<System.Data.DataRow>().Where(r => (string)r["Type"] == type).Sum(r => Convert.ToInt32(r["Count"]));
             foreach (var id in new[] { 5, 6, 7, 8 })
-                Assert.Equal(2, rows[id].Rows.Cast<System.Data.DataRow>().Sum(r => Convert.ToInt32(r["Count"])));
+                Assert.Equal(new[] { 2, 1 }, new[] { Count(id, "success"), Count(id, "failed") });
 
             var report = new DalveVan.Services.TrueUpReport.TrueUpReportService().GenerateReportData(partner.Id, partner.PartnerName, 0, DateTime.Today.AddMonths(3),
                 new Models.TrueUpReportSettings(true, true, true, true, false, false, false, false, false, true, 2m));

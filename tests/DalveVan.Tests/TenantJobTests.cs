@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.IO;
+using System.Linq;
 using DalveVan.Constants;
 using DalveVan.Crypto;
 using DalveVan.Database;
@@ -126,6 +127,38 @@ namespace DalveVan.Tests
                 var other = Tenant(conn, "nokeys");
                 Assert.Null(api.IsApiRequestAuthorizedForMobile(conn, other.Id, ApiPermissionsEnum.FindUser, AuditAction.FindUser));
                 Assert.False(AuthServerApi.IsPermissionAllowed(new System.Collections.Generic.List<int>(), ApiPermissionsEnum.FindUser));
+            }
+        }
+
+        [Fact]
+        public void ServerIpListAdmitsCallersFromItOnly()
+        {
+            using (var conn = Open())
+            {
+                var partner = Tenant(conn, "iplist");
+                partner.ServerIPList = "10.1.0.0/16";
+                Assert.True(new InterfacePartner().UpdatePartner(conn, partner));
+                new TablePartnerApi { PartnerId = partner.Id, CreatedDate = DateTime.Now, Description = "portal", AccessLogin = "ipkey", AccessKey = "ipkey-secret",
+                    AccessRights = ((int)ApiPermissionsEnum.FindUser).ToString() }.Add(conn);
+                var inside = new AuthServerApi { IpAddressData = new IpAddressData("10.1.2.3") };
+                Assert.Equal(partner.Id, inside.IsApiRequestAuthorized(conn, "ipkey", "ipkey-secret", ApiPermissionsEnum.FindUser, AuditAction.FindUser)?.Id);
+                var outside = new AuthServerApi { IpAddressData = new IpAddressData("192.0.2.1") };
+                Assert.Null(outside.IsApiRequestAuthorized(conn, "ipkey", "ipkey-secret", ApiPermissionsEnum.FindUser, AuditAction.FindUser));
+                Assert.Equal(AuditResultCode.ApiAccessViolation.Code, outside.ErrorCode.Code);
+            }
+        }
+
+        [Fact]
+        public void FindUsersByNameKeepsToTheTenant()
+        {
+            using (var conn = Open())
+            {
+                var partner = Tenant(conn, "scope");
+                User(conn, partner, "zed");
+                User(conn, Tenant(conn, "scope2"), "zed");
+                // "Bob" is every seeded user's first name, one of the fields the Name filter tries.
+                var rows = new AuthServerApi().FindUsers(conn, partner, "Bob", FindUserFilterTypeEnum.Name).Tables[0].Rows;
+                Assert.Equal("zed", Assert.Single(rows.Cast<System.Data.DataRow>())["Login Name"]);
             }
         }
 

@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using DalveVan.AuthServerAPI.Database.tables;
 using DalveVan.Constants;
 using DalveVan.Crypto;
@@ -125,6 +127,29 @@ namespace DalveVan.Tests
             Assert.Equal(6, temp.Length);
             Assert.True(api.ValidateOtp(_conn, partner, "ann", temp, hotp.PrintedSerialNumber));
             Assert.False(api.ValidateOtp(_conn, partner, "ann", temp, hotp.PrintedSerialNumber));
+        }
+
+        [Fact]
+        public void Sha256TimeCodeComputedOutside005IsAcceptedOnce()
+        {
+            var (partner, user) = Tenant();
+            // RFC 6238's SHA-256 key, and its TOTP computed here with .NET's HMACSHA256.
+            var key = Encoding.ASCII.GetBytes("12345678901234567890123456789012");
+            string Code(long step)
+            {
+                var message = new byte[8];
+                for (var i = 7; i >= 0; i--, step >>= 8)
+                    message[i] = (byte)step;
+                var hash = new HMACSHA256(key).ComputeHash(message);
+                var offset = hash[31] & 0xf;
+                return (((hash[offset] & 0x7f) << 24 | hash[offset + 1] << 16 | hash[offset + 2] << 8 | hash[offset + 3]) % 1000000).ToString("D6");
+            }
+            Assert.Equal("119246", Code(59 / 30)); // RFC 6238: 46119246 at T = 59 s
+            var token = Token(partner, user.Id, DeviceType.GoogleAuthenticator, OTPTypesEnum.Time256, 30, set: d => d.SecretKey = OathAuthenticationApi.SetData(_km, key.ToHex()));
+            var code = Code(DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 30);
+            var api = new AuthServerApi();
+            Assert.True(api.ValidateOtp(_conn, partner, "ann", code, token.PrintedSerialNumber));
+            Assert.False(api.ValidateOtp(_conn, partner, "ann", code, token.PrintedSerialNumber));
         }
 
         [Fact]

@@ -37,6 +37,8 @@ namespace DalveVan.Crypto
                 case KeyManagementProviderEnum.Townsend:
                 case KeyManagementProviderEnum.CloudHsm:
                 case KeyManagementProviderEnum.Kms:
+                case KeyManagementProviderEnum.Pkcs11:
+                case KeyManagementProviderEnum.YubiHsm:
                     byte[] binaryKey = masterKey.ToByte();
                     // SyleLioLocal seals in process and every other listed provider seals
                     // remotely; the sealed bytes are stored as hex.
@@ -84,6 +86,8 @@ namespace DalveVan.Crypto
                 case KeyManagementProviderEnum.Townsend:
                 case KeyManagementProviderEnum.CloudHsm:
                 case KeyManagementProviderEnum.Kms:
+                case KeyManagementProviderEnum.Pkcs11:
+                case KeyManagementProviderEnum.YubiHsm:
                     byte[] binaryKey = hexKey.ToByte();
                     // The clear length is fixed at 20 bytes, so this decrypts master keys and
                     // SHA1-length token keys only.
@@ -128,6 +132,8 @@ namespace DalveVan.Crypto
                 case KeyManagementProviderEnum.Townsend:
                 case KeyManagementProviderEnum.CloudHsm:
                 case KeyManagementProviderEnum.Kms:
+                case KeyManagementProviderEnum.Pkcs11:
+                case KeyManagementProviderEnum.YubiHsm:
                     binaryKey = km.RemoteDec(binaryKey, 20);
                     break;
                 case KeyManagementProviderEnum.None:
@@ -169,6 +175,8 @@ namespace DalveVan.Crypto
                 case KeyManagementProviderEnum.Townsend:
                 case KeyManagementProviderEnum.CloudHsm:
                 case KeyManagementProviderEnum.Kms:
+                case KeyManagementProviderEnum.Pkcs11:
+                case KeyManagementProviderEnum.YubiHsm:
                     byte[] binaryKey = hexKey.ToByte();
                     binaryKey = km.KeyProvider == KeyManagementProviderEnum.SyleLioLocal ? km.LocalEnc(binaryKey) : km.RemoteEnc(binaryKey);
                     retVal = binaryKey.ToHex();
@@ -317,6 +325,8 @@ namespace DalveVan.Crypto
                 case KeyManagementProviderEnum.Townsend:
                 case KeyManagementProviderEnum.CloudHsm:
                 case KeyManagementProviderEnum.Kms:
+                case KeyManagementProviderEnum.Pkcs11:
+                case KeyManagementProviderEnum.YubiHsm:
                     byte[] keyk = masterKey.ToByte();
                     // The master key is unsealed, used, and the derived secret is sealed again
                     // with the same provider, so it leaves this method in the same sealed form as

@@ -31,7 +31,7 @@ namespace DalveVan.Database
                 conn.SqlTransactionRequest(TransactionTypeEnum.BeginTrans);
 
                 //delete all offline email table entries
-                Util.ExecSql(conn, "DELETE FROM [PartnerUserEmail] WHERE [PartnerUserId] IN (" + partnerIdString + ")");
+                Util.ExecSql(conn, "DELETE FROM [PartnerUserEmail] WHERE [PartnerUserId] IN (SELECT DISTINCT [Id] FROM [PartnerUser] WHERE [Partner Id] IN (" + partnerIdString + "))");
 
                 //delete all offline otp table entries
                 Util.ExecSql(conn, "DELETE FROM [PartnerUserOTP] WHERE [Partner User Id] IN (SELECT DISTINCT [Id] FROM [PartnerUser] WHERE [Partner Id] IN (" + partnerIdString + "))");

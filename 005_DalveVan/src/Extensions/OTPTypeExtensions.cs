@@ -60,6 +60,9 @@ namespace DalveVan.Extensions
                      otpType.Value == (int)OTPType.ciOCRAPINTime ||
                      otpType.Value == (int)OTPType.CVC2_TYPE ||
                      otpType.Value == (int)OTPType.ciTOTPServer ||
+                     otpType.Value == (int)OTPTypeEnum.PinTotp ||
+                     otpType.Value == (int)OTPTypeEnum.Soft4QRSha256 ||
+                     otpType.Value == (int)OTPTypeEnum.Soft4QRSha512 ||
                      otpType.Value == (int)OTPType.ciOCRAPINTimeDefaultPin ||
                      otpType.Value == (int)OTPType.ciOCRATimeDefaultPin));
         }

@@ -306,6 +306,14 @@ namespace DalveVan.Utility
                         {
                             removedCount++;
 
+                            // Remove from user index once none of the user's participants remains
+                            if ( !string.IsNullOrEmpty( removed.Subject ) &&
+                                 !participants.Values.Any( p => p.Subject == removed.Subject ) &&
+                                 _userSessions.TryGetValue( removed.Subject, out var userSessions ) )
+                            {
+                                userSessions.TryRemove( sessionEntry.Key, out _ );
+                            }
+
                             // Remove from client index
                             if ( !string.IsNullOrEmpty( removed.ClientId ) &&
                                  _clientSessions.TryGetValue( removed.ClientId, out var clientSessions ) )

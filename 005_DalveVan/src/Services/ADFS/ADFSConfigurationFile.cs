@@ -42,9 +42,7 @@ namespace DalveVan.Services.ADFS
 
         /// <summary>
         /// Writes the settings back as text. Keys must match what ParseLine looks for, including
-        /// the spellings "NoValidAuthentionMethods" and "RemeberMyDeviceText". The second one is
-        /// not the "RememberMyDeviceText" key that ParseLine reads, so that value is lost on a
-        /// round trip.
+        /// the spelling "NoValidAuthentionMethods".
         /// </summary>
         public string FullText
         {
@@ -89,7 +87,7 @@ namespace DalveVan.Services.ADFS
 
                 sb.AppendLine("RMD_DNSText=" + RMD_DNSText);
                 sb.AppendLine("RMD_DNSButtonText=" + RMD_DNSButtonText);
-                sb.AppendLine("RemeberMyDeviceText=" + RememberMyDeviceText);
+                sb.AppendLine("RememberMyDeviceText=" + RememberMyDeviceText);
                 sb.AppendLine("DoNotShowAgainText=" + DoNotShowAgainText);
 
                 // An absent auto-start method is written as an empty value instead of throwing.

@@ -127,9 +127,7 @@ namespace DalveVan.Services.Dashboard
                 // Time of day is dropped so rows group by calendar day, using the date as stored
                 // without any time-zone conversion.
                 var date = row["Date"].ToDateTime().Date;
-                // A ResultCode above zero counts as success; zero or a negative value counts as
-                // failed.
-                var resultType = resultCode > 0 ? "success" : "failed";
+                var resultType = resultCode == AuditResultCode.Success.Code ? "success" : "failed";
 
                 var key = new Tuple<DateTime, string>(date, resultType);
 

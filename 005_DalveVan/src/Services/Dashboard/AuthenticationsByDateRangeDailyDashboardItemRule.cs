@@ -101,9 +101,7 @@ namespace DalveVan.Services.Dashboard
             {
                 var resultCode = row["ResultCode"].ToInt32();
                 var @dateTime = row["Date"].ToDateTime().Date;
-                // A ResultCode of zero or below counts as a failure; only positive codes count as
-                // success.
-                var type = resultCode > 0 ? "success" : "failed";
+                var type = resultCode == AuditResultCode.Success.Code ? "success" : "failed";
 
                 var key = new Tuple<DateTime, string>(@dateTime, type);
                 if (dictionary.ContainsKey(key))

@@ -95,7 +95,7 @@ namespace DalveVan.Services.Dashboard
                 // The time of day is kept here, but only month and year go into the key, so it
                 // does not matter.
                 var @dateTime = row["Date"].ToDateTime();
-                var type = resultCode > 0 ? "success" : "failed";
+                var type = resultCode == AuditResultCode.Success.Code ? "success" : "failed";
 
                 // Buckets by month and year together, so the same month in different years stays
                 // separate.

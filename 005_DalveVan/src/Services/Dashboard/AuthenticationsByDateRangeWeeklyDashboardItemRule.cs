@@ -90,7 +90,7 @@ namespace DalveVan.Services.Dashboard
             {
                 var resultCode = row["ResultCode"].ToInt32();
                 var @dateTime = row["Date"].ToDateTime().Date;
-                var type = resultCode > 0 ? "success" : "failed";
+                var type = resultCode == AuditResultCode.Success.Code ? "success" : "failed";
 
                 // Moves each request back to the Monday on or before its date, so every week runs
                 // Monday to Sunday. For example, a request on Thursday the 7th counts under Monday

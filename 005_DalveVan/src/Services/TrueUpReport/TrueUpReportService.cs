@@ -15,14 +15,11 @@ namespace DalveVan.Services.TrueUpReport
     /// </summary>
     public class TrueUpReportService
     {
-        /// <summary>
-        /// This counter is a field that is never reset, so a second GenerateReportData call on the
-        /// same instance continues counting from where the previous call ended.
-        /// </summary>
         int _userCountIndex;
 
         public TrueUpReportData GenerateReportData(int partnerId, string partnerName, int maxUsersLicensed, DateTime accountExpirationDate, DalveVan.Models.TrueUpReportSettings settings)
         {
+            _userCountIndex = 0;
             TrueUpReportData data = new TrueUpReportData();
             StringBuilder reportData = new StringBuilder();
 

@@ -189,6 +189,7 @@ namespace DalveVan.AuthServerAPI.Database.tables
             IPv6 = dataReader["IPv6"].ToNullableString();
             ApiKeyName = dataReader["ApiKeyName"].ToNullableString();
             RequestData = dataReader["RequestData"].ToNullableString();
+            PrintedSerialNumber = dataReader["PrintedSerialNumber"].ToNullableString();
         }
         #endregion ReadDataReader() - Sets the data items from the ReadDataReader
 
