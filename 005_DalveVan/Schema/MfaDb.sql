@@ -594,6 +594,29 @@ CREATE TABLE [dbo].[NotificationTemplate] (
     [Version] int NOT NULL CONSTRAINT [DF_NotificationTemplate_Version] DEFAULT (1),
     [IsDefault] bit NOT NULL CONSTRAINT [DF_NotificationTemplate_IsDefault] DEFAULT (0)
 );
+-- One active system template (PartnerId NULL) per template code and transport (1 mail, 2 SMS, 3 voice) that 005 sends; a new
+-- tenant gets copies through usp_CreateDefaultTemplatesForPartner, and NotificationTemplateService falls back to them.
+INSERT INTO [dbo].[NotificationTemplate] ([TemplateCode], [TemplateName], [NotificationType], [ContentFormat], [Subject], [Body],
+    [IsActive], [IsSystemTemplate], [Priority], [CreatedDate]) VALUES
+    ('SendOtp', 'Default', 1, 1, 'Your passcode', 'Your passcode is {{otp}}.', 1, 1, 2, GETUTCDATE()),
+    ('SendOtp', 'Default', 2, 1, NULL, 'Your passcode is {{otp}}.', 1, 1, 2, GETUTCDATE()),
+    ('SendOtpSms', 'Default', 2, 1, NULL, 'Your passcode is {{otp}}.', 1, 1, 2, GETUTCDATE()),
+    ('IvrOtpMessage', 'Default', 3, 1, NULL, 'Your passcode is {{otp}}.', 1, 1, 2, GETUTCDATE()),
+    ('SendTemporaryOtp', 'Default', 1, 1, 'Your temporary passcode', 'Your temporary passcode is {{otp}}.', 1, 1, 2, GETUTCDATE()),
+    ('ActivateDevice', 'Default', 1, 1, 'Activate your token', 'Activate token {{token.printedSerialNumber}} with the code {{token.activationCode}}. {{instructions}}', 1, 1, 2, GETUTCDATE()),
+    ('ActivateDevice', 'Default', 2, 1, NULL, 'Your token activation code is {{tokenid}}.', 1, 1, 2, GETUTCDATE()),
+    ('ActivateDeviceSms', 'Default', 2, 1, NULL, 'Your transaction is {{status}}.', 1, 1, 2, GETUTCDATE()),
+    ('DeviceProvisioning', 'Default', 1, 1, 'Your token is provisioned', 'Token {{token.printedSerialNumber}} is provisioned for {{user.fullName}}.', 1, 1, 2, GETUTCDATE()),
+    ('Enroll', 'Default', 1, 1, 'Your account at {{tenant.name}}', 'Your login name is {{user.loginName}} and your password is {{password}}.', 1, 1, 2, GETUTCDATE()),
+    ('LoginInformation', 'Default', 1, 1, 'Your login information', 'Your login name is {{user.loginName}} and your password is {{password}}.', 1, 1, 2, GETUTCDATE()),
+    ('TenantWelcome', 'Default', 1, 1, 'Welcome to {{tenant.name}}', 'Sign in at {{loginurl}} as {{user.loginName}} with the password {{password}}', 1, 1, 2, GETUTCDATE()),
+    ('PasswordReset', 'Default', 1, 1, 'Reset your password', 'Reset your password here: {{resetUrl}}', 1, 1, 2, GETUTCDATE()),
+    ('PasswordChanged', 'Default', 1, 1, 'Your password was changed', 'The password of {{user.loginName}} was changed.', 1, 1, 2, GETUTCDATE()),
+    ('AccountLocked', 'Default', 1, 1, 'Your account is locked', 'The account {{user.loginName}} is locked: {{lockReason}}.', 1, 1, 2, GETUTCDATE()),
+    ('AccountUnlocked', 'Default', 1, 1, 'Your account is unlocked', 'The account {{user.loginName}} is unlocked.', 1, 1, 2, GETUTCDATE()),
+    ('AccountAccess', 'Default', 1, 1, 'Your account was accessed', 'The account {{user.loginName}} was accessed from {{ipAddress}}.', 1, 1, 2, GETUTCDATE()),
+    ('PushYesNoSms', 'Default', 2, 1, NULL, '{{appname}} asks to approve a sign-in for {{account}}: {{message}}', 1, 1, 2, GETUTCDATE()),
+    ('LicenseExpiring', 'Default', 1, 1, 'Your license expires in {{license.daysRemaining}} days', 'The {{licenseType}} license expires on {{license.expirationDate}}.', 1, 1, 2, GETUTCDATE());
 -- Lookup of the AuthenticationMethod enum (005_DalveVan/src/Constants/AuthenticationMethod.cs); only probed for rows.
 CREATE TABLE [dbo].[AuthenticationMethod] (
     [Id] int NOT NULL CONSTRAINT [PK_AuthenticationMethod] PRIMARY KEY,

@@ -39,7 +39,7 @@ namespace DalveVan.Tests
         }
 
         /// <summary>A partner on the Twilio stand-in's account, its user and the user's enabled TOTP device.</summary>
-        static (Connection, TablePartner, TablePartnerUser, TableDevice) Seed()
+        static (Connection, TablePartner, TablePartnerUser, TableDevice) Seed(bool templates = true)
         {
             var conn = Open();
             var name = "send" + ++seeds + DateTime.Now.Ticks % 100000;
@@ -61,6 +61,7 @@ namespace DalveVan.Tests
             var users = new InterfacePartnerUser();
             Assert.True(users.InsertPartnerUser(conn, user, null, true), users.GetLastError());
             var device = Device(conn, user, 0, Constants.MobileUsage.FlagsEnum.None);
+            if (!templates) return (conn, partner, user, device);
             foreach (var transport in new[] { NotificationTransportEnum.Email, NotificationTransportEnum.Sms })
                 Template(conn, partner.Id, NotificationTemplateEnum.SendOtp, transport, "Code {{otp}}");
             Template(conn, partner.Id, NotificationTemplateEnum.IvrOtpMessage, NotificationTransportEnum.Voice, "Code {{otp}}");
@@ -80,7 +81,7 @@ namespace DalveVan.Tests
             new NotificationTemplateService().AddTemplate(conn, new NotificationTemplate
             {
                 PartnerId = partnerId, TemplateCode = code.ToString(), TemplateName = name, NotificationType = transport, Subject = code + " for {{user.fullName}}",
-                Body = body, IsActive = true, CreatedDate = DateTime.Now, Version = 1
+                Body = body, IsActive = true, IsDefault = true, CreatedDate = DateTime.Now, Version = 1
             });
 
         [Fact]
@@ -105,6 +106,25 @@ namespace DalveVan.Tests
         }
     
         [Fact]
+        public void SendOtpWithoutTemplatesOfTheTenantUsesTheSystemTemplates()
+        {
+            var (conn, partner, user, device) = Seed(false);
+            var templates = new NotificationTemplateService();
+            var copies = templates.GetTemplatesForPartner(conn, partner.Id, null, true);
+            Assert.NotEmpty(copies);
+            foreach (var copy in copies)
+                Assert.True(templates.DeleteTemplate(conn, copy.Id));
+            var api = new AuthServerApi();
+            int mails = Mails().Length;
+            Assert.True(api.SendOtp(conn, partner, user.LoginName, null, null, (short)SendOtpDeliveryMethod.Email));
+            Assert.Contains("Your passcode is " + new InterfaceDevice().FindDeviceByPrintedSerialNumber(conn, device.PrintedSerialNumber).SendOTP, MailsSince(mails));
+            Assert.True(api.SendOtp(conn, partner, user.LoginName, null, null, (short)SendOtpDeliveryMethod.Sms));
+            var otp = new InterfaceDevice().FindDeviceByPrintedSerialNumber(conn, device.PrintedSerialNumber).SendOTP;
+            Assert.Contains("Your passcode is " + otp, Twilio());
+            Assert.True(api.ValidateOtp(conn, partner, user.LoginName, otp, device.PrintedSerialNumber), api.ErrorMsg);
+        }
+
+        [Fact]
         public void ActivationTestSmsAndLockedAccountReachTheUser()
         {
             var (conn, partner, user, device) = Seed();
@@ -117,6 +137,7 @@ namespace DalveVan.Tests
             Assert.True(api.SendDeviceActivation(conn, partner, user.LoginName, device.PrintedSerialNumber, null, SendDeviceActivationMethodsEnum.Sms, null));
             Assert.True(api.TestSendSms(conn, partner, user, "Test of " + partner.PartnerName, null, SendOtpDeliveryMethod.Sms));
             Assert.False(api.ValidateOtp(conn, partner, user.LoginName, "000000", device.PrintedSerialNumber));
+            Assert.Equal("The passcode 000000 is not valid.", api.ErrorMsg);
             Assert.False(api.ValidateOtp(conn, partner, user.LoginName, "000000", device.PrintedSerialNumber));
             var mail = MailsSince(mails);
             Assert.Contains("Activate " + device.PrintedSerialNumber, mail);
