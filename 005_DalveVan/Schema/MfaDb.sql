@@ -600,7 +600,7 @@ INSERT INTO [dbo].[NotificationTemplate] ([TemplateCode], [TemplateName], [Notif
     [IsActive], [IsSystemTemplate], [Priority], [CreatedDate]) VALUES
     ('SendOtp', 'Default', 1, 1, 'Your passcode', 'Your passcode is {{otp}}.', 1, 1, 2, GETUTCDATE()),
     ('SendOtp', 'Default', 2, 1, NULL, 'Your passcode is {{otp}}.', 1, 1, 2, GETUTCDATE()),
-    ('SendOtpSms', 'Default', 2, 1, NULL, 'Your passcode is {{otp}}.', 1, 1, 2, GETUTCDATE()),
+    ('SendOtpSms', 'Default', 2, 1, NULL, '{{transaction}}: approval code {{approvalcode}}', 1, 1, 2, GETUTCDATE()),
     ('IvrOtpMessage', 'Default', 3, 1, NULL, 'Your passcode is {{otp}}.', 1, 1, 2, GETUTCDATE()),
     ('SendTemporaryOtp', 'Default', 1, 1, 'Your temporary passcode', 'Your temporary passcode is {{otp}}.', 1, 1, 2, GETUTCDATE()),
     ('ActivateDevice', 'Default', 1, 1, 'Activate your token', 'Activate token {{token.printedSerialNumber}} with the code {{token.activationCode}}. {{instructions}}', 1, 1, 2, GETUTCDATE()),

@@ -200,12 +200,11 @@ namespace DalveVan.Tests
         public void TransactionCodeGoesOutAndApprovesTheTransaction()
         {
             var (conn, partner, user, _) = Seed();
-            Template(conn, partner.Id, NotificationTemplateEnum.SendOtpSms, NotificationTransportEnum.Sms, "{{transaction}}: code {{approvalcode}}");
             Template(conn, partner.Id, NotificationTemplateEnum.ActivateDeviceSms, NotificationTransportEnum.Sms, "Transaction of " + partner.PartnerName + " {{status}}");
             var api = new AuthServerApi();
             int mails = Mails().Length;
             var tx = api.CreateTransaction(conn, partner.AuthServerLoginName, partner.AuthServerLoginPassword, user.LoginName, "Pay 100 to " + partner.PartnerName, "ref-1", true, true);
-            var sent = $"Pay 100 to {partner.PartnerName}: code {tx.ApprovalCode}";
+            var sent = $"Pay 100 to {partner.PartnerName}: approval code {tx.ApprovalCode}"; // the default template
             Assert.Contains(sent, MailsSince(mails));
             Assert.Contains(sent, Twilio());
             bool Update(string code) => api.UpdateTransactionStatus(conn, partner.AuthServerLoginName, partner.AuthServerLoginPassword, user.LoginName, code, "ref-1", true, false, AuthServerTransactionStatusEnum.Approved);
