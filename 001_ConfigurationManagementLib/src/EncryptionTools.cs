@@ -42,7 +42,7 @@ namespace ConfigurationManagementLib
             //
             // first validate key size
             //
-            if (pdev != PasswordDerivation.None && pdev != PasswordDerivation.Pbkdf1Sha1 && pdev != PasswordDerivation.Pbkdf2Hmacsha1)
+            if (pdev == PasswordDerivation.None || pdev == PasswordDerivation.Pbkdf1Sha1 || pdev == PasswordDerivation.Pbkdf2Hmacsha1)
             {
                 if (keyBytes.Length != (keySize / 8))
                     return null;
@@ -82,7 +82,7 @@ namespace ConfigurationManagementLib
                 return DecryptFipsStringFromBytes_Aes(cipherTextBytes, keyBytes, initVectorBytes);
             }
 
-            var symmetricKey = new RijndaelManaged {Mode = CipherMode.CBC, Padding = PaddingMode.Zeros};
+            var symmetricKey = new RijndaelManaged {Mode = CipherMode.CBC, Padding = PaddingMode.PKCS7};
             var decryptor = symmetricKey.CreateDecryptor(keyBytes, initVectorBytes);
             var memoryStream = new MemoryStream(cipherTextBytes);
             var cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read);
@@ -163,7 +163,9 @@ namespace ConfigurationManagementLib
                     using(var cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read))
                     {
                         var cbOut = new byte[cipherTextBytes.Length];
-                        cryptoStream.Read(cbOut, 0, cbOut.Length);
+                        int total = 0, n;
+                        while (total < cbOut.Length && (n = cryptoStream.Read(cbOut, total, cbOut.Length - total)) > 0)
+                            total += n;
                         return cbOut;
                     }
                 }
@@ -172,7 +174,8 @@ namespace ConfigurationManagementLib
         }
         public static void DecryptAndVerifyFile(string inputFilePath, string outputFilePath, string pfxFilePath, string pfxPassword, byte[] aesKey, byte[] aesIV)
         {
-            using (RSA rsa = new X509Certificate2(pfxFilePath, pfxPassword, X509KeyStorageFlags.Exportable).GetRSAPublicKey())
+            using (var cert = new X509Certificate2(pfxFilePath, pfxPassword, X509KeyStorageFlags.Exportable))
+            using (RSA rsa = cert.GetRSAPublicKey())
             {
                 if (rsa == null)
                     throw new InvalidOperationException("Certificate does not contain an RSA public key.");
@@ -214,8 +217,8 @@ namespace ConfigurationManagementLib
 
         public static void EncryptAndSignFile(string inputFilePath, string outputFilePath, string pfxFilePath, string pfxPassword, byte[] aesKey, byte[] aesIV)
         {
-            using (RSA rsa = new X509Certificate2(pfxFilePath, pfxPassword, X509KeyStorageFlags.Exportable)
-                .GetRSAPrivateKey())
+            using (var cert = new X509Certificate2(pfxFilePath, pfxPassword, X509KeyStorageFlags.Exportable))
+            using (RSA rsa = cert.GetRSAPrivateKey())
             {
                 if (rsa == null)
                     throw new InvalidOperationException("Certificate does not contain an RSA private key.");
