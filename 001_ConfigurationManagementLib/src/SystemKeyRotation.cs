@@ -165,6 +165,15 @@ public class SystemKeyRotation
 
             WriteLogInfo("Database connection string created. Opening connection.");
 
+            // keep the original configuration files so they can be put back if the database changes are not committed
+            var mfaConfigOriginal = File.ReadAllBytes(webConfigHelper.CurrentMfaWebConfigPath);
+            var samlConfigOriginal = string.IsNullOrEmpty(webConfigHelper.CurrentSaml2WebConfigPath)
+                ? null
+                : File.ReadAllBytes(webConfigHelper.CurrentSaml2WebConfigPath);
+            var apiConfigOriginal = apiServerSettingsFileContents != null && apiServerSettingsFilePath != null
+                ? File.ReadAllBytes(apiServerSettingsFilePath)
+                : null;
+
             // now open connection
             using (var conn = new SqlConnection(connectionString))
             {
@@ -355,6 +364,9 @@ public class SystemKeyRotation
                 }
                 catch (Exception ex)
                 {
+                    RestoreFile(webConfigHelper.CurrentMfaWebConfigPath, mfaConfigOriginal);
+                    RestoreFile(webConfigHelper.CurrentSaml2WebConfigPath, samlConfigOriginal);
+                    RestoreFile(apiServerSettingsFilePath, apiConfigOriginal);
                     transaction.Rollback();
                     WriteLogError("Connection failed: " + ex.Message);
                     throw;
@@ -369,6 +381,14 @@ public class SystemKeyRotation
         }
 
         return false;
+    }
+
+    private static void RestoreFile(string? path, byte[]? contents)
+    {
+        if (!string.IsNullOrEmpty(path) && contents != null)
+        {
+            File.WriteAllBytes(path, contents);
+        }
     }
 
     public void EncryptData(
