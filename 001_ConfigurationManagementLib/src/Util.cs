@@ -12,6 +12,7 @@ using System.Security.Cryptography;
 using System.Runtime.ConstrainedExecution;
 using Microsoft.Data.SqlClient;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace ConfigurationManagementLib
 {
@@ -131,7 +132,7 @@ namespace ConfigurationManagementLib
                         var dataRow = dataTable.NewRow();
                         for (int i = 0; i < headers.Length; i++)
                         {
-                            if (rows != null)
+                            if (rows != null && i < rows.Length)
                                 dataRow[i] = rows[i];
                         }
                         dataTable.Rows.Add(dataRow);
@@ -241,8 +242,14 @@ namespace ConfigurationManagementLib
                         wc.DownloadFile(sourcePath, tempZip);
                     }
 
-                    ZipFile.ExtractToDirectory(tempZip, destinationFolder);
-                    File.Delete(tempZip); // clean up
+                    try
+                    {
+                        ZipFile.ExtractToDirectory(tempZip, destinationFolder);
+                    }
+                    finally
+                    {
+                        File.Delete(tempZip); // clean up
+                    }
                     break;
 
                 default:
@@ -257,7 +264,7 @@ namespace ConfigurationManagementLib
             string mfapath = "";
             foreach (var pastRelease in pastReleaseList)
             {
-                if (pastRelease.Key.Equals("2020") || pastRelease.Key.Equals("2021") || pastRelease.Key.Equals("2020"))
+                if (pastRelease.Key.Equals("2020") || pastRelease.Key.Equals("2021") || pastRelease.Key.Equals("2022"))
                 {
                     mfapath = CheckMfaServerPathExists(rootPelreZaFolder, pastRelease.Value);
                 }
@@ -268,6 +275,7 @@ namespace ConfigurationManagementLib
     
                 if (mfapath != null)
                 {
+                    sp = pastRelease;
                     return (mfapath, sp);
                 }
             }
@@ -553,7 +561,7 @@ namespace ConfigurationManagementLib
                     try
                     {
                         // Split by GO statements
-                        var commands = script.Split(new[] { "\r\nGO\r\n", "\nGO\n", "\rGO\r" }, StringSplitOptions.RemoveEmptyEntries);
+                        var commands = Regex.Split(script, @"(?<=^|[\r\n])[ \t]*GO[ \t]*(?=$|[\r\n])", RegexOptions.IgnoreCase).Select(c => c.Trim()).Where(c => c.Length > 0).ToArray();
                         for (int i = 0; i < commands.Length; i++)
                         {
                             var commandText = lastStatement = commands[i];
@@ -597,7 +605,7 @@ namespace ConfigurationManagementLib
                 throw new ArgumentException("Database name cannot be null or empty.", nameof(database));
 
             var sb = new StringBuilder();
-            sb.Append($"Server={server};Database={database};");
+            sb.Append($"Server={QuoteConnValue(server)};Database={QuoteConnValue(database)};");
 
             if (useWindowsAuthentication)
             {
@@ -608,14 +616,14 @@ namespace ConfigurationManagementLib
                 if (string.IsNullOrEmpty(username) || string.IsNullOrEmpty(password))
                     throw new ArgumentException("Username and password must be provided for SQL Server authentication.");
 
-                sb.Append($"User Id={username};Password={password};");
+                sb.Append($"User Id={QuoteConnValue(username)};Password={QuoteConnValue(password)};");
             }
 
             sb.Append($"Encrypt={encrypt};");
             sb.Append($"TrustServerCertificate={trustServerCertificate};");
 
             if (!string.IsNullOrEmpty(applicationName))
-                sb.Append($"Application Name={applicationName};");
+                sb.Append($"Application Name={QuoteConnValue(applicationName)};");
 
             if (connectTimeout.HasValue)
                 sb.Append($"Connect Timeout={connectTimeout.Value};");
@@ -623,6 +631,13 @@ namespace ConfigurationManagementLib
             sb.Append("MultipleActiveResultSets=True;");
 
             return sb.ToString();
+        }
+
+        private static string QuoteConnValue(string value)
+        {
+            if (value.IndexOfAny(new[] { ';', '=', '\'', '"' }) < 0 && value.Trim() == value)
+                return value;
+            return "\"" + value.Replace("\"", "\"\"") + "\"";
         }
 
         /// <summary>
@@ -697,28 +712,33 @@ namespace ConfigurationManagementLib
                 conn.Close();
             }
 
-            // Restore database
-            using (var conn = new SqlConnection(connectionString))
+            try
             {
-                conn.Open();
-
-                string restoreSql = $"RESTORE DATABASE [{safeName}] FROM DISK = @backupFile WITH REPLACE";
-                using (var cmd = new SqlCommand(restoreSql, conn))
+                // Restore database
+                using (var conn = new SqlConnection(connectionString))
                 {
-                    cmd.Parameters.AddWithValue("@backupFile", backupFilePath);
-                    cmd.ExecuteNonQuery();
+                    conn.Open();
+
+                    string restoreSql = $"RESTORE DATABASE [{safeName}] FROM DISK = @backupFile WITH REPLACE";
+                    using (var cmd = new SqlCommand(restoreSql, conn))
+                    {
+                        cmd.Parameters.AddWithValue("@backupFile", backupFilePath);
+                        cmd.ExecuteNonQuery();
+                    }
                 }
             }
-
-            // Set database back to MULTI_USER
-            using (var conn = new SqlConnection(connectionString))
+            finally
             {
-                conn.Open();
-
-                var multiUserSql = $"ALTER DATABASE [{safeName}] SET MULTI_USER";
-                using (var cmd = new SqlCommand(multiUserSql, conn))
+                // Set database back to MULTI_USER
+                using (var conn = new SqlConnection(connectionString))
                 {
-                    cmd.ExecuteNonQuery();
+                    conn.Open();
+
+                    var multiUserSql = $"ALTER DATABASE [{safeName}] SET MULTI_USER";
+                    using (var cmd = new SqlCommand(multiUserSql, conn))
+                    {
+                        cmd.ExecuteNonQuery();
+                    }
                 }
             }
         }
