@@ -103,7 +103,9 @@ namespace ElnoLia.TwilioServer {
   public class ConferenceWaitURL : ConferenceAttribute {
     private string _value;
 
-    public ConferenceWaitURL() : this("") { }
+    public ConferenceWaitURL() {
+      _value = null;
+    }
 
     public ConferenceWaitURL(string WaitURL) : this(WaitURL, false) { }
 
