@@ -105,7 +105,13 @@ namespace ElnoLia.TwilioServer
 		{
 			get
 			{
-				return (string[])BaseGetAllValues(Type.GetType("System.String"));
+				string[] result = new string[Count];
+				for (int i = 0; i < Count; i++)
+				{
+					NameOperatorValue nov = BaseGet(i) as NameOperatorValue;
+					result[i] = nov == null ? null : Convert.ToString(nov.Value);
+				}
+				return result;
 			}
 		}
 
