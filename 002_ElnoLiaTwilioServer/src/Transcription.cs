@@ -72,7 +72,7 @@ namespace ElnoLia.TwilioServer
 		/// </summary>
 		[XmlElement]
 		[DefaultValue(0d)]
-		public long Price {
+		public double Price {
 			get;
 			set;
 		}
