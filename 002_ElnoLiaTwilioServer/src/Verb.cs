@@ -163,7 +163,7 @@ namespace ElnoLia.TwilioServer
 
                 if ((_children != null && _children.Count > 0) || !string.IsNullOrEmpty(_body))
                 {
-                    if (_children != null)
+                    if (_children != null && _children.Count > 0)
                     {
                         _xmlBlock.AppendLine(">");
                         // must have child elements...
@@ -189,9 +189,13 @@ namespace ElnoLia.TwilioServer
             else
             {
                 // not writing self, only the children
-                foreach (Verb child in this._children)
+                if (this._children != null)
                 {
-                    child.Write(this, true);
+                    foreach (Verb child in this._children)
+                    {
+                        child.Write(this, true);
+                        _xmlBlock.AppendLine(child.Xml);
+                    }
                 }
             }
         }
@@ -225,7 +229,7 @@ namespace ElnoLia.TwilioServer
         {
             string name = this.GetType().Name;
 
-            if (this.AllowedNestedVerbNames.Count == 0)
+            if (this.AllowedNestedVerbNames == null || this.AllowedNestedVerbNames.Count == 0)
             {
                 throw new TwilioException(name + " does not allow nested verbs");
             }
