@@ -19,7 +19,7 @@ namespace ElnoLia.TwilioServer
 			{
 				// The leading space lets fragments be appended straight after a tag name, so
 				// Attribute "loop" with Value "3" yields  loop="3".
-				return " " + Attribute + "=\"" + Value + "\"";
+				return " " + Attribute + "=\"" + System.Security.SecurityElement.Escape(Value) + "\"";
 			}
 		}
 	}
