@@ -758,7 +758,7 @@ namespace SystemUpdateAppCore
                         var keyPart = parts[0] + " " + parts[1] + "=***MASKED***";
                         if (parts.Length > 3) // Multi-part values
                         {
-                            keyPart += "=" + string.Join("=", parts.Skip(3));
+                            keyPart += "=" + string.Join("=", parts.Skip(3).Select(p => "***MASKED***"));
                         }
                         lines[i] = keyPart;
                     }
