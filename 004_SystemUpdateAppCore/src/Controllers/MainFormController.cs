@@ -14,6 +14,7 @@ namespace SystemUpdateAppCore.Controllers
         private readonly Action<ProgressInfo> _updateProgressAction;
         private readonly Action<bool> _showProgressAction;
         private readonly Action<bool> _setControlsEnabledAction;
+        private int _operationVersion;
 
         public MainFormController(
             UpdateManager updateManager,
@@ -38,6 +39,7 @@ namespace SystemUpdateAppCore.Controllers
         {
             // Disabled before validation so the user cannot start a second operation while
             // confirmation dialogs are open.
+            var operationVersion = ++_operationVersion;
             _setControlsEnabledAction(false);
 
             try
@@ -101,7 +103,8 @@ namespace SystemUpdateAppCore.Controllers
                 // The delay runs on every path, so the method always returns at least two seconds
                 // after it finishes.
                 await Task.Delay(2000); // Give user time to see final status
-                _showProgressAction(false);
+                if (operationVersion == _operationVersion)
+                    _showProgressAction(false);
             }
         }
 
