@@ -74,6 +74,8 @@ public partial class FrmMain : Form
     
     // Guard against re-entrant rendering
     private bool _isRendering = false;
+    // DPI that the current font sizes were last scaled for
+    private int _fontDpi = 96;
     // Command-line args (folder and options)
     private readonly IList<string>? _args;
 
@@ -118,6 +120,7 @@ public partial class FrmMain : Form
     private void FrmMain_DpiChanged(object? sender, DpiChangedEventArgs e)
     {
         SuspendLayout();
+        _fontDpi = e.DeviceDpiOld;
         ScaleFontsForDpi(this, e.DeviceDpiNew);
         PerformLayout();
         ResumeLayout(true);
@@ -182,13 +185,13 @@ public partial class FrmMain : Form
 
 
     /// <summary>
-    /// Rebuilds each font at its current size multiplied by dpi/96 and recurses through all
-    /// descendants. For example, a move to a 144 DPI monitor gives a factor of 1.5, so a 9 pt font
-    /// becomes 13.5 pt.
+    /// Rebuilds each font at its current size multiplied by the ratio of the new DPI to the
+    /// previous one and recurses through all descendants. For example, a move from a 96 DPI to a
+    /// 144 DPI monitor gives a factor of 1.5, so a 9 pt font becomes 13.5 pt.
     /// </summary>
     private void ScaleFontsForDpi(Control control, int dpi)
     {
-        float scaleFactor = dpi / 96.0f;
+        float scaleFactor = dpi / (float)_fontDpi;
         control.Font = new Font(control.Font.FontFamily, control.Font.Size * scaleFactor, control.Font.Style);
         foreach (Control child in control.Controls)
         {
