@@ -131,10 +131,13 @@ namespace SystemUpdateAppCore.Tests
         public async Task FailingStatementRollsBackTheScriptAndIsReported()
         {
             Package("INSERT INTO Setting (Name) VALUES ('a')\nGO\nINSERT INTO Missing (Name) VALUES ('b')\n");
+            var config = File.ReadAllText(Path.Combine(_production, "Saml2Idp", "web.config"));
 
             Assert.False(await Run());
 
             Assert.Equal(0, Rows());
+            Assert.Equal(config, File.ReadAllText(Path.Combine(_production, "Saml2Idp", "web.config")));
+            Assert.False(Directory.Exists(Path.Combine(_production, Path.GetFileName(_production))));
             Assert.Contains(_log.Lines, l => l.Contains("Last statement was INSERT INTO Missing"));
             Assert.Equal("old", Dll());
         }

@@ -61,13 +61,13 @@ namespace SystemUpdateAppCore.Operations
                     return false;
                 }
 
-                // Store temp folder and source type in state
-                state.TempFolder = upgradeResult.DestinationFolderPath;
+                // Store source type in state
                 state.SourceType = upgradeResult.SelectedSourceType;
                 state.AddCompletedStep("Got upgrade paths from user");
 
                 // Step 2: Pre-copy files and check requirements
                 await PreCopyFilesAndCheckRequirements(upgradeResult, progress);
+                state.TempFolder = upgradeResult.DestinationFolderPath;
                 state.AddCompletedStep("Pre-copied files and checked requirements");
 
                 // Step 3: Get user confirmation with task summary
@@ -75,6 +75,10 @@ namespace SystemUpdateAppCore.Operations
                 if (!userConfirmed)
                 {
                     _logger.LogWarning("In-place update cancelled by user at confirmation");
+                    if (upgradeResult.SelectedSourceType != GetUpgradeFilePathDialog.SourceType.Folder)
+                    {
+                        await CleanupTemporaryFiles(upgradeResult.DestinationFolderPath);
+                    }
                     return false;
                 }
                 state.AddCompletedStep("Got user confirmation");
@@ -86,6 +90,10 @@ namespace SystemUpdateAppCore.Operations
                     _logger.LogError("Database upgrade is required but SQL connection was not established");
                     _logger.LogWarning("Operation cannot proceed without database connection");
                     progress?.Report(new ProgressInfo(0, "Operation cancelled - database connection required", ""));
+                    if (upgradeResult.SelectedSourceType != GetUpgradeFilePathDialog.SourceType.Folder)
+                    {
+                        await CleanupTemporaryFiles(upgradeResult.DestinationFolderPath);
+                    }
                     return false;
                 }
                 state.AddCompletedStep("Handled database upgrade connection");
@@ -312,6 +320,16 @@ namespace SystemUpdateAppCore.Operations
             System.IProgress<ProgressInfo> progress,
             OperationState state)
         {
+            // Create backup of production before anything is modified
+            progress?.Report(new ProgressInfo(60, "Creating backup", ""));
+            var initialBackupParentFolder = System.IO.Directory.GetParent(context.CurrentProductionFolder)?.FullName;
+            var initialBackupFile = await _fileOperationService.CreateBackupAsync(
+                context.CurrentProductionFolder,
+                initialBackupParentFolder);
+            _logger.LogInfo($"Production backup file created: {initialBackupFile}");
+            state.BackupPath = initialBackupFile;
+            state.AddCompletedStep("Created and verified backup");
+
             // Perform web.config migration
             var webConfigSuccess = await PerformWebConfigMigration(context, progress);
             if (!webConfigSuccess)
@@ -493,17 +511,20 @@ namespace SystemUpdateAppCore.Operations
 
             try
             {
-                // Create backup using service
-                var backupParentFolder = System.IO.Directory.GetParent(context.CurrentProductionFolder)?.FullName;
-                var backupFile = await _fileOperationService.CreateBackupAsync(
-                    context.CurrentProductionFolder,
-                    backupParentFolder);
+                if (string.IsNullOrEmpty(state.BackupPath))
+                {
+                    // Create backup using service
+                    var backupParentFolder = System.IO.Directory.GetParent(context.CurrentProductionFolder)?.FullName;
+                    var backupFile = await _fileOperationService.CreateBackupAsync(
+                        context.CurrentProductionFolder,
+                        backupParentFolder);
 
-                _logger.LogInfo($"Production backup file created: {backupFile}");
+                    _logger.LogInfo($"Production backup file created: {backupFile}");
 
-                // Store backup path in state
-                state.BackupPath = backupFile;
-                state.AddCompletedStep("Created and verified backup");
+                    // Store backup path in state
+                    state.BackupPath = backupFile;
+                    state.AddCompletedStep("Created and verified backup");
+                }
 
                 // Copy files from extracted package
                 var searchRoot = !string.IsNullOrEmpty(upgradeResult.ContentRootPath)
@@ -599,7 +620,9 @@ namespace SystemUpdateAppCore.Operations
                     {
                         foreach (var entry in archive.Entries)
                         {
-                            var destinationPath = System.IO.Path.Combine(state.ProductionFolder, entry.FullName);
+                            // entries start with the production folder's own name (the backup includes the base directory)
+                            var entryPath = entry.FullName.Replace('\\', '/');
+                            var destinationPath = System.IO.Path.Combine(state.ProductionFolder, entryPath.Substring(entryPath.IndexOf('/') + 1));
                             var directoryPath = System.IO.Path.GetDirectoryName(destinationPath);
 
                             // Ensure directory exists
