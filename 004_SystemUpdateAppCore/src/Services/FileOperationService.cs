@@ -434,9 +434,10 @@ namespace SystemUpdateAppCore.Services
                     // Check 1: Is it under the system's temp directory?
                     var systemTempPath = Path.GetTempPath().TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
                     var normalizedTemp = tempFolder.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
-                    // A plain prefix test on the string, so a sibling folder whose name starts
-                    // with the temp path's last segment also passes this check.
-                    var isUnderTempDir = normalizedTemp.StartsWith(systemTempPath, StringComparison.OrdinalIgnoreCase);
+                    // A prefix test that includes the separator, so only folders strictly inside the
+                    // temp directory pass; the temp directory itself and its siblings do not.
+                    var isUnderTempDir = normalizedTemp.StartsWith(systemTempPath + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase) ||
+                                         normalizedTemp.StartsWith(systemTempPath + Path.AltDirectorySeparatorChar, StringComparison.OrdinalIgnoreCase);
 
                     // Check 2: Does it contain our standard temp folder naming patterns?
                     var folderName = Path.GetFileName(normalizedTemp);
