@@ -83,7 +83,7 @@ namespace SystemUpdateAppCore.Services
                 m_ParentForm.Invoke(new Action(() =>
                 {
 
-                    var dlgGetUpgradeFile = new GetUpgradeFilePathDialog(dialogTitle);
+                    using var dlgGetUpgradeFile = new GetUpgradeFilePathDialog(dialogTitle);
                     if (dlgGetUpgradeFile.ShowDialog(m_ParentForm) == DialogResult.OK)
                     {
                         // Null is returned when the user cancels; a non-null result means OK was
@@ -235,7 +235,7 @@ namespace SystemUpdateAppCore.Services
                     }
 
                     // Show dialog with pre-populated fields
-                    var dlgSqlConnect = new SysteUpdateApp.SqlServerConnectionDialog
+                    using var dlgSqlConnect = new SysteUpdateApp.SqlServerConnectionDialog
                     {
                         Server = webConfigMigrationHelper.ServerName ?? string.Empty,
                         Database = webConfigMigrationHelper.DatabaseName ?? string.Empty,
