@@ -28,7 +28,8 @@ namespace SysteUpdateApp
         /// </summary>
         private void InitializeComponent()
         {
-            this.toolTip1 = new System.Windows.Forms.ToolTip();
+            this.components = new System.ComponentModel.Container();
+            this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
             this.groupBoxConnection = new System.Windows.Forms.GroupBox();
             this.groupBoxAuthentication = new System.Windows.Forms.GroupBox();
             this.radioButtonWindowsAuth = new System.Windows.Forms.RadioButton();
