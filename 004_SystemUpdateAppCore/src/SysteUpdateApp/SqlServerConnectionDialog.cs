@@ -242,10 +242,10 @@ namespace SysteUpdateApp
       this.textBoxPassword.Text = this.Password;
       this.checkBoxEncrypt.Checked = this.Encrypt;
       this.checkBoxTrustServerCert.Checked = this.TrustServerCertificate;
-      // The application name and timeout are reset on every load, replacing any ApplicationName or
-      // ConnectTimeout the caller set. The timeout becomes "60".
-      this.textBoxAppName.Text = string.Empty;
-      this.textBoxTimeout.Text = TimeoutPlaceholder;
+      // The application name and timeout keep any ApplicationName or ConnectTimeout the caller
+      // set. An empty timeout becomes "60".
+      this.textBoxAppName.Text = this.ApplicationName;
+      this.textBoxTimeout.Text = this.ConnectTimeout?.ToString() ?? TimeoutPlaceholder;
 
       // Ensure placeholders are set
       this.textBoxServer.PlaceholderText = ServerPlaceholder;
@@ -255,10 +255,10 @@ namespace SysteUpdateApp
       this.textBoxAppName.PlaceholderText = AppNamePlaceholder;
       this.textBoxTimeout.PlaceholderText = TimeoutPlaceholder;
 
-      // Set default authentication
-      this.radioButtonWindowsAuth.Checked = true;
-      // Windows authentication is forced again here, so a UseWindowsAuthentication value set
-      // before showing the dialog does not survive Load.
+      // Keep the current authentication
+      this.UseWindowsAuthentication = this.UseWindowsAuthentication;
+      // The authentication choice is kept here, so a UseWindowsAuthentication value set
+      // before showing the dialog survives Load.
       this.UpdateAuthenticationUIState();
     }
 
