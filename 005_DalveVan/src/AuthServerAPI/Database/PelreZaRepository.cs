@@ -286,20 +286,20 @@ namespace DalveVan.AuthServerAPI.Database
             try
             {
                // Start a local transaction if necessary
-               if (UseTransaction)
+               if (UseTransaction && transaction == null)
                {
                   connection.SqlTransactionRequest(TransactionTypeEnum.BeginTrans, 1);
                   command.Transaction = connection.GetSqlTransaction(1);
                }
 
                command.ExecuteNonQuery();
-               if (UseTransaction)
+               if (UseTransaction && transaction == null)
                   command.Transaction.Commit();
             }
             catch (Exception e)
             {
                // Attempt to roll back the transaction
-               if (UseTransaction)
+               if (UseTransaction && transaction == null)
                   command.Transaction.Rollback();
 
                throw new Exception("Unable to update table -> " + e.Message);
