@@ -181,7 +181,7 @@ namespace DalveVan.AuthServerAPI.Database.tables
             Type = dataReader["Type"].ToInt16();
             PartnerUserId = dataReader["Partner User Id"].ToNullableInt();
             PartnerId = dataReader["Partner Id"].ToNullableInt();
-            Archive = dataReader["Archive"].ToInt16();
+            Archive = dataReader["Archive"] == DBNull.Value ? (Int16?)null : dataReader["Archive"].ToInt16();
             DateResolved = dataReader["Date Resolved"].ToNullableDateTime();
             ResolvedPartnerUserId = dataReader["Resolved Partner User Id"].ToNullableInt();
             RemoteSyncDate = dataReader["RemoteSyncDate"].ToNullableDateTime();
@@ -754,9 +754,8 @@ namespace DalveVan.AuthServerAPI.Database.tables
                 Severity = -1;
             }
 
-            // If Date, Date Resolved or RemoteSyncDate is empty, the property keeps its previous
-            // value and is not cleared. Reusing one instance across rows can carry dates over from
-            // an earlier row.
+            // If Date is empty, the property keeps its previous value and is not cleared. Reusing
+            // one instance across rows can carry the date over from an earlier row.
             if (table.Rows[nItem]["Date"].ToString().Length > 0)
             {
                 // Parsing the text from ToString depends on the current culture for both
@@ -804,6 +803,10 @@ namespace DalveVan.AuthServerAPI.Database.tables
             {
                 DateResolved = DateTime.Parse(table.Rows[nItem]["Date Resolved"].ToString());
             }
+            else
+            {
+                DateResolved = null;
+            }
 
             if (table.Rows[nItem]["Resolved Partner User Id"].ToString().Length > 0)
             {
@@ -817,6 +820,10 @@ namespace DalveVan.AuthServerAPI.Database.tables
             if (table.Rows[nItem]["RemoteSyncDate"].ToString().Length > 0)
             {
                 RemoteSyncDate = DateTime.Parse(table.Rows[nItem]["RemoteSyncDate"].ToString());
+            }
+            else
+            {
+                RemoteSyncDate = null;
             }
 
 
