@@ -195,7 +195,7 @@ namespace DalveVan
 					userAccount = null;
 				}
 			}
-			catch (Exception) { }
+			catch (Exception) { userAccount = null; }
 			return userAccount;
 
 		}
@@ -682,14 +682,14 @@ namespace DalveVan
 			{
 				ErrorMsg = GetSystemMessage("ASAPI_PARTNER_LOGIN_FALURE");
 				ErrorCode = AuditResultCode.PartnerLoginFailed;
-				WriteAuditRecord(AuditAction.EnrollAppU2F, AuditResultCode.PartnerLoginFailed, AuditSeverity.Warning, AuditType.ServerAuth, ErrorMsg);
+				WriteAuditRecord(action, AuditResultCode.PartnerLoginFailed, AuditSeverity.Warning, AuditType.ServerAuth, ErrorMsg);
 				return null;
 			}
 			if (!AdminAuthRequest && !partner.ServerIPList.IsNullOrEmpty() && !anonymousMobileRequest && !ValidateClientIp(partner.ServerIPList))
 			{
 				ErrorMsg = GetSystemMessage("ASAPI_PARTNER_IP_MISMATCH").Replace("%1", !_callerIpAddress.IsNullOrEmpty() ? _callerIpAddress : string.Empty);
 				ErrorCode = AuditResultCode.PartnerLoginFailed;
-				WriteAuditRecord(AuditAction.EnrollAppU2F, AuditResultCode.PartnerLoginFailed, AuditSeverity.ActionRequired, AuditType.ServerAuth, ErrorMsg);
+				WriteAuditRecord(action, AuditResultCode.PartnerLoginFailed, AuditSeverity.ActionRequired, AuditType.ServerAuth, ErrorMsg);
 				return null;
 			}
 			return partner;
