@@ -89,6 +89,8 @@ namespace DalveVan
             }
             // Ok look up appRegistration record
             var authRegData = GetSignDataObjects(conn, userDevices, partner.Id, partnerUserId, appId);
+            if (authRegData == null)
+                return null;
             if (authRegData.Any())
             {
                 return authRegData;
@@ -262,16 +264,18 @@ namespace DalveVan
                     continue;
                 try
                 {
-                    var fs = new FileStream(filename, FileMode.Open);
-                    var reader = new StreamReader(fs);
-                    var pemReader = new PemReader(reader);
-                    var root = pemReader.ReadPemObject();
-                    var cert = new X509CertificateParser().ReadCertificate(root.Content);
-                    certs.Add(cert);
-                    reader.Close();
-                    reader.Dispose();
-                    fs.Close();
-                    fs.Dispose();
+                    using (var fs = new FileStream(filename, FileMode.Open))
+                    using (var reader = new StreamReader(fs))
+                    {
+                        var pemReader = new PemReader(reader);
+                        var root = pemReader.ReadPemObject();
+                        var cert = new X509CertificateParser().ReadCertificate(root.Content);
+                        certs.Add(cert);
+                        reader.Close();
+                        reader.Dispose();
+                        fs.Close();
+                        fs.Dispose();
+                    }
                 }
                 catch (Exception e)
                 {
