@@ -232,6 +232,13 @@ namespace DalveVan
                 //
                 string matrixResponse = string.Empty;
                 OcraServerCode = CalculateServerChallengeMatrix(device, ref matrixResponse);
+                if (OcraServerCode.IsNullOrEmpty())
+                {
+                    // bad card, no challenge could be created
+                    LogPartnerDeviceNotValid(device.PrintedSerialNumber, partnerId, partnerUserId,
+                        AuditAction.CreateServerChallenge, AuditSeverity.ActionRequired, AuditResultCode.InvalidDeviceConfig);
+                    return false;
+                }
                 device.NextCounter = (device.NextCounter.ToInt64() + 1).ToString();
                 device.MatrixChallenge = matrixResponse;
                 if (!interfaceDevice.UpdateDevice(conn, device))
@@ -372,20 +379,36 @@ namespace DalveVan
         /// <returns></returns>
         private static short[] GenerateRandomMatrixPositions(short maxLocations, short digits)
         {
-            byte[] data = new byte[1];
+            byte[] data = new byte[2];
             short[] locations = new short[digits];
 
             RNGCryptoServiceProvider randomCrypto = new RNGCryptoServiceProvider();
 
             for (int index1 = 0; index1 < digits; index1++)
             {
-                randomCrypto.GetBytes(data);
-                locations[index1] = (short)((short)data[0] % (short)(maxLocations - 1));
+                short candidate;
+                do
+                {
+                    candidate = NextRandomLocation(randomCrypto, data, maxLocations);
+                } while (index1 < maxLocations && Array.IndexOf(locations, candidate, 0, index1) >= 0);
+                locations[index1] = candidate;
             }
             
             randomCrypto.Dispose();
             
             return locations;
+        }
+
+        private static short NextRandomLocation(RNGCryptoServiceProvider randomCrypto, byte[] data, short maxLocations)
+        {
+            int limit = 65536 - (65536 % maxLocations);
+            int value;
+            do
+            {
+                randomCrypto.GetBytes(data);
+                value = (data[0] << 8) | data[1];
+            } while (value >= limit);
+            return (short)(value % maxLocations);
         }
 
         /// <summary>
