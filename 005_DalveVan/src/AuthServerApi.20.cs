@@ -62,7 +62,7 @@ namespace DalveVan
 			}
 
 
-			if (device.MobileUsage.HasPushYesNo())
+			if (!device.MobileUsage.IsPushCapable())
 			{
 				ErrorMsg = GetSystemMessage("ASAPI_PARTNER_DEVICE_NOT_AUTHORIZED_FOR_PUSH")
 				.Replace("%1", device.PrintedSerialNumber);

@@ -247,9 +247,11 @@ namespace DalveVan.Tests
             Assert.True(api.DeleteMobilePushNotification(_conn, mobile.UniqueIdentifier, provision.ProvisionToken));
             Assert.Equal(0, Registrations(mobile));
             var fido = Token(partner, user.Id, DeviceType.SyleLioAuthenticatorMobile, OTPTypesEnum.Time, 30, new MobileUsage(MobileUsage.FlagsEnum.PushFido));
-            Assert.Null(api.ProvisionMobilePushNotification(_conn, "ann", "", mobile.UniqueIdentifier, fcm, "https://rp.test", "Pixel", "fcm-3"));
+            Assert.NotNull(api.ProvisionMobilePushNotification(_conn, "ann", "", mobile.UniqueIdentifier, fcm, "https://rp.test", "Pixel", "fcm-3"));
             Assert.NotNull(api.ProvisionMobilePushNotification(_conn, "ann", "", fido.UniqueIdentifier, fcm, "https://rp.test", "Pixel", "fcm-3"));
             Assert.Equal(1, Registrations(fido));
+            var oath = Token(partner, user.Id, DeviceType.SyleLioAuthenticatorMobile, OTPTypesEnum.Time, 30, new MobileUsage(MobileUsage.FlagsEnum.Oath));
+            Assert.Null(api.ProvisionMobilePushNotification(_conn, "ann", "", oath.UniqueIdentifier, fcm, "https://rp.test", "Pixel", "fcm-5"));
             Assert.True(api.InsertMobilePushNotification(_conn, partner, "ann", fcm, "https://rp.test", "Tablet", "fcm-4"));
         }
 
