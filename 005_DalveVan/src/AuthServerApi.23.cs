@@ -59,7 +59,7 @@ namespace DalveVan
                     return null;
                 }
 
-                if (!syncKey.Trim().Equals(partner.AuthServerLoginPassword) && !partner.AuthServerLoginName.Equals("system", StringComparison.OrdinalIgnoreCase))
+                if (partner != null && !syncKey.Trim().Equals(partner.AuthServerLoginPassword) && !partner.AuthServerLoginName.Equals("system", StringComparison.OrdinalIgnoreCase))
                 {
                     ErrorMsg = GetSystemMessage("ASAPI_PARTNER_EVENTLOG_SYNC_FAILURE").Replace("%1", "E3");
                     ErrorCode = AuditResultCode.SyncEventLogFailed;
@@ -219,17 +219,16 @@ namespace DalveVan
                     try
                     {
                         DateTime dateTimeNow = DateTime.Now;
+                        // The record update and the settings update run inside one transaction,
+                        // so a rollback in the catch undoes the record's RemoteSyncDate as well.
+                        conn.SqlTransactionRequest(TransactionTypeEnum.BeginTrans);
                         a.RemoteSyncDate = dateTimeNow;
-                        a.Update();
+                        a.UpdateEventLogSyncComplete(conn);
 
                         // update partner settings
                         retrievedPartnerSettings.LastEventLogSyncId = a.Id;
                         retrievedPartnerSettings.LastEventLogSyncDate = dateTimeNow;
 
-                        // Only the settings update runs inside the transaction. a.Update() above
-                        // runs before BeginTrans, so a rollback in the catch does not undo the
-                        // record's RemoteSyncDate.
-                        conn.SqlTransactionRequest(TransactionTypeEnum.BeginTrans);
                         retrievedPartnerSettings.Update(conn);
                         conn.SqlTransactionRequest(TransactionTypeEnum.CommitTrans);
 
@@ -329,7 +328,7 @@ namespace DalveVan
                     return null;
                 }
 
-                if (!syncKey.Trim().Equals(partner.AuthServerLoginPassword) && !partner.AuthServerLoginName.Equals("system", StringComparison.OrdinalIgnoreCase))
+                if (partner != null && !syncKey.Trim().Equals(partner.AuthServerLoginPassword) && !partner.AuthServerLoginName.Equals("system", StringComparison.OrdinalIgnoreCase))
                 {
                     ErrorMsg = GetSystemMessage("ASAPI_PARTNER_EVENTLOG_SYNC_FAILURE").Replace("%1", "E3");
                     ErrorCode = AuditResultCode.SyncEventLogFailed;
