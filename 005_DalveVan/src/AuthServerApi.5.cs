@@ -139,7 +139,7 @@ namespace DalveVan {
             // Sets ErrorMsg and ErrorCode and writes a Severe SendOTP record. Note that ErrorCode
             // and the code passed to WriteAuditRecord are set separately here.
             ErrorMsg = GetSystemMessage("ASAPI_PARTNER_USER_SEND_OTP_SMS_FAILED_NO_DEVICES");
-            ErrorCode = AuditResultCode.EmailSendError;
+            ErrorCode = AuditResultCode.SMSSendError;
             WriteAuditRecord(AuditAction.SendOTP, AuditResultCode.SMSSendError, AuditSeverity.Severe, AuditType.ServerAuth, ErrorMsg, partnerId, partnerUserId);
         }
 
