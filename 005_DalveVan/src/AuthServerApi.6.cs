@@ -424,8 +424,8 @@ namespace DalveVan
             ErrorMsg = GetSystemMessage("ASAPI_PARTNER_USER_SEND_PUSH_FAILED_NOT_SUPPORTED");
             ErrorMsg = ErrorMsg.Replace("%1", deliveryMethod);
             ErrorCode = Constants.AuditResultCode.PushFailure;
-            // The result code is PushFailure, but the severity passed is Success.
-            WriteAuditRecord(Constants.AuditAction.SendPushMessage, Constants.AuditResultCode.PushFailure, Constants.AuditSeverity.Success, Constants.AuditType.ServerAuth, ErrorMsg, partnerId, partnerUserId);
+            // The result code is PushFailure, and the severity passed is Severe.
+            WriteAuditRecord(Constants.AuditAction.SendPushMessage, Constants.AuditResultCode.PushFailure, Constants.AuditSeverity.Severe, Constants.AuditType.ServerAuth, ErrorMsg, partnerId, partnerUserId);
         }
         /// <summary>
         /// There is no "%2" substitution here, so any "%2" in the template stays as it is.
