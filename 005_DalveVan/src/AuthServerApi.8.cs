@@ -264,7 +264,8 @@ public partial class AuthServerApi
                     storedDevice.OTPType == (short)Enums.OtpType.ExtQrCode ||
                     storedDevice.OTPType == (short)Enums.OtpType.SmartCode ||
                     storedDevice.OTPType == (short)Enums.OtpType.NoOtp ||
-                    storedDevice.OTPType == (short)Enums.OtpType.Questions
+                    storedDevice.OTPType == (short)Enums.OtpType.Questions ||
+                    storedDevice.OTPType == (short)Enums.OtpType.EmailOTP
                     )
                 {
                     // Calculate the seconds value
@@ -273,6 +274,10 @@ public partial class AuthServerApi
 
                     // Generate OTP
                     string otp = SendOtpCalaculateOtp(conn, storedDevice, expirationDate, seconds, deliveryMethod);
+                    if (otp.IsNullOrEmpty())
+                    {
+                        return false;
+                    }
 
                     //
                     // Try sending email
@@ -387,6 +392,10 @@ public partial class AuthServerApi
 
                     // Calculate the OTP
                     string otp = string.IsNullOrEmpty(tempOtp) ? SendOtpCalaculateOtp(conn, storedDevice, expirationDate, seconds, deliveryMethod) : tempOtp;
+                    if (otp.IsNullOrEmpty())
+                    {
+                        return false;
+                    }
 
                     if (deliveryMethod == Enums.SendOtpDeliveryMethod.Call)
                     {
@@ -477,7 +486,7 @@ public partial class AuthServerApi
     /// <returns>Returns Send OTP otp</returns>
     private string SendOtpCalaculateOtp(Database.Connection conn, Database.TableDevice device, DateTime expirationDate, int seconds, Enums.SendOtpDeliveryMethod deliveryMethod)
     {
-        int partnerUserId = device != null ? (int)device.AssignedPartnerUserId! : -1;
+        int partnerUserId = device != null && device.AssignedPartnerUserId != null ? (int)device.AssignedPartnerUserId : -1;
 
         // Calculate the OTP and show it on the panel
         string resultkey = Util.GenerateRandomOtp((int)(device!.OTPType == (short)Enums.OtpType.QRCode || device.OTPType == (short)Enums.OtpType.SmartCode || device.OTPType == (short)Enums.OtpType.Extended || device.OTPType == (short)Enums.OtpType.ExtQrCode ? Configuration.SyleLioConfiguration.GetConfigParameterInt("Server.DefaultSendOtpLength", 8) : device.OTPLength));
