@@ -283,6 +283,16 @@ namespace DalveVan
                 }
             }
 
+            if (tPartner == null || tPartner.Id == 0)
+            {
+                ErrorMsg = GetSystemMessage("ASAPI_PARTNER_API_LOGIN_FAILURE_3");
+                ErrorCode = AuditResultCode.ApiAccessViolation;
+                WriteAuditRecord(action, AuditResultCode.ApiAccessViolation, AuditSeverity.Severe,
+                    AuditType.ServerAuth, ErrorMsg);
+                ErrorMsg = "403";
+                return null;
+            }
+
             // On failure CheckAPIPermissionForMobile has already written its own audit record, so
             // a second record follows here.
             if (!CheckAPIPermissionForMobile(conn, tPartner.Id, tPartner.PartnerName, requestedPermissions, action))
