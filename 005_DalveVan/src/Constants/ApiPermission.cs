@@ -100,6 +100,7 @@ namespace DalveVan.Constants
             CreateServerChallenge,
             CreateSessionToken,
             DeleteDevice,
+            DeletePushAccount,
             DeleteUser,
             DeviceActivation,
             DeviceAssignment,
