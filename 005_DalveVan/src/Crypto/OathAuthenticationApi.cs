@@ -542,17 +542,19 @@ namespace DalveVan.Crypto
                         String question, String password, String sessionInformation, String timeStamp)
         {
 
-            // The hex key is always unsealed as 20 bytes, even when the suite asks for SHA256 or
-            // SHA512.
+            // The hex key is unsealed at the length of the suite's hash: 20 bytes for SHA1, 32 for
+            // SHA256, 64 for SHA512.
+            int keyLength = ocraSuite.ToLower().IndexOf("sha512", StringComparison.Ordinal) > 1 ? 64
+                          : ocraSuite.ToLower().IndexOf("sha256", StringComparison.Ordinal) > 1 ? 32 : 20;
             if (km.KeyProvider == KeyManagementProviderEnum.SyleLioLocal)
             {
                 byte[] keyb = key.ToByte();
-                key = km.LocalDec(keyb, 20).ToHex();
+                key = km.LocalDec(keyb, keyLength).ToHex();
             }
             else if (km.KeyProvider != KeyManagementProviderEnum.None)
             {
                 byte[] keyb = key.ToByte();
-                key = km.RemoteDec(keyb, 20).ToHex();
+                key = km.RemoteDec(keyb, keyLength).ToHex();
             }
 
             return GenerateOcraLocal(ocraSuite, key, counter, question, password, sessionInformation, timeStamp);
@@ -632,7 +634,7 @@ namespace DalveVan.Crypto
                     {
                         // The value is right-aligned in its 8-byte slot. A 2-byte counter, for
                         // example, lands in the last 2 bytes of the slot.
-                        dataInput[j + 8 - b.Length + dataInputLen + 1] = b[j + 1];
+                        dataInput[j + dataInputLen + 1] = b[j + 1];
                     }
                 }
                 else
@@ -679,7 +681,7 @@ namespace DalveVan.Crypto
             if (sessionInformation.Length > 0)
             {
                 b = Encoding.Default.GetBytes(sessionInformation);
-                for (int j = 0; j < 128 && j < b.Length; j++)
+                for (int j = 0; j < 64 && j < b.Length; j++)
                 {
                     dataInput[j + dataInputLen + 1 + counterLen + queLen + passLen] = b[j];
                 }
@@ -692,7 +694,7 @@ namespace DalveVan.Crypto
                 {
                     for (int j = 0; j < 8 && j < b.Length; j++)
                     {
-                        dataInput[j + 8 - b.Length + dataInputLen + 1 + counterLen + queLen + passLen + sessLen] = b[j + 1];
+                        dataInput[j + dataInputLen + 1 + counterLen + queLen + passLen + sessLen] = b[j + 1];
                     }
                 }
                 else
