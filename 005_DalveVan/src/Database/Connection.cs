@@ -97,6 +97,7 @@ namespace DalveVan.Database
       try
       {
         var connection = CreateSqlConnectString(useMars);
+        SqlConn?.Dispose();
         SqlConn = new SqlConnection(connection);
       }
       catch (Exception e)
@@ -116,6 +117,7 @@ namespace DalveVan.Database
     {
       try
       {
+        SqlConn?.Dispose();
         SqlConn = new SqlConnection(connection);
       }
       catch (Exception e)
