@@ -47,7 +47,7 @@ namespace DalveVan.Database
             }
 
             // commit the overall transaction
-            if (useTransaction)
+            if (useTransaction && rVal)
             {
                 conn.SqlTransactionRequest(TransactionTypeEnum.CommitTrans, 1);
             }
