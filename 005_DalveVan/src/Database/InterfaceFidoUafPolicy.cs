@@ -49,7 +49,6 @@ namespace DalveVan.Database
             }
             catch (Exception ex)
             {
-                conn.SqlTransactionRequest(DalveVan.Enums.TransactionTypeEnum.RollbackTrans, 1);
                 SLastError = GetSystemMessage("GEN_DATABASE_ERROR") + " [InterfaceFidoUafPolicy.UpdateFidoUafPolicy()] " + ex.Message;
                 return false;
             }
