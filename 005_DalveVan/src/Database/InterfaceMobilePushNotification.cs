@@ -141,7 +141,8 @@ namespace DalveVan.Database
                 else
                 {
                     sql.Append("FROM MobilePushNotification, Device ")
-                        .Append("WHERE [Token] <> '").Append(excludeToken.Replace("'", "''")).Append("'");
+                        .Append("WHERE [Token] <> '").Append(excludeToken.Replace("'", "''")).Append("'")
+                        .Append(" AND [Token] <> ''");
                 }
                 sql.Append(" AND [Push Type] = ").Append(pushType)
                     .Append(" AND Device.Status != ").Append((short)DeviceEnabledStatusEnum.Deleted)
@@ -170,7 +171,10 @@ namespace DalveVan.Database
                 TableMobilePushNotification table = new TableMobilePushNotification();
                 return table.GetDataSet(conn, sql.ToString());
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                SLastError = GetSystemMessage("GEN_DATABASE_ERROR") + " [InterfaceMobilePushNotification.GetPushNotificationList()] " + ex.Message;
+            }
             return null;
         }
     }
