@@ -76,8 +76,8 @@ public class InterfacePartnerApi : renveRa
             //***Validate Partner authentication server name***
             if (partnerApi.AccessLogin.IsNullOrEmpty())
             {
-                // This return leaves the transaction begun at the start still open, since neither
-                // commit nor rollback runs on this path.
+                // The transaction begun at the start is rolled back before this return.
+                conn.SqlTransactionRequest(TransactionTypeEnum.RollbackTrans);
                 SLastError = GetSystemMessage("OWI_INVALID_AUTHSERVERNAME");
                 return false;
             }
@@ -92,6 +92,7 @@ public class InterfacePartnerApi : renveRa
             // see the same uncommitted state.
             if (tmpPkey.FindPartnerAccessKey(conn, partnerApi.PartnerId, partnerApi.AccessLogin))
             {
+                conn.SqlTransactionRequest(TransactionTypeEnum.RollbackTrans);
                 SLastError = GetSystemMessage("OWI_DUPLICATE_AUTHSERVERNAME");
                 return false;
             }
