@@ -43,7 +43,7 @@ public class InterfacePartnerSsoSettings : renveRa
             // The PFX is reopened with the same password to export only the public part.
             // SSOCertPublic gets the public certificate and SSOCert gets the full PFX with its
             // private key.
-            var certificate = new X509Certificate2(base64EncodedPfxBcCert, strBestPassword);
+            using var certificate = new X509Certificate2(base64EncodedPfxBcCert, strBestPassword);
             var certPublicData = certificate.Export(X509ContentType.Cert);
             partnerSsoSettings.SSOCertPublic = Convert.ToBase64String(certPublicData);
             partnerSsoSettings.SSOCert = Convert.ToBase64String(base64EncodedPfxBcCert);
