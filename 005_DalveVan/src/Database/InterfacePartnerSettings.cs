@@ -117,10 +117,16 @@ namespace DalveVan.Database
         public string ProtectPartnerSecret(Connection conn, int partnerId, string value, CryptoOperationEnum operation)
         {
             // A missing row, a null encryption type, an unparseable value and a database error all
-            // come back as null here, and every one of them takes the pass-through path.
+            // come back as null here; the last two leave a reason in SLastError and are raised.
+            SLastError = String.Empty;
             DalveVan.Crypto.KeyManagement km = GetKeyProviderInfo(conn, partnerId);
             if (km == null)
             {
+                if (!String.IsNullOrEmpty(SLastError))
+                {
+                    throw new InvalidOperationException(SLastError);
+                }
+
                 // With no key provider the value is returned unchanged for both encrypt and
                 // decrypt, so a caller cannot tell from the result whether any protection was
                 // applied.
