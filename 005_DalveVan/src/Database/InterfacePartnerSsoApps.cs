@@ -231,8 +231,8 @@ namespace DalveVan.Database
                 // start transaction
                 conn.SqlTransactionRequest(TransactionTypeEnum.BeginTrans, 1);
 
-                // A single object is reused for every add, so fields from an earlier app carry
-                // over when a lookup returns null.
+                // A fresh object is created for every add, so no fields from an earlier app
+                // carry over when a lookup returns null.
                 var partnerApp = new TablePartnerSSOApps();
                 var app = new InterfaceSsoApps();
 
@@ -241,6 +241,7 @@ namespace DalveVan.Database
                     try
                     {
                         var appId = StringExtensions.ToInt32(item.ToString());
+                        partnerApp = new TablePartnerSSOApps();
                         partnerApp.PartnerId = partnerId;
                         partnerApp.SSOAppId = appId;
 
@@ -297,7 +298,7 @@ namespace DalveVan.Database
                                 if (!partnerApp.SSOAudienceURI.IsNullOrEmpty())
                                     partnerApp.SSOAudienceURI = RemovePlaceHolder(partnerApp.SSOAudienceURI, "{domain}", domainName.RemoveExtension());
                                 if (!partnerApp.SSOSPIssuer.IsNullOrEmpty())
-                                    partnerApp.SSOSPIssuer = RemovePlaceHolder(partnerApp.SSOSPIssuer, "{domain}", domainName.Replace(".com", ""));
+                                    partnerApp.SSOSPIssuer = RemovePlaceHolder(partnerApp.SSOSPIssuer, "{domain}", domainName.RemoveExtension());
                                 if (!partnerApp.SSOIdPIssuer.IsNullOrEmpty())
                                     partnerApp.SSOIdPIssuer = RemovePlaceHolder(partnerApp.SSOIdPIssuer, "{domain}", domainName.RemoveExtension());
                             }
