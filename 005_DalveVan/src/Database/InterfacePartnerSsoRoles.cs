@@ -42,9 +42,9 @@ namespace DalveVan.Database
                 // used as a group id in this table.
                 Util.ExecSql(conn, $"DELETE FROM [PartnerUserSSO] WHERE [Partner Id] = {partnerId} AND [Partner Group Id] IN ({ids})", 60);
                 Util.ExecSql(conn, $"DELETE FROM [PartnerSSORolesUsers] WHERE [Partner Id] = {partnerId} AND [Role Id] IN ({ids})", 60);
-                // Only this statement has no partner filter, so role ids belonging to another
-                // partner are deleted here too, while their child rows above are kept.
-                Util.ExecSql(conn, $"DELETE FROM [PartnerSSORoles] WHERE [Id] IN ({ids})", 60);
+                // Filtered by partner like the statements above, so role ids belonging to another
+                // partner are left untouched.
+                Util.ExecSql(conn, $"DELETE FROM [PartnerSSORoles] WHERE [Partner Id] = {partnerId} AND [Id] IN ({ids})", 60);
 
                 // Committed only after all three deletes succeed; any failure rolls back all of
                 // them.
@@ -122,8 +122,10 @@ namespace DalveVan.Database
         /// </returns>
         public TablePartnerSSORoles FindPartnerSsoRolesById(Connection conn, int partnerSsoRolesId)
         {
-            // No housekeeping is done here, unlike the other methods, so an SLastError from an
-            // earlier call is not cleared.
+            // Housekeeping is done here, as in the other methods, so an SLastError from an
+            // earlier call is cleared.
+            this.PerformHouseKeeping();
+
             var table = new TablePartnerSSORoles();
 
             string sqlText = string.Format(
