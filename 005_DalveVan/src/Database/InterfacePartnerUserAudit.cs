@@ -30,7 +30,7 @@ namespace DalveVan.Database
                                                         AuditType.ServerAuth.Id(),
                                                         partnerId,
                                                         AuditAction.OTPValidation.Id, AuditAction.AuthVerifyPushLogin.Id,
-                                                        startDate.Value, endDate.Value.AddDays(1));
+                                                        startDate.Value, endDate.Value);
 
             return DalveVan.AuthServerAPI.Database.tables.TablePartnerUserAudit.GetDataSet(connection, print);
         }
@@ -81,7 +81,7 @@ namespace DalveVan.Database
                                                         AuditType.ServerAuth.Id(),
                                                         partnerId,
                                                         AuditAction.OTPValidation.Id, AuditAction.AuthVerifyPushLogin.Id,
-                                                        startDate.Value, endDate.Value.AddDays(1),
+                                                        startDate.Value, endDate.Value,
                                                         apiKeyCondition,
                                                         ipAddressCondition);
 
