@@ -27,8 +27,8 @@ public class InterfacePartnerUserSso : renveRa
 
         try
         {
-            // This join has no condition linking PartnerSSOAppsPoliciesApps to the matched policy,
-            // so an app listed under any of the tenant's policies can match.
+            // This join links PartnerSSOAppsPoliciesApps to the matched policy,
+            // so only apps listed under that policy can match.
             var strQuery =
                 $@"SELECT DISTINCT PartnerSSOApps.[SSO App Id] AS PartnerSSOAppsSSOAppId
                                               , PartnerSSOApps.[Id] AS PartnerSSOAppsId 
@@ -41,6 +41,7 @@ public class InterfacePartnerUserSso : renveRa
                                    , PartnerSSOApps 
                                 WHERE PartnerUserSSO.[Partner Group Id] = PartnerSSORolesUsers.[Role Id] 
                                   AND PartnerUserSSO.[App Policy Id] = PartnerSSOAppsPolicies.Id 
+                                  AND PartnerSSOAppsPolicies.[Id] = PartnerSSOAppsPoliciesApps.[SSO Apps Policies Id] 
                                   AND PartnerSSOApps.[SSO App Id] = PartnerSSOAppsPoliciesApps.[SSO App Id] 
                                   AND PartnerSSOAppsPoliciesApps.[Partner Id] = PartnerUserSSO.[Partner Id] 
                                   AND PartnerUserSSO.[Partner Id] = {partnerId}
