@@ -47,9 +47,9 @@ namespace DalveVan.Database
             }
             catch (Exception ex)
             {
-                // If Update throws, pus is still returned with the new token in memory, even
-                // though that token was never saved.
+                // If Update throws, null is returned, because the new token was never saved.
                 SLastError = GetSystemMessage("GEN_DATABASE_ERROR") + " [interfacePartnerUserSSOActivation.CreateSecureSsoSession()] " + ex.Message;
+                pus = null;
             }
 
             return pus;
@@ -174,7 +174,11 @@ namespace DalveVan.Database
 				// The record is read again from the database, so only the expiry changes and other
 				// edits held by the caller are dropped.
 				partnerUserSsoActivation = GetPartnerUseSsoActivationByPartnerUserId(conn, partnerUserSsoActivation.PartnerId, partnerUserSsoActivation.PartnerUserId);
-				// A missing record still returns true; only an exception gives false.
+				// A missing record still returns true; a failed lookup or an exception gives false.
+				if (partnerUserSsoActivation == null && !SLastError.IsNullOrEmpty())
+				{
+					return false;
+				}
 				if (partnerUserSsoActivation != null)
 				{
 					DateTime sessionTokenExpiration = DateTime.Now;
