@@ -30,7 +30,7 @@ namespace DalveVan.Database
 
         /// <summary>
         /// Inserts this batch and stores the new identity in Id. The retry loop works as in
-        /// TableJob.Add: one pass on success, and up to 11 attempts while error 2601 repeats.
+        /// TableJob.Add: one pass on success, and up to 11 attempts while deadlock error 1205 repeats.
         /// </summary>
         public void Add(Connection conn)
         {
@@ -93,9 +93,9 @@ namespace DalveVan.Database
                         // causes a retry.
                         restart = false;
                         string message = "Error in TableBatch:Add()-> " + e.Message;
-                        // Only duplicate-key error 2601 is retried, up to 10 times. Any other
+                        // Only deadlock error 1205 is retried, up to 10 times. Any other
                         // error throws at once with only its message.
-                        if (e.Number == 2601)
+                        if (e.Number == 1205)
                         {
                             deadlockCounter++;
                             if (deadlockCounter > 10)
