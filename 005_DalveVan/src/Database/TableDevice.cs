@@ -990,7 +990,7 @@ namespace DalveVan.Database
                 {
                     command.Transaction = conn.GetSqlTransaction(1);
                 }
-                SqlDataReader dataReader = command.ExecuteReader();
+                using SqlDataReader dataReader = command.ExecuteReader();
                 if (dataReader.Read())
                 {
                     result = true;
@@ -1237,7 +1237,7 @@ namespace DalveVan.Database
                 {
                     command.Transaction = conn.GetSqlTransaction(1);
                 }
-                SqlDataReader dataReader = command.ExecuteReader();
+                using SqlDataReader dataReader = command.ExecuteReader();
                 while(dataReader.Read())
                 {
                     response.Add(dataReader.GetString(0));
