@@ -297,8 +297,8 @@ namespace DalveVan.Database
             // The trailing true appears to allow a null value. Note that in SQL, "= NULL" matches
             // no rows, so a null user id or name finds nothing.
             command.AddAndSetParameterInt("PartnerUserId", PartnerUserId, true);
-            command.AddAndSetParameterVarchar("UserDefinedName", secretKeyName, 50, true);
-            command.AddAndSetParameterVarchar("AppIdFriendlyName", AppIdFriendlyName, 200, true);
+            command.AddAndSetParameterNVarchar("UserDefinedName", secretKeyName, 50, true);
+            command.AddAndSetParameterNVarchar("AppIdFriendlyName", AppIdFriendlyName, 200, true);
 
             try {
                 if (conn.GetSqlTransaction(1) != null) {
