@@ -110,13 +110,15 @@ namespace DalveVan.Database
             try
             {
                 if (conn.GetSqlTransaction(1) != null) { command.Transaction = conn.GetSqlTransaction(1); }
-                var dataReader = command.ExecuteReader();
-                if (dataReader.Read())
+                using (var dataReader = command.ExecuteReader())
                 {
-                    ret = true;
-                    ReadDataReader(dataReader);
+                    if (dataReader.Read())
+                    {
+                        ret = true;
+                        ReadDataReader(dataReader);
+                    }
+                    dataReader.Close();
                 }
-                dataReader.Close();
             }
             catch (Exception ex)
             {
@@ -151,13 +153,15 @@ namespace DalveVan.Database
             try
             {
                 if (conn.GetSqlTransaction(1) != null) { command.Transaction = conn.GetSqlTransaction(1); }
-                var dataReader = command.ExecuteReader();
-                if (dataReader.Read())
+                using (var dataReader = command.ExecuteReader())
                 {
-                    ret = true;
-                    ReadDataReader(dataReader);
+                    if (dataReader.Read())
+                    {
+                        ret = true;
+                        ReadDataReader(dataReader);
+                    }
+                    dataReader.Close();
                 }
-                dataReader.Close();
             }
             catch (Exception ex)
             {
