@@ -159,7 +159,7 @@ namespace DalveVan.Database
                 {
                     command.Transaction = conn.GetSqlTransaction(1);
                 }
-                var dataReader = command.ExecuteReader();
+                using var dataReader = command.ExecuteReader();
                 // Only the first row is read. Any further rows from a custom query are ignored.
                 if (dataReader.Read())
                 {
