@@ -402,9 +402,9 @@ public class TableMobilePushNotification
 
         command.AddAndSetParameterInt("PartnerId", partnerId);
         command.AddAndSetParameterInt("PartnerUserId", partnerUserId);
-        // Bound here as varchar(100), while SetParameters binds the same column as nvarchar(100),
-        // so non-Latin characters may be turned into substitutes on this path.
-        command.AddAndSetParameterVarchar("PartnerUser", partnerUserLogonName, 100);
+        // Bound here as nvarchar(100), the same as SetParameters binds this column, so non-Latin
+        // characters are kept on this path.
+        command.AddAndSetParameterNVarchar("PartnerUser", partnerUserLogonName, 100);
         try
         {
             if (conn.GetSqlTransaction(1) != null)
