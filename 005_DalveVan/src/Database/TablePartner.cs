@@ -370,9 +370,9 @@ namespace DalveVan.Database
             {
                 SqlCommand command = new SqlCommand(sql, conn.SqlConn);
 
-                // The login name parameter is sent as varchar of length 50, while SetParameters
-                // writes the same column as nvarchar(50).
-                command.AddAndSetParameterVarchar("AuthServerLoginName", loginName, 50, null);
+                // The login name parameter is sent as nvarchar of length 50, the same way
+                // SetParameters writes the column.
+                command.AddAndSetParameterNVarchar("AuthServerLoginName", loginName, 50, null);
 
                 try
                 {
