@@ -277,15 +277,16 @@ namespace DalveVan.Database
 
                 if (conn.GetSqlTransaction(1) != null) command.Transaction = conn.GetSqlTransaction(1);
 
-                var reader = command.ExecuteReader();
-
-                if (reader.Read())
+                using (var reader = command.ExecuteReader())
                 {
-                    found = true;
-                    ReadDataReader(reader);
-                }
+                    if (reader.Read())
+                    {
+                        found = true;
+                        ReadDataReader(reader);
+                    }
 
-                reader.Close();
+                    reader.Close();
+                }
             }
             catch (Exception ex)
             {
