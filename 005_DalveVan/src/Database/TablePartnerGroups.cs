@@ -260,16 +260,17 @@ namespace DalveVan.Database
                     command.Transaction = conn.GetSqlTransaction();
                 }
 
-                SqlDataReader dataReader = command.ExecuteReader();
-
-                if (dataReader.Read())
+                using (SqlDataReader dataReader = command.ExecuteReader())
                 {
-                    exists = true;
+                    if (dataReader.Read())
+                    {
+                        exists = true;
 
-                    ReadDataReader(dataReader);
+                        ReadDataReader(dataReader);
+                    }
+
+                    dataReader.Close();
                 }
-
-                dataReader.Close();
             }
             catch (Exception ex)
             {
