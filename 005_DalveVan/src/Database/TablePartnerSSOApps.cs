@@ -242,16 +242,18 @@ namespace DalveVan.Database
                 {
                     command.Transaction = conn.GetSqlTransaction(1);
                 }
-                var dataReader = command.ExecuteReader();
-                // Only the first matching row is loaded. If several rows share an issuer, which
-                // row is loaded depends on the order the server returns them in.
-                if (dataReader.Read())
+                using (var dataReader = command.ExecuteReader())
                 {
-                    found = true;
-                    ReadDataReader(dataReader);
-                }
+                    // Only the first matching row is loaded. If several rows share an issuer, which
+                    // row is loaded depends on the order the server returns them in.
+                    if (dataReader.Read())
+                    {
+                        found = true;
+                        ReadDataReader(dataReader);
+                    }
 
-                dataReader.Close();
+                    dataReader.Close();
+                }
             }
             catch (Exception ex)
             {
