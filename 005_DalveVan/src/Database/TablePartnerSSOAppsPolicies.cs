@@ -207,14 +207,15 @@ namespace DalveVan.Database
             try
             {
                 if (conn.GetSqlTransaction() != null) { command.Transaction = conn.GetSqlTransaction(); }
-                SqlDataReader dataReader = command.ExecuteReader();
-
-                if (dataReader.Read())
+                using (SqlDataReader dataReader = command.ExecuteReader())
                 {
-                    result = true;
-                    ReadDataReader(dataReader);
+                    if (dataReader.Read())
+                    {
+                        result = true;
+                        ReadDataReader(dataReader);
+                    }
+                    dataReader.Close();
                 }
-                dataReader.Close();
             }
             catch (Exception ex)
             {
