@@ -97,13 +97,15 @@ namespace DalveVan.Database
                     Command.Transaction = conn.GetSqlTransaction(1);
                 }
 
-                var dataReader = Command.ExecuteReader();
-                if (dataReader.Read())
+                using (var dataReader = Command.ExecuteReader())
                 {
-                    retVal = true;
-                    ReadDataReader(dataReader);
+                    if (dataReader.Read())
+                    {
+                        retVal = true;
+                        ReadDataReader(dataReader);
+                    }
+                    dataReader.Close();
                 }
-                dataReader.Close();
             }
             catch (Exception ex)
             {
