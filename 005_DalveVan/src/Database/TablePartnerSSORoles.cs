@@ -134,9 +134,9 @@ namespace DalveVan.Database
                 throw new Exception("PartnerSSOAppsPolicies:GetPartnerSsoAppPoliciesByPartnerIdByRoleName()-> Connection is null");
 
             var command = new SqlCommand(sqlStatement, conn.SqlConn);
-            // The role name is passed as a parameter, capped at 100 characters. Add and Update
-            // send Name with a cap of 200.
-            command.AddAndSetParameterNVarchar("Name", roleName, 100);
+            // The role name is passed as a parameter, capped at 200 characters, the same cap
+            // that Add and Update use for Name.
+            command.AddAndSetParameterNVarchar("Name", roleName, 200);
 
             try
             {
@@ -190,13 +190,15 @@ namespace DalveVan.Database
                     Command.Transaction = conn.GetSqlTransaction(1);
                 }
 
-                var dataReader = Command.ExecuteReader();
-                if (dataReader.Read())
+                using (var dataReader = Command.ExecuteReader())
                 {
-                    retVal = true;
-                    ReadDataReader(dataReader);
+                    if (dataReader.Read())
+                    {
+                        retVal = true;
+                        ReadDataReader(dataReader);
+                    }
+                    dataReader.Close();
                 }
-                dataReader.Close();
             }
             catch (Exception ex)
             {
