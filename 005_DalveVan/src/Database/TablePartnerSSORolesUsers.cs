@@ -155,16 +155,17 @@ namespace DalveVan.Database
                 {
                     cmd.Transaction = conn.GetSqlTransaction(1);
                 }
-                SqlDataReader dataReader = cmd.ExecuteReader();
-
-                // Only the first row is loaded; when nothing matches, the properties stay as they
-                // were.
-                if (dataReader.Read())
+                using (SqlDataReader dataReader = cmd.ExecuteReader())
                 {
-                    retVal = true;
-                    this.ReadDataReader(dataReader);
+                    // Only the first row is loaded; when nothing matches, the properties stay as they
+                    // were.
+                    if (dataReader.Read())
+                    {
+                        retVal = true;
+                        this.ReadDataReader(dataReader);
+                    }
+                    dataReader.Close();
                 }
-                dataReader.Close();
             }
             catch (Exception excep)
             {
