@@ -132,16 +132,17 @@ namespace DalveVan.Database
                 {
                     if (conn.GetSqlTransaction(1) != null) { command.Transaction = conn.GetSqlTransaction(1); }
 
-                    SqlDataReader dataReader = command.ExecuteReader();
-
-                    // Only the first row is read; further rows from a custom query are ignored.
-                    if (dataReader.Read())
+                    using (SqlDataReader dataReader = command.ExecuteReader())
                     {
-                        isFound = true;
-                        ReadDataReader(dataReader);
-                    }
+                        // Only the first row is read; further rows from a custom query are ignored.
+                        if (dataReader.Read())
+                        {
+                            isFound = true;
+                            ReadDataReader(dataReader);
+                        }
 
-                    dataReader.Close();
+                        dataReader.Close();
+                    }
                 }
                 catch (Exception ex)
                 {
