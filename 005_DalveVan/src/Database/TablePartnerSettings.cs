@@ -434,10 +434,9 @@ namespace DalveVan.Database
             ActivationCode = dataReader["Activation Code"].ToNullableString();
             TimeZone = dataReader["TimeZone"].ToNullableString();
             TimeZoneOffset = dataReader["TimeZoneOffset"].ToNullableInt16();
-            // SMSOTPLifeTimeSeconds is declared as int? but is read through the Int16 conversion.
-            // Stored values are expected to fit a smallint, between -32768 and 32767 seconds, for
-            // example 300 for five minutes.
-            SMSOTPLifeTimeSeconds = dataReader["SMSOTPLifeTimeSeconds"].ToNullableInt16();
+            // SMSOTPLifeTimeSeconds is declared as int? and is read through the int conversion,
+            // like the other lifetimes. For example, 300 means five minutes.
+            SMSOTPLifeTimeSeconds = dataReader["SMSOTPLifeTimeSeconds"].ToNullableInt();
             EmailOTPLifeTimeSeconds = dataReader["EmailOTPLifeTimeSeconds"].ToNullableInt();
             TempOTPLifeTimeSeconds = dataReader["TempOTPLifeTimeSeconds"].ToNullableInt();
             EncyptionType = dataReader["EncyptionType"].ToNullableInt16();
