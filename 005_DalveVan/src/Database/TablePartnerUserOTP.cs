@@ -122,15 +122,16 @@ namespace DalveVan.Database
                 }
 
                 // Only the first row is read; later rows are ignored.
-                var dataReader = command.ExecuteReader();
-
-                if (dataReader.Read())
+                using (var dataReader = command.ExecuteReader())
                 {
-                    retVal = true;
-                    ReadDataReader(dataReader);
-                }
+                    if (dataReader.Read())
+                    {
+                        retVal = true;
+                        ReadDataReader(dataReader);
+                    }
 
-                dataReader.Close();
+                    dataReader.Close();
+                }
             }
             catch (Exception ex)
             {
