@@ -118,15 +118,16 @@ namespace DalveVan.Database
                 try
                 {
                     if (conn.GetSqlTransaction(1) != null) { command.Transaction = conn.GetSqlTransaction(1); }
-                    SqlDataReader dataReader = command.ExecuteReader();
-
-                    if (dataReader.Read())
+                    using (SqlDataReader dataReader = command.ExecuteReader())
                     {
-                        isFound = true;
-                        ReadDataReader(dataReader);
-                    }
+                        if (dataReader.Read())
+                        {
+                            isFound = true;
+                            ReadDataReader(dataReader);
+                        }
 
-                    dataReader.Close();
+                        dataReader.Close();
+                    }
                 }
                 catch (Exception ex)
                 {                    
