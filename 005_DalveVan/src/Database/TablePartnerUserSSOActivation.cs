@@ -116,11 +116,11 @@ namespace DalveVan.Database
                                       "                                @SessionTokenType,\r\n" +
                                       "                                @SessionTokenExpiration)\r\n" +
                                       "                        SET @Id = SCOPE_IDENTITY();";
-            // Counts retries on error 2601 only; the loop gives up and throws once the count
+            // Counts retries on error 1205 only; the loop gives up and throws once the count
             // passes 10, so at most 11 attempts are made.
             int deadlockRetryCount = 0;
 
-            // The loop runs once by default; only the 2601 branch of the catch leaves this flag
+            // The loop runs once by default; only the 1205 branch of the catch leaves this flag
             // true and so causes another pass.
             bool deadLockRetry = true;
             while (deadLockRetry)
@@ -167,17 +167,16 @@ namespace DalveVan.Database
                 }
                 catch (SqlException excep)
                 {
-                    // Set before the error number is checked; every branch except the 2601 branch
+                    // Set before the error number is checked; every branch except the 1205 branch
                     // under the limit throws, so the flag only matters when that branch continues
                     // the loop.
                     deadLockRetry = true;
 
                     string errorMsg = "Error in PartnerUserSSOActivation:Add()-> " + excep.Message;
 
-                    // Error 2601 is SQL Server's duplicate key in a unique index. Retrying sends
-                    // the same values again, so the retry only succeeds if the clashing row is
-                    // gone by then.
-                    if (excep.Number == 2601)
+                    // Error 1205 is SQL Server's deadlock victim error. Retrying sends the same
+                    // values again once the competing transaction has moved on.
+                    if (excep.Number == 1205)
                     {
                         deadlockRetryCount++;
 
@@ -244,18 +243,19 @@ namespace DalveVan.Database
                 {
                     cmd.Transaction = conn.GetSqlTransaction(1);
                 }
-                SqlDataReader dataReader = cmd.ExecuteReader();
-
-                // Only the first row is read; any further matches are ignored and the properties
-                // stay as they were when there is no row.
-                if (dataReader.Read())
+                using (SqlDataReader dataReader = cmd.ExecuteReader())
                 {
-                    retVal = true;
-                    ReadDataReader(dataReader);
+                    // Only the first row is read; any further matches are ignored and the properties
+                    // stay as they were when there is no row.
+                    if (dataReader.Read())
+                    {
+                        retVal = true;
+                        ReadDataReader(dataReader);
+                    }
+                    // The reader is closed here on success, and by the using block if an
+                    // exception is thrown first.
+                    dataReader.Close();
                 }
-                // The reader is closed only on success; if an exception is thrown first, it stays
-                // open until the command is disposed or collected.
-                dataReader.Close();
             }
             catch (Exception ex)
             {
