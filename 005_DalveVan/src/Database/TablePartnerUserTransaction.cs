@@ -105,7 +105,7 @@ public class TablePartnerUserTransaction
         try
         {
             if (conn.GetSqlTransaction() != null) command.Transaction = conn.GetSqlTransaction();
-            var dataReader = command.ExecuteReader();
+            using var dataReader = command.ExecuteReader();
             // Only the first matching row is loaded into this object.
             if (dataReader.Read())
             {
