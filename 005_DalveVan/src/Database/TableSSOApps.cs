@@ -194,7 +194,7 @@ public class TableSSOApps
         try
         {
             if (conn.GetSqlTransaction() != null) command.Transaction = conn.GetSqlTransaction();
-            var dataReader = command.ExecuteReader();
+            using var dataReader = command.ExecuteReader();
             // Only the first row is loaded; with several matching rows the rest are ignored.
             if (dataReader.Read())
             {
@@ -202,8 +202,8 @@ public class TableSSOApps
                 ReadDataReader(dataReader);
             }
 
-            // The reader is closed only on success; on an exception it stays open until the
-            // command is disposed.
+            // The reader is closed here on success; on an exception it is disposed when the try
+            // block exits.
             dataReader.Close();
         }
         catch (Exception e)
@@ -243,7 +243,7 @@ public class TableSSOApps
         try
         {
             if (conn.GetSqlTransaction() != null) command.Transaction = conn.GetSqlTransaction();
-            var dataReader = command.ExecuteReader();
+            using var dataReader = command.ExecuteReader();
             // On no match the object's fields keep their prior values and false is returned.
             if (dataReader.Read())
             {
