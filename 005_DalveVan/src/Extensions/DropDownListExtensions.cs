@@ -112,7 +112,7 @@ namespace DalveVan.Extensions
             // Items are ordered by their localized label, not by Id.
             foreach (var item in dictionary.OrderBy(x => x.Value))
             {
-                dropDownList.Items.Add(new WebForms.ListItem(item.Value.HtmlEncode(), item.Key.ToString()));
+                dropDownList.Items.Add(new WebForms.ListItem(item.Value, item.Key.ToString()));
             }
 
             // Setting SelectedValue to a value that is not in the list throws in ASP.NET.
@@ -988,7 +988,7 @@ namespace DalveVan.Extensions
 		    }
 
 		    // Select the item in the drop down list
-		    for (int index = 0; index <= dropDownList.Items.Count; index++)
+		    for (int index = 0; index < dropDownList.Items.Count; index++)
 		    {
 			    if (days == index)
 			    {
@@ -1390,8 +1390,8 @@ namespace DalveVan.Extensions
                 }
             }
             // No item matched currentUserAdminPrivRole, so the selection falls back to the All
-            // entry. This relies on the list having no selection right after it is rebuilt.
-            if (dropDownList.SelectedIndex == -1)
+            // entry. The check looks for a matching item, because a populated drop-down always reports a selection.
+            if (dropDownList.Items.FindByValue(currentUserAdminPrivRole) == null)
             {
                 dropDownList.SelectedIndex = indexOfAll;
             }
