@@ -95,7 +95,7 @@ namespace DalveVan.FIDO
 
             if ((transports & ((byte)128)) == ((byte)128))
             {
-                transportString.Add("bl");
+                transportString.Add("bt");
             }
 
             if ((transports & ((byte)64)) == ((byte)64))
