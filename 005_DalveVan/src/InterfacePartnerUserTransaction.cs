@@ -56,9 +56,17 @@ public class InterfacePartnerUserTransaction : renveRa
         {
             // PartnerUserId.Value throws when PartnerUserId is null; the catch below then also
             // issues a rollback.
-            if (GetPartnerUserTransactionTranactionByRefrence(conn,
+            SLastError = string.Empty;
+            var existingTransaction = GetPartnerUserTransactionTranactionByRefrence(conn,
                                                               partnerUserTransaction.PartnerUserId.Value,
-                                                              partnerUserTransaction.TransactionReferenceCode) != null)
+                                                              partnerUserTransaction.TransactionReferenceCode);
+
+            if (existingTransaction == null && !string.IsNullOrEmpty(SLastError))
+            {
+                return false;
+            }
+
+            if (existingTransaction != null)
             {
                 SLastError =
                     GetSystemMessage("UTI_TRANSACTION_REFERENCE_DUPLICATE")
