@@ -2,6 +2,8 @@
  * Holds a caller's IPv4 and IPv6 address strings, sorting a single address into one of them;
  * ToString prefers IPv6 and falls back to IPv4, which may be null.
  */
+using System.Net;
+using System.Net.Sockets;
 using DalveVan.Extensions;
 
 namespace DalveVan.Models
@@ -14,9 +16,10 @@ namespace DalveVan.Models
         {
             if (ipAddress.IsNullOrEmpty()) return;
 
-            // Sorted by length alone: text over 15 characters, the longest dotted IPv4 form, is
-            // stored as IPv6, so '::1' lands in IPv4.
-            if (ipAddress.Length > 15)
+            // Text over 15 characters, the longest dotted IPv4 form, or text that parses as an
+            // IPv6 address is stored as IPv6, so '::1' lands in IPv6.
+            if (ipAddress.Length > 15
+                || (IPAddress.TryParse(ipAddress, out var parsed) && parsed.AddressFamily == AddressFamily.InterNetworkV6))
             {
                 IPv6 = ipAddress;
             }
