@@ -204,6 +204,10 @@ namespace DalveVan.Saml2Util
                 }
 
 
+                if (!quadHash.EndsWith("/")) {
+                    quadHash = quadHash + "/";
+                }
+
                 quadHash += "login/";
                 quadHash += domainName;
             }
@@ -224,6 +228,10 @@ namespace DalveVan.Saml2Util
                 if (!string.IsNullOrEmpty(configUrl))
                 {
                     quadHash = configUrl;
+                }
+
+                if (!quadHash.EndsWith("/")) {
+                    quadHash = quadHash + "/";
                 }
 
                 quadHash += "meta/";
@@ -1076,7 +1084,7 @@ namespace DalveVan.Saml2Util
                 CspParameters cspParams = new CspParameters(24, "Microsoft Enhanced RSA and AES Cryptographic Provider",
                     Guid.NewGuid().ToString())
                 {
-                    Flags = CspProviderFlags.UseMachineKeyStore //Persist the private key in the machine key store
+                    Flags = CspProviderFlags.UseMachineKeyStore //Create the key container in the machine key store
                 };
 
                 // The using block disposes only the provider object. The certificate returned by
@@ -1084,6 +1092,7 @@ namespace DalveVan.Saml2Util
                 // include the private key inside the block.
                 using (RSA rsaKeyProvider = new RSACryptoServiceProvider(2048, cspParams))
                 {
+                    ((RSACryptoServiceProvider)rsaKeyProvider).PersistKeyInCsp = false;
                     trace += $"pk.keysize={rsaKeyProvider.KeySize}-";
                     //Provide the private key, subject name and hash algorithm to the X509 certificate request.
                     CertificateRequest request = new CertificateRequest(dn, rsaKeyProvider,
