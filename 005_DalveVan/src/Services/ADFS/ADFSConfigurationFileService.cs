@@ -106,9 +106,9 @@ namespace DalveVan.Services.ADFS
                 return string.Empty;
             }
 
-            // Replace removes every "key=" in the line, not only the prefix. A value that itself
-            // contains that text loses it.
-            return line.Replace(item + "=", string.Empty);
+            // Only the leading "key=" is removed, so a value that itself contains that text keeps it.
+            var prefix = item + "=";
+            return line.StartsWith(prefix) ? line.Substring(prefix.Length) : line.Replace(prefix, string.Empty);
         }
 
         /// <summary>
