@@ -117,11 +117,11 @@ namespace DalveVan.Services.Dashboard
             // Emits one failed row and one success row for every day from startDate to endDate
             // inclusive, with zero where no request fell on that day. For example, 1 to 3 March
             // gives six rows.
-            while (startDate <= endDate)
+            while (startDate.Date <= endDate.Date)
             {
                 var rowFailure = dataTable.NewRow();
                 // The day key uses startDate.Date, so a start time of day is ignored in the
-                // lookup, though the loop still compares the full value against endDate.
+                // lookup, and the loop likewise compares calendar days against endDate.
                 rowFailure["Date"] = startDate.Date;
                 rowFailure["Type"] = "failed";
                 var keyFailed = new Tuple<DateTime, string>(startDate.Date, "failed");
