@@ -66,6 +66,8 @@ namespace DalveVan.Services.Dashboard
                     // Both dates must be non-null; Value throws otherwise and the catch rewraps
                     // the error.
                     ParseRows(dataTable, rows, startDate.Value, endDate.Value);
+                    if (Dataset.Tables.Contains(dataTable.TableName))
+                        Dataset.Tables.Remove(dataTable.TableName);
                     Dataset.Tables.Add(dataTable);
 
                     return Dataset;
