@@ -75,6 +75,7 @@ namespace DalveVan.Services.Notification
 
                 using (var cmd = new SqlCommand(sql, conn.SqlConn))
                 {
+                    cmd.Transaction = conn.GetSqlTransaction();
                     if (partnerId.HasValue)
                     {
                         cmd.Parameters.AddWithValue("@PartnerId", partnerId.Value);
@@ -180,6 +181,7 @@ namespace DalveVan.Services.Notification
 
                 using (var cmd = new SqlCommand(sql, conn.SqlConn))
                 {
+                    cmd.Transaction = conn.GetSqlTransaction();
                     cmd.Parameters.AddRange(parameters.ToArray());
                     using (var reader = cmd.ExecuteReader())
                     {
@@ -226,6 +228,7 @@ namespace DalveVan.Services.Notification
                      @TargetRoles, @Priority, @PlaceholderSchema, @CreatedDate, @CreatedByUserId, @Version, @IsDefault)",
                     conn.SqlConn))
                 {
+                    cmd.Transaction = conn.GetSqlTransaction();
                     cmd.Parameters.AddWithValue("@PartnerId", (object)template.PartnerId ?? DBNull.Value);
                     // TemplateCode is stored as the enum name string. Every lookup converts the
                     // enum with ToString() to match it.
@@ -1030,6 +1033,7 @@ namespace DalveVan.Services.Notification
 
                 using (var cmd = new SqlCommand(sql, conn.SqlConn))
                 {
+                    cmd.Transaction = conn.GetSqlTransaction();
                     if (partnerId.HasValue)
                         cmd.Parameters.AddWithValue("@PartnerId", partnerId.Value);
                     cmd.Parameters.AddWithValue("@TemplateCode", templateCode);
