@@ -181,7 +181,23 @@ namespace DalveVan.Utility
                 sessionInfo.CreatedAt = DateTime.UtcNow;
             }
 
-            _sessions[sessionInfo.SessionIndex] = sessionInfo;
+            SamlSessionInfo previous = null;
+            _sessions.AddOrUpdate(sessionInfo.SessionIndex, sessionInfo, (_, old) => { previous = old; return sessionInfo; });
+
+            if (previous != null)
+            {
+                if (!string.IsNullOrEmpty(previous.UserId) && previous.UserId != sessionInfo.UserId
+                    && _userSessions.TryGetValue(previous.UserId, out var oldUserDict))
+                {
+                    oldUserDict.TryRemove(sessionInfo.SessionIndex, out _);
+                }
+
+                if (!string.IsNullOrEmpty(previous.SpEntityId) && previous.SpEntityId != sessionInfo.SpEntityId
+                    && _spSessions.TryGetValue(previous.SpEntityId, out var oldSpDict))
+                {
+                    oldSpDict.TryRemove(sessionInfo.SessionIndex, out _);
+                }
+            }
 
             if (!string.IsNullOrEmpty(sessionInfo.UserId))
             {
