@@ -11,9 +11,10 @@ namespace DalveVan.Utility
         public static byte[] CreateHmacsha1Hash(byte[] keyBytes, byte[] text)
         {
             // initialize the keyed hash object
-            HMACSHA1 myhmacsha1 = new HMACSHA1(keyBytes);
-
-            return myhmacsha1.ComputeHash(text);
+            using (HMACSHA1 myhmacsha1 = new HMACSHA1(keyBytes))
+            {
+                return myhmacsha1.ComputeHash(text);
+            }
         }
 
         public static byte[] CreateHmacsha1Hash(byte[] key, string text)
@@ -28,13 +29,17 @@ namespace DalveVan.Utility
         {
             if (fips)
             {
-                ShaHmac256 hmac = new ShaHmac256(keyBytes);
-                return hmac.ComputeHash(text);
+                using (ShaHmac256 hmac = new ShaHmac256(keyBytes))
+                {
+                    return hmac.ComputeHash(text);
+                }
             }
 
             // initialize the keyed hash object
-            HMACSHA256 hmacsha256 = new HMACSHA256(keyBytes);
-            return hmacsha256.ComputeHash(text);
+            using (HMACSHA256 hmacsha256 = new HMACSHA256(keyBytes))
+            {
+                return hmacsha256.ComputeHash(text);
+            }
         }
 
         public static byte[] CreateHmacsha256Hash(byte[] keyBytes, string text, bool fips = true)
@@ -49,14 +54,17 @@ namespace DalveVan.Utility
         {
             if (fips)
             {
-                ShaHmac512 hmac = new ShaHmac512(keyBytes);
-                return hmac.ComputeHash(text);
+                using (ShaHmac512 hmac = new ShaHmac512(keyBytes))
+                {
+                    return hmac.ComputeHash(text);
+                }
             }
 
             // initialize the keyed hash object
-            HMACSHA512 hmacsha512 = new HMACSHA512(keyBytes);
-
-            return hmacsha512.ComputeHash(text);
+            using (HMACSHA512 hmacsha512 = new HMACSHA512(keyBytes))
+            {
+                return hmacsha512.ComputeHash(text);
+            }
         }
 
         public static byte[] CreateHmacsha512Hash(byte[] keyBytes, string text, bool fips = true)
@@ -77,13 +85,17 @@ namespace DalveVan.Utility
         {
             if (fips)
             {
-                System.Security.Cryptography.SHA256CryptoServiceProvider hashSha256 = new System.Security.Cryptography.SHA256CryptoServiceProvider();
-                return hashSha256.ComputeHash(ba);
+                using (System.Security.Cryptography.SHA256CryptoServiceProvider hashSha256 = new System.Security.Cryptography.SHA256CryptoServiceProvider())
+                {
+                    return hashSha256.ComputeHash(ba);
+                }
             }
 
             // this is one implementation of the abstract class SHA256
-            SHA256 sha256 = SHA256.Create();
-            return sha256.ComputeHash(ba);
+            using (SHA256 sha256 = SHA256.Create())
+            {
+                return sha256.ComputeHash(ba);
+            }
         }
 
         public static byte[] CreateSha256Hash(this string text, bool fips = true)
@@ -96,13 +108,17 @@ namespace DalveVan.Utility
         {
             if (fips)
             {
-                SHA384CryptoServiceProvider hashSha384 = new SHA384CryptoServiceProvider();
-                return hashSha384.ComputeHash(ba);
+                using (SHA384CryptoServiceProvider hashSha384 = new SHA384CryptoServiceProvider())
+                {
+                    return hashSha384.ComputeHash(ba);
+                }
             }
 
             // this is one implementation of the abstract class SHA384
-            SHA384 sha384 = SHA384.Create();
-            return sha384.ComputeHash(ba);
+            using (SHA384 sha384 = SHA384.Create())
+            {
+                return sha384.ComputeHash(ba);
+            }
         }
 
         public static byte[] CreateSha384Hash(this string text, bool fips = true)
@@ -121,13 +137,17 @@ namespace DalveVan.Utility
         {
             if (fips)
             {
-                SHA512CryptoServiceProvider hashSha512 = new SHA512CryptoServiceProvider();
-                return hashSha512.ComputeHash(ba);
+                using (SHA512CryptoServiceProvider hashSha512 = new SHA512CryptoServiceProvider())
+                {
+                    return hashSha512.ComputeHash(ba);
+                }
             }
 
             // this is one implementation of the abstract class SHA512
-            SHA512 sha512 = SHA512.Create();
-            return sha512.ComputeHash(ba);
+            using (SHA512 sha512 = SHA512.Create())
+            {
+                return sha512.ComputeHash(ba);
+            }
         }
 
         public static byte[] CreateSsha256Hash(this string text, byte[] hashSalt, bool fips = true)
@@ -167,13 +187,17 @@ namespace DalveVan.Utility
         {
             if (fips)
             {
-                System.Security.Cryptography.SHA1CryptoServiceProvider hashSha1 = new System.Security.Cryptography.SHA1CryptoServiceProvider();
-                return hashSha1.ComputeHash(ba);
+                using (System.Security.Cryptography.SHA1CryptoServiceProvider hashSha1 = new System.Security.Cryptography.SHA1CryptoServiceProvider())
+                {
+                    return hashSha1.ComputeHash(ba);
+                }
             }
 
             // this is one implementation of the abstract class SHA1
-            SHA1 sha1 = SHA1.Create();
-            return sha1.ComputeHash(ba);
+            using (SHA1 sha1 = SHA1.Create())
+            {
+                return sha1.ComputeHash(ba);
+            }
         }
 
     }
