@@ -103,7 +103,7 @@ namespace DalveVan.Utility
             if (ip.IsNullOrEmpty()) return ip;
             string[] ipArray = ip.Split(':');
 
-            if (ipArray.Length > 0)
+            if (ipArray.Length == 2)
             {
                 ip = ipArray[0];
             }
