@@ -143,7 +143,7 @@ namespace DalveVan
 
             // Both dates are always overwritten, unlike the fields below, which are filled only
             // when empty.
-            CurrentUser.LastLoginDate = now;
+            CurrentUser.LastLoginDate = DateTime.Now;
 
             CurrentUser.DisabledDate = now;
 
