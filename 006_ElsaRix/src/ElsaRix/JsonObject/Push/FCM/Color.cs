@@ -28,10 +28,10 @@ namespace ElsaRix.JsonObject.Push.FCM
         private float green;
         private float blue;
         /// <summary>
-        /// Alpha 0 is omitted too, so in the JSON a fully transparent color cannot be told apart
-        /// from an unset alpha.
+        /// Alpha is always written and starts at 1 (opaque), so a fully transparent color is sent
+        /// as alpha 0.
         /// </summary>
-        private float alpha;
+        private float alpha = 1f;
 
         /// <summary>
         /// The red color component
@@ -54,7 +54,7 @@ namespace ElsaRix.JsonObject.Push.FCM
         /// <summary>
         /// The alpha color component.
         /// </summary>
-        [JsonProperty("alpha", DefaultValueHandling = DefaultValueHandling.Ignore)]
+        [JsonProperty("alpha", DefaultValueHandling = DefaultValueHandling.Include)]
         public float Alpha { get => alpha; set => alpha = value; }
     }
 }
