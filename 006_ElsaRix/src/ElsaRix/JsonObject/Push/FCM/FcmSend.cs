@@ -23,12 +23,12 @@ namespace ElsaRix.JsonObject.Push.FCM
             var request = new FcmRequest(message).ToJson(Formatting.Indented);
             var requestContent = new StringContent(request, System.Text.Encoding.UTF8, "application/json");
 
-            var client = new HttpClient();
+            using var client = new HttpClient();
             client.DefaultRequestHeaders.Authorization =
                 new AuthenticationHeaderValue("Bearer", await GetFcmAccessTokenAsync());
 
             var url = "https://fcm.googleapis.com/v1/projects/" + project + "/messages:send";
-            var response = await client.PostAsync(new Uri(url), requestContent);
+            using var response = await client.PostAsync(new Uri(url), requestContent);
             string responseJson = await response.Content.ReadAsStringAsync();
 
             // Only status 200 counts as success; any other code, even another 2xx, is parsed as an
