@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using ElsaRix.JSON;
 using System;
+using System.Diagnostics;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -31,10 +32,10 @@ namespace ElsaRix.RestClient
                     };
 
                     return JsonObject<JsonResponseT>.FromJson(
-                        await httpClient.SendAsync(httpRequest).Result.Content.ReadAsStringAsync());
+                        await (await httpClient.SendAsync(httpRequest).ConfigureAwait(false)).Content.ReadAsStringAsync().ConfigureAwait(false));
                 }
             }
-            catch (Exception) { }
+            catch (Exception ex) { Trace.TraceError(ex.ToString()); }
 
             return null;
         }
@@ -71,10 +72,10 @@ namespace ElsaRix.RestClient
                     };
 
                     return JsonObject<JsonResponseT>.FromJson(
-                        await httpClient.SendAsync(httpRequest).Result.Content.ReadAsStringAsync());
+                        await (await httpClient.SendAsync(httpRequest).ConfigureAwait(false)).Content.ReadAsStringAsync().ConfigureAwait(false));
                 }
             }
-            catch (Exception) { }
+            catch (Exception ex) { Trace.TraceError(ex.ToString()); }
 
             return null;
         }
