@@ -305,7 +305,7 @@ namespace DalveVan.Database
                     command.Transaction = conn.GetSqlTransaction(1);
                 }
 
-                var dr = command.ExecuteReader();
+                using var dr = command.ExecuteReader();
 
                 // Only the first matching row is loaded. If there are duplicates, which one wins
                 // depends on the server's row order.
@@ -355,7 +355,7 @@ namespace DalveVan.Database
                     command.Transaction = conn.GetSqlTransaction(1);
                 }
 
-                var dr = command.ExecuteReader();
+                using var dr = command.ExecuteReader();
 
                 if (dr.Read()) {
                     hasRows = true;

@@ -251,7 +251,7 @@ namespace DalveVan.Database
                     command.Transaction = conn.GetSqlTransaction(1);
                 }
 
-                var dr = command.ExecuteReader();
+                using var dr = command.ExecuteReader();
 
                 if (dr.Read()) {
                     hasRows = true;
@@ -300,7 +300,7 @@ namespace DalveVan.Database
                     command.Transaction = conn.GetSqlTransaction(1);
                 }
 
-                var dr = command.ExecuteReader();
+                using var dr = command.ExecuteReader();
 
                 if (dr.Read()) {
                     hasRows = true;

@@ -91,7 +91,7 @@ public class TableFIDOPolicyJson
         {
             if (conn.GetSqlTransaction(1) != null) command.Transaction = conn.GetSqlTransaction(1);
 
-            var dataReader = command.ExecuteReader();
+            using var dataReader = command.ExecuteReader();
 
             // Only the first matching row is read; if a partner has several rows, which one wins
             // is left to the server's order.

@@ -241,7 +241,7 @@ public class TableMobilePushNotification
             if (conn.GetSqlTransaction(1) != null)
                 command.Transaction = conn.GetSqlTransaction(1);
 
-            var dataReader = command.ExecuteReader();
+            using var dataReader = command.ExecuteReader();
             // Only the first row is loaded; duplicates for the same partner, user and token are
             // not reported.
             if (dataReader.Read())
@@ -288,7 +288,7 @@ public class TableMobilePushNotification
             if (conn.GetSqlTransaction(1) != null)
                 command.Transaction = conn.GetSqlTransaction(1);
 
-            var dataReader = command.ExecuteReader();
+            using var dataReader = command.ExecuteReader();
             if (dataReader.Read())
             {
                 found = true;
@@ -333,7 +333,7 @@ public class TableMobilePushNotification
             if (conn.GetSqlTransaction(1) != null)
                 command.Transaction = conn.GetSqlTransaction(1);
 
-            var dataReader = command.ExecuteReader();
+            using var dataReader = command.ExecuteReader();
             if (dataReader.Read())
             {
                 found = true;

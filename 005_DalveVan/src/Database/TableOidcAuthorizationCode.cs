@@ -141,7 +141,7 @@ namespace DalveVan.Database
             try
             {
                 if (conn.GetSqlTransaction(1) != null) { command.Transaction = conn.GetSqlTransaction(1); }
-                var dataReader = command.ExecuteReader();
+                using var dataReader = command.ExecuteReader();
                 if (dataReader.Read())
                 {
                     ret = true;
@@ -183,7 +183,7 @@ namespace DalveVan.Database
             try
             {
                 if (conn.GetSqlTransaction(1) != null) { command.Transaction = conn.GetSqlTransaction(1); }
-                var dataReader = command.ExecuteReader();
+                using var dataReader = command.ExecuteReader();
                 if (dataReader.Read())
                 {
                     ret = true;

@@ -149,7 +149,7 @@ namespace DalveVan.Database {
                 }
 
                 // Execute the statement
-                SqlDataReader dataReader = command.ExecuteReader();
+                using SqlDataReader dataReader = command.ExecuteReader();
 
                 if (dataReader.Read() == true) {
                     returnVal = true;
@@ -193,7 +193,7 @@ namespace DalveVan.Database {
                     command.Transaction = conn.GetSqlTransaction(1);
                 }
 
-                SqlDataReader dataReader = command.ExecuteReader();
+                using SqlDataReader dataReader = command.ExecuteReader();
 
                 if (dataReader.Read() == true) {
                     returnVal = true;
@@ -237,7 +237,7 @@ namespace DalveVan.Database {
                     command.Transaction = conn.GetSqlTransaction(1);
                 }
 
-                SqlDataReader dataReader = command.ExecuteReader();
+                using SqlDataReader dataReader = command.ExecuteReader();
 
                 while (dataReader.Read() == true) {
                     TableOidcClient oidcClient = new TableOidcClient();

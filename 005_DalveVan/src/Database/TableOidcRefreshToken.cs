@@ -105,7 +105,7 @@ namespace DalveVan.Database
             {
                 if (conn.GetSqlTransaction() != null)
                     command.Transaction = conn.GetSqlTransaction();
-                SqlDataReader dataReader = command.ExecuteReader();
+                using SqlDataReader dataReader = command.ExecuteReader();
                 if (dataReader.Read())
                 {
                     result = true;
@@ -144,7 +144,7 @@ namespace DalveVan.Database
             {
                 if (conn.GetSqlTransaction() != null)
                     command.Transaction = conn.GetSqlTransaction();
-                SqlDataReader dataReader = command.ExecuteReader();
+                using SqlDataReader dataReader = command.ExecuteReader();
                 if (dataReader.Read())
                 {
                     result = true;

@@ -325,7 +325,7 @@ namespace DalveVan.Database
                         command.Transaction = conn.GetSqlTransaction();
                     }
 
-                    SqlDataReader dataReader = command.ExecuteReader();
+                    using SqlDataReader dataReader = command.ExecuteReader();
                     if (dataReader.Read())
                     {
                         readNextRow = true;
@@ -381,7 +381,7 @@ namespace DalveVan.Database
                         command.Transaction = conn.GetSqlTransaction();
                     }
 
-                    SqlDataReader dataReader = command.ExecuteReader();
+                    using SqlDataReader dataReader = command.ExecuteReader();
                     if (dataReader.Read())
                     {
                         readNextRow = true;
@@ -426,7 +426,7 @@ namespace DalveVan.Database
                         command.Transaction = conn.GetSqlTransaction();
                     }
 
-                    SqlDataReader dataReader = command.ExecuteReader();
+                    using SqlDataReader dataReader = command.ExecuteReader();
                     if (dataReader.Read())
                     {
                         readNextRow = true;
@@ -480,7 +480,7 @@ namespace DalveVan.Database
                         command.Transaction = conn.GetSqlTransaction();
                     }
 
-                    SqlDataReader dataReader = command.ExecuteReader();
+                    using SqlDataReader dataReader = command.ExecuteReader();
                     if (dataReader.Read())
                     {
                         readNextRow = true;
@@ -533,7 +533,7 @@ namespace DalveVan.Database
                         command.Transaction = conn.GetSqlTransaction();
                     }
 
-                    SqlDataReader dataReader = command.ExecuteReader();
+                    using SqlDataReader dataReader = command.ExecuteReader();
                     if (dataReader.Read())
                     {
                         // A partnerId of -1 means the caller has no saved partner yet, so any row

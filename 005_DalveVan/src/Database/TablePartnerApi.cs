@@ -123,7 +123,7 @@ namespace DalveVan.Database
             {
                 if (conn.GetSqlTransaction(1) != null) command.Transaction = conn.GetSqlTransaction(1);
 
-                var reader = command.ExecuteReader();
+                using var reader = command.ExecuteReader();
 
                 if (reader.Read())
                 {
@@ -131,8 +131,6 @@ namespace DalveVan.Database
                     ReadDataReader(reader);
                 }
 
-                // The reader is closed only on success. If Read or ReadDataReader throws, the
-                // reader stays open until the connection is reused or closed.
                 reader.Close();
             }
             catch (Exception ex)
@@ -192,7 +190,7 @@ namespace DalveVan.Database
             {
                 if (conn.GetSqlTransaction(1) != null) command.Transaction = conn.GetSqlTransaction(1);
 
-                var reader = command.ExecuteReader();
+                using var reader = command.ExecuteReader();
 
                 if (reader.Read())
                 {

@@ -202,7 +202,7 @@ namespace DalveVan.Database
                     command.Transaction = conn.GetSqlTransaction();
                 }
 
-                SqlDataReader dataReader = command.ExecuteReader();
+                using SqlDataReader dataReader = command.ExecuteReader();
 
                 if (dataReader.Read())
                 {

@@ -295,7 +295,7 @@ namespace DalveVan.Database
                 {
                     command.Transaction = conn.GetSqlTransaction(1);
                 }
-                var dataReader = command.ExecuteReader();
+                using var dataReader = command.ExecuteReader();
                 if (dataReader.Read())
                 {
                     found = true;
@@ -344,7 +344,7 @@ namespace DalveVan.Database
                 {
                     command.Transaction = conn.GetSqlTransaction(1);
                 }
-                var dataReader = command.ExecuteReader();
+                using var dataReader = command.ExecuteReader();
                 if (dataReader.Read())
                 {
                     found = true;

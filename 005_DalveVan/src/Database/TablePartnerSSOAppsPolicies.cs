@@ -128,7 +128,7 @@ namespace DalveVan.Database
             try
             {
                 if (conn.GetSqlTransaction() != null) { command.Transaction = conn.GetSqlTransaction(); }
-                SqlDataReader dataReader = command.ExecuteReader();
+                using SqlDataReader dataReader = command.ExecuteReader();
 
                 // Only the first row read is loaded. If several rows match the partner and policy
                 // name, the others are ignored, and without an ORDER BY which row comes first is

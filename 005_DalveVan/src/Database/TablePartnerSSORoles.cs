@@ -145,7 +145,7 @@ namespace DalveVan.Database
                     command.Transaction = conn.GetSqlTransaction(1);
                 }
 
-                var dataReader = command.ExecuteReader();
+                using var dataReader = command.ExecuteReader();
                 if (dataReader.Read())
                 {
                     retVal = true;

@@ -175,7 +175,7 @@ namespace DalveVan.Database
                 {
                     if (conn.GetSqlTransaction(1) != null) { command.Transaction = conn.GetSqlTransaction(1); }
 
-                    SqlDataReader dataReader = command.ExecuteReader();
+                    using SqlDataReader dataReader = command.ExecuteReader();
 
                     if (dataReader.Read())
                     {

@@ -135,7 +135,7 @@ namespace DalveVan.Database
           command.Transaction = trans;
         }
 
-        var dataReader = command.ExecuteReader();
+        using var dataReader = command.ExecuteReader();
         // Only the first matching row is loaded, so if a token is shared by several rows, which
         // row is returned depends on SQL Server's row order.
         if (dataReader.Read())
@@ -693,7 +693,7 @@ namespace DalveVan.Database
           command.Transaction = trans;
         }
 
-        var dataReader = command.ExecuteReader();
+        using var dataReader = command.ExecuteReader();
         if (dataReader.Read())
         {
           recordPresent = true;
@@ -753,7 +753,7 @@ namespace DalveVan.Database
           command.Transaction = trans;
         }
 
-        var dataReader = command.ExecuteReader();
+        using var dataReader = command.ExecuteReader();
         if (dataReader.Read())
         {
           recordPresent = true;
@@ -824,7 +824,7 @@ namespace DalveVan.Database
           command.Transaction = trans;
         }
 
-        var dataReader = command.ExecuteReader();
+        using var dataReader = command.ExecuteReader();
         if (dataReader.Read())
         {
           recordPresent = true;
@@ -894,7 +894,7 @@ namespace DalveVan.Database
           command.Transaction = trans;
         }
 
-        var dataReader = command.ExecuteReader();
+        using var dataReader = command.ExecuteReader();
         if (dataReader.Read())
         {
           recordPresent = true;
@@ -966,7 +966,7 @@ namespace DalveVan.Database
           command.Transaction = trans;
         }
 
-        var dataReader = command.ExecuteReader();
+        using var dataReader = command.ExecuteReader();
         if (dataReader.Read())
         {
           recordPresent = true;
@@ -1035,7 +1035,7 @@ namespace DalveVan.Database
           command.Transaction = trans;
         }
 
-        var dataReader = command.ExecuteReader();
+        using var dataReader = command.ExecuteReader();
         if (dataReader.Read())
         {
           recordPresent = true;
@@ -1168,7 +1168,7 @@ namespace DalveVan.Database
           command.Transaction = trans;
         }
 
-        var dataReader = command.ExecuteReader();
+        using var dataReader = command.ExecuteReader();
         if (dataReader.Read())
         {
           recordPresent = true;

@@ -327,7 +327,7 @@ namespace DalveVan.Database
                 {
                     cmd.Transaction = conn.GetSqlTransaction(1);
                 }
-                SqlDataReader dataReader = cmd.ExecuteReader();
+                using SqlDataReader dataReader = cmd.ExecuteReader();
 
                 if (dataReader.Read())
                 {
@@ -388,7 +388,7 @@ namespace DalveVan.Database
                 {
                     cmd.Transaction = conn.GetSqlTransaction(1);
                 }
-                SqlDataReader dataReader = cmd.ExecuteReader();
+                using SqlDataReader dataReader = cmd.ExecuteReader();
 
                 if (dataReader.Read())
                 {
@@ -444,7 +444,7 @@ namespace DalveVan.Database
                 {
                     cmd.Transaction = conn.GetSqlTransaction(1);
                 }
-                SqlDataReader dataReader = cmd.ExecuteReader();
+                using SqlDataReader dataReader = cmd.ExecuteReader();
 
                 if (dataReader.Read())
                 {

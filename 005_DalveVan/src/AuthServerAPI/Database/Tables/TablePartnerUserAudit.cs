@@ -628,7 +628,7 @@ namespace DalveVan.AuthServerAPI.Database.tables
                 if (conn.GetSqlTransaction(1) != null)
                     command.Transaction = conn.GetSqlTransaction(1);
 
-                System.Data.SqlClient.SqlDataReader dataReader = command.ExecuteReader(); // Get the values from the table.
+                using System.Data.SqlClient.SqlDataReader dataReader = command.ExecuteReader(); // Get the values from the table.
                 if (dataReader.Read())
                 {
                     success = true;
