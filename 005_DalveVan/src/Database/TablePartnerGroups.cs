@@ -190,9 +190,7 @@ namespace DalveVan.Database
 
 			SqlCommand command = new SqlCommand(sql, conn.SqlConn);
 
-            // The name is bound as varchar here, while SetParameters writes it as nvarchar, both
-            // with length 200.
-            command.AddAndSetParameterVarchar("GroupName", groupName, 200);
+            command.AddAndSetParameterNVarchar("GroupName", groupName, 200);
             command.AddAndSetParameterInt("PartnerId", partnerId);
 
 			try

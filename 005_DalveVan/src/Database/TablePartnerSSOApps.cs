@@ -285,8 +285,6 @@ namespace DalveVan.Database
             }
             var command = new SqlCommand(sql, conn.SqlConn);
 
-            // appName is bound as nvarchar, while SetParameters writes SSOAppName as varchar. Both
-            // use length 100.
             command.AddAndSetParameterNVarchar("SSOAppName", appName, 100);
 
             try
@@ -467,9 +465,8 @@ namespace DalveVan.Database
             }
             command.AddAndSetParameterInt("PartnerId", PartnerId);
             command.AddAndSetParameterInt("SSOAppId", SSOAppId);
-            // SSOAppName and SSOAttributeListValuePairs are sent as varchar, and the other text
-            // fields as nvarchar.
-            command.AddAndSetParameterVarchar("SSOAppName", SSOAppName, 100, true);
+            // SSOAttributeListValuePairs is sent as varchar, and the other text fields as nvarchar.
+            command.AddAndSetParameterNVarchar("SSOAppName", SSOAppName, 100, true);
             command.AddAndSetParameterSmallInt("SSOSubjectType", SSOSubjectType, true);
             command.AddAndSetParameterSmallInt("SSOSubjectSource", SSOSubjectSource, true);
             command.AddAndSetParameterNVarchar("SSOSPLoginURL", SSOSPLoginURL, 250, true);
