@@ -115,10 +115,10 @@ namespace DalveVan.Database
                         // not throw below retries.
                         restart = false;
                         string message = "Error in TableJob:Add()-> " + e.Message;
-                        // SQL Server error 2601 means a duplicate key row in a unique index. Only
-                        // this error is retried. For example, failures 1 to 10 retry and the 11th
-                        // throws, so there are at most 11 attempts.
-                        if (e.Number == 2601)
+                        // SQL Server error 1205 means this insert was chosen as a deadlock victim.
+                        // Only this error is retried. For example, failures 1 to 10 retry and the
+                        // 11th throws, so there are at most 11 attempts.
+                        if (e.Number == 1205)
                         {
                             deadlockCounter++;
                             if (deadlockCounter > 10)

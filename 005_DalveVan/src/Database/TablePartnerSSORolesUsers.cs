@@ -51,7 +51,7 @@ namespace DalveVan.Database
                                       "                                @RoleId,\r\n" +
                                       "                                @PartnerUserId)\r\n" +
                                       "                        SET @Id = SCOPE_IDENTITY();";
-            // Retries only on error 2601, at most 11 attempts in all, then throws.
+            // Retries only on deadlock error 1205, at most 11 attempts in all, then throws.
             int deadlockRetryCount = 0;
 
             bool deadLockRetry = true;
@@ -90,9 +90,9 @@ namespace DalveVan.Database
 
                     string errorMsg = "Error in TablePartnerSSORolesUsers:Add()-> " + excep.Message;
 
-                    // 2601 is a unique-index duplicate; a retry sends the same values, so it only
-                    // succeeds if the conflicting row has gone by then.
-                    if (excep.Number == 2601)
+                    // Error 1205 is SQL Server's deadlock victim error. Retrying sends the same
+                    // values again once the competing transaction has moved on.
+                    if (excep.Number == 1205)
                     {
                         deadlockRetryCount++;
 
