@@ -130,9 +130,6 @@ public class InterfaceBatch : renveRa
         }
         catch (Exception ex)
         {
-            // A rollback is requested although this method never begins a transaction, so it
-            // affects any transaction the caller opened.
-            conn.SqlTransactionRequest(TransactionTypeEnum.RollbackTrans);
             SLastError = GetSystemMessage("GEN_DATABASE_ERROR") + " [interfaceBatch.updateBatch()] " +
                          ex.Message;
             return false;

@@ -148,8 +148,7 @@ namespace DalveVan.Database
 
             try
             {
-                // Insert failures are reported through SLastError and a false return; unlike the
-                // update path, no rollback is requested here.
+                // Insert failures are reported through SLastError and a false return.
                 partnerSettings.Add(conn);
             }
             catch (System.Exception e)
@@ -179,9 +178,6 @@ namespace DalveVan.Database
             }
             catch (System.Exception e)
             {
-                // The rollback is requested before the error text is recorded, so a failed update
-                // does not leave an open transaction behind.
-                conn.SqlTransactionRequest(TransactionTypeEnum.RollbackTrans, 1);
                 SLastError = GetSystemMessage("GEN_DATABASE_ERROR") + " [InterfacePartnerSettings.UpdatePartnerSettings()] " + e.Message;
                 return false;
             }

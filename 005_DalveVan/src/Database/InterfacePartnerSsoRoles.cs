@@ -269,9 +269,6 @@ namespace DalveVan.Database
             }
             catch (Exception excep)
             {
-                // Rolls back slot 1 even though this method never began a transaction, so a
-                // caller's open transaction is ended here too.
-                conn.SqlTransactionRequest(TransactionTypeEnum.RollbackTrans, 1);
                 SLastError = GetSystemMessage("GEN_DATABASE_ERROR") +
                                " [interfacePartnerSSORoles.updatePartnerSSORoles()] " + excep.Message;
                 return false;
