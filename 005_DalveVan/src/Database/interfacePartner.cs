@@ -202,6 +202,7 @@ namespace DalveVan.Database
                         if (checkPartner.SelectAutherserverLoginName(conn, partner.AuthServerLoginName))
                         {
                             SLastError = GetSystemMessage("OWI_DUPLICATE_AUTHSERVERNAME");
+                            conn.SqlTransactionRequest(TransactionTypeEnum.RollbackTrans);
                             return false;
                         }
                     }
@@ -214,6 +215,7 @@ namespace DalveVan.Database
                 else
                 {
                     SLastError = GetSystemMessage("OWI_INVALID_AUTHSERVERNAME");
+                    conn.SqlTransactionRequest(TransactionTypeEnum.RollbackTrans);
                     return false;
                 }
 
@@ -222,12 +224,14 @@ namespace DalveVan.Database
                     if (checkPartner.SelectDomainName(conn, partner.DomainName))
                     {
                         SLastError = GetSystemMessage("OWI_DUPLICATE_DOMAIN_NAME");
+                        conn.SqlTransactionRequest(TransactionTypeEnum.RollbackTrans);
                         return false;
                     }
                 }
                 else
                 {
                     SLastError = GetSystemMessage("OWI_INVALID_DOMAIN_NAME");
+                    conn.SqlTransactionRequest(TransactionTypeEnum.RollbackTrans);
                     return false;
                 }
 
