@@ -88,7 +88,9 @@ namespace ConfigurationManagementLib
             var cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read);
             var plainTextBytes = new byte[cipherTextBytes.Length];
 
-            var decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+            int decryptedByteCount = 0, n;
+            while (decryptedByteCount < plainTextBytes.Length && (n = cryptoStream.Read(plainTextBytes, decryptedByteCount, plainTextBytes.Length - decryptedByteCount)) > 0)
+                decryptedByteCount += n;
             memoryStream.Close();
             cryptoStream.Close();
             var plainTextBytes2 = new byte[decryptedByteCount];
