@@ -633,9 +633,9 @@ namespace ConfigurationManagementLib
             return sb.ToString();
         }
 
-        private static string QuoteConnValue(string value)
+        public static string QuoteConnValue(string value)
         {
-            if (value.IndexOfAny(new[] { ';', '=', '\'', '"' }) < 0 && value.Trim() == value)
+            if (string.IsNullOrEmpty(value) || value.IndexOfAny(new[] { ';', '=', '\'', '"' }) < 0 && value.Trim() == value)
                 return value;
             return "\"" + value.Replace("\"", "\"\"") + "\"";
         }

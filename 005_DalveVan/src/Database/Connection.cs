@@ -258,7 +258,7 @@ namespace DalveVan.Database
     private string CreateSqlConnectString(bool useMars)
     {
       // Construct the connection string... Set user name and password.
-      var connect = new StringBuilder("Server=" + _serverName + ";Database=" + _databaseName + ";");
+      var connect = new StringBuilder("Server=" + ConfigurationManagementLib.Util.QuoteConnValue(_serverName) + ";Database=" + ConfigurationManagementLib.Util.QuoteConnValue(_databaseName) + ";");
       switch (_connectionAuth)
       {
         case CONNECTION_AUTHENTICATION_WINDOWS:
@@ -279,7 +279,7 @@ namespace DalveVan.Database
         default:
           // The default covers the SQL mode and any unknown number, placing user name and password
           // in the string.
-          connect.Append("Integrated Security=false;UID=" + _userName + ";PWD=" + _password);
+          connect.Append("Integrated Security=false;UID=" + ConfigurationManagementLib.Util.QuoteConnValue(_userName) + ";PWD=" + ConfigurationManagementLib.Util.QuoteConnValue(_password));
           break;
       }
 
