@@ -76,6 +76,10 @@ namespace SystemUpdateAppCore.Operations
                 var userConfirmed = await GetUserConfirmation(upgradeResult);
                 if (!userConfirmed)
                 {
+                    if (upgradeResult.SelectedSourceType != GetUpgradeFilePathDialog.SourceType.Folder)
+                    {
+                        await CleanupTemporaryFiles(upgradeResult.DestinationFolderPath);
+                    }
                     return false;
                 }
 
