@@ -137,7 +137,7 @@ namespace SystemUpdateAppCore.Services
                     var taskSummaryItems = GetInPlaceUpdateTaskSummary(upgradeResult.UpgradeSourcePath, upgradeResult.DestinationFolderPath, upgradeResult.SelectedSourceType, dbUpgradeFileExists);
 
                     // Invoke the task summary dialog
-                    var dlgTaskSummary = new TaskSummaryDialog(taskSummaryItems);
+                    using var dlgTaskSummary = new TaskSummaryDialog(taskSummaryItems);
                     userConfirmed = (dlgTaskSummary.ShowDialog(m_ParentForm) == DialogResult.OK);
 
                 }));
