@@ -955,7 +955,7 @@ namespace DalveVan.Extensions
             }
 
             // Select the item in the drop down list
-            for (int index = 0; index <= dropDownList.Items.Count; index++)
+            for (int index = 0; index < dropDownList.Items.Count; index++)
             {
                 if (minutes == index)
                 {
