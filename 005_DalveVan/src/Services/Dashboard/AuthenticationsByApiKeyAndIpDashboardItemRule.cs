@@ -93,9 +93,9 @@ namespace DalveVan.Services.Dashboard
                         endDate: endDate.Value);
 
                     // Add processed data tables to the final result set
+                    if (this.Dataset.Tables.Contains(dataTable.TableName))
+                        this.Dataset.Tables.Remove(dataTable.TableName);
                     this.Dataset.Tables.Add(dataTable);
-                    // The result table is added to the shared Dataset, so calling this twice on
-                    // one instance adds the table name twice, which throws.
                     return this.Dataset;
                 }
             }
@@ -143,7 +143,7 @@ namespace DalveVan.Services.Dashboard
 
             // Every day in the range gets both a failed and a success row, with 0 where there is
             // no data, so charts have no gaps; a start after the end gives no rows.
-            for (; startDate <= endDate; startDate = startDate.AddDays(1))
+            for (; startDate.Date <= endDate.Date; startDate = startDate.AddDays(1))
             {
                 var failedRow = dataTable.NewRow();
                 // .Date strips any time from startDate, because the keys were built from dates

@@ -37,9 +37,8 @@ namespace DalveVan.Services.Dashboard
         /// </returns>
         public DataSet GetDataSet(int partnerId, string timeZone, DateTime? startDate = null, DateTime? endDate = null)
         {
-            // Each call adds its table to the inherited Dataset, which is created once per rule
-            // instance, so a second call on the same instance adds a second table with the same
-            // name.
+            // Each call replaces its table in the inherited Dataset, which is created once per
+            // rule instance.
             var model = new Database.InterfacePartnerUserAudit();
             try
             {
@@ -71,6 +70,8 @@ namespace DalveVan.Services.Dashboard
                     // throws, and the catch rewraps that as a plain Exception carrying only the
                     // message.
                     ParseRows(dataTable, rows, startDate.Value, endDate.Value);
+                    if (Dataset.Tables.Contains(dataTable.TableName))
+                        Dataset.Tables.Remove(dataTable.TableName);
                     Dataset.Tables.Add(dataTable);
 
                     return Dataset;

@@ -69,6 +69,8 @@ namespace DalveVan.Services.Dashboard
                     // Both dates must have values; a missing one throws inside the try block and
                     // is rewrapped with only its message.
                     ParseRows(dataTable, rows, startDate.Value, endDate.Value);
+                    if (Dataset.Tables.Contains(dataTable.TableName))
+                        Dataset.Tables.Remove(dataTable.TableName);
                     Dataset.Tables.Add(dataTable);
 
                     return Dataset;

@@ -110,7 +110,7 @@ namespace DalveVan.Services.Dashboard
                 }
             }
 
-            while (startDate <= endDate)
+            while (startDate.Date <= endDate.Date)
             {
                 // Steps startDate back one day at a time until it reaches a Monday, so the first
                 // bucket is the week that contains the requested start, and it may begin before

@@ -14,8 +14,7 @@ namespace DalveVan.Services.Dashboard
         /// </summary>
         private Connection _connection;
         /// <summary>
-        /// Never cleared, so the tables added to it by the subclasses accumulate across calls on
-        /// the same instance.
+        /// Never cleared; each subclass replaces its own table in it on every call.
         /// </summary>
         private DataSet _dataSet;
 
