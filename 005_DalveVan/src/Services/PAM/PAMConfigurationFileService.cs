@@ -589,9 +589,10 @@ namespace DalveVan.Services.PAM
         /// </summary>
         private string GetItem(string line, string item)
         {
-            // Replace removes every occurrence of "name=", not only the leading one. A value that
-            // itself contains that text is shortened too.
-            var findItem = line.TrimStart().Replace(item + "=", String.Empty);
+            // Only the leading "name=" is removed, so a value that itself contains that text keeps it.
+            var prefix = item + "=";
+            var findItem = line.TrimStart();
+            findItem = findItem.StartsWith(prefix) ? findItem.Substring(prefix.Length) : findItem.Replace(prefix, String.Empty);
             var indx = findItem.IndexOf('\\');
             return (indx > -1) ? findItem.Substring(0, indx -1) : findItem;
         }

@@ -118,9 +118,9 @@ namespace DalveVan.Services.WLM
 
         string GetItem(string line, string item)
         {
-            // Replace removes "key=" anywhere in the line, not only at the start, so a value that
-            // itself contains that text loses it as well.
-            line = line.StartsWith("'") ? string.Empty : line.Replace(item + "=", string.Empty);
+            // Only the leading "key=" is removed, so a value that itself contains that text keeps it.
+            var prefix = item + "=";
+            line = line.StartsWith("'") ? string.Empty : line.StartsWith(prefix) ? line.Substring(prefix.Length) : line.Replace(prefix, string.Empty);
             // give back the parsed version of the value
             return line;
         }
