@@ -21,7 +21,7 @@ namespace DalveVan.Utility
             {
                 string stAddress = GetIpAddress(context);
                 //primary check on IPV6 is the address length, after that we are looking for the colon, but if this is an exchange server is will have added a port also.
-                if (stAddress.Length > 15)
+                if (stAddress.Length > 15 || stAddress.Contains(":"))
                 {
                     ip = GetIp4Address();
                     ipv6 = stAddress;
