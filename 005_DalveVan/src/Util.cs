@@ -702,7 +702,7 @@ namespace DalveVan
 				return false;
 
 			var sa = callerIp.Split(':');
-			if (sa.Length != 0)
+			if (sa.Length == 2)
 				callerIp = sa[0];
 
 			var sSeperator = new[] { '\n' };
@@ -748,7 +748,7 @@ namespace DalveVan
 				return false;
 
 			var sa = callerIp.Split(':');
-			if (sa.Length != 0)
+			if (sa.Length == 2)
 				callerIp = sa[0];
 
 			var sSeperator = new[] { '\n' };
