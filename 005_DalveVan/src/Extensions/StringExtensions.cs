@@ -626,7 +626,7 @@ namespace DalveVan.Extensions
 
             // ASCII encoding maps non-ASCII characters to '?', so different inputs can give the
             // same hash.
-            return MD5.Create().ComputeHash(sourceBytes);
+            using (var md5 = MD5.Create()) return md5.ComputeHash(sourceBytes);
         }
 
         /// <summary>
