@@ -538,7 +538,7 @@ namespace DalveVan
                                 // LastEventLogSyncDate gets that value too, so they can be matched
                                 // with each other.
                                 record.RemoteSyncDate = dateTimeNow;
-                                record.Update();
+                                record.UpdateEventLogSyncComplete(conn);
                                 // The loop leaves the id of the last record in list order here.
                                 // The settings row therefore stores the final record of the batch,
                                 // not necessarily the highest id.
