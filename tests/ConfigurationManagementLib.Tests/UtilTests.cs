@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Microsoft.Data.SqlClient;
 using Xunit;
 
 namespace ConfigurationManagementLib.Tests
@@ -19,6 +20,13 @@ namespace ConfigurationManagementLib.Tests
             Assert.True(Util.CheckForValidSubFolders(release, out var saml, out var mfa, out var message));
             Assert.Equal(("", Config), (message, File.ReadAllText(mfa)));
             Assert.True(File.Exists(saml));
+        }
+
+        [Fact]
+        public void ConnectionStringKeepsAPasswordWithSeparators()
+        {
+            var builder = new SqlConnectionStringBuilder(Util.BuildSqlServerConnectionString("db1", "AuthDb", "sa", "p;w=1"));
+            Assert.Equal(("db1", "AuthDb", "p;w=1"), (builder.DataSource, builder.InitialCatalog, builder.Password));
         }
 
         [Fact]

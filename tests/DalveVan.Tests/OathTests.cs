@@ -45,6 +45,12 @@ namespace DalveVan.Tests
             var api = new OathAuthenticationApi();
             Assert.Equal("28247970", api.GenerateOcra(none, "OCRA-1:HOTP-SHA256-8:QA08", Seed(32), "", "CLI22220SRV11110", "", "", ""));
             Assert.Equal("01984843", api.GenerateOcra(none, "OCRA-1:HOTP-SHA256-8:QA08", Seed(32), "", "CLI22221SRV11111", "", "", ""));
+            // A sealed SHA-256 key opens at its full 32 bytes.
+            Assert.Equal("28247970", api.GenerateOcra(Local, "OCRA-1:HOTP-SHA256-8:QA08", OathAuthenticationApi.SetData(Local, Seed(32)), "", "CLI22220SRV11110", "", "", ""));
+            // Session information longer than the S064 field is cut to its 64 bytes.
+            var suite = "OCRA-1:HOTP-SHA1-6:QN08-S064";
+            Assert.Equal(api.GenerateOcraLocal(suite, Seed(20), "", "12345678", "", new string('a', 64), ""),
+                api.GenerateOcraLocal(suite, Seed(20), "", "12345678", "", new string('a', 100), ""));
         }
 
         [Fact]

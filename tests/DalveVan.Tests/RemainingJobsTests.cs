@@ -271,6 +271,16 @@ namespace DalveVan.Tests
                 Assert.Equal(1, inside.Result.Summary.ValidPolicies);
                 var outside = new FederationPolicyDecision(conn, user, app.SSOAppId, "192.0.2.1");
                 Assert.False(outside.Evaluate(FederationInitiator.SP));
+
+                // An app under a policy the user's role is not given stays out of the user's apps.
+                var mail = new TablePartnerSSOApps { PartnerId = partner.Id, SSOAppName = "Mail", SSOAppType = 1, SSOSPIssuer = "https://mail.example" };
+                Assert.True(apps.AddPartnerSsoCustomApp(conn, mail), apps.GetLastError());
+                var other = new TablePartnerSSOAppsPolicies { PartnerId = partner.Id, AppPolicyName = "other", PartnerUserIdentityType = (short)PolicyViolationEnforcementEnum.Enforce };
+                Assert.True(policies.InsertPartnerSsoAppsPolicies(conn, other), policies.GetLastError());
+                new TablePartnerSSOAppsPoliciesApps { PartnerId = partner.Id, SSOAppId = mail.SSOAppId, SSOAppsPoliciesId = other.Id }.Add(conn);
+                var userApps = new InterfacePartnerUserSso().GetDistinctPartnerSsoUserAppsByPartnerIdByPartnerUserId(conn, partner.Id, user.Id).Tables[0];
+                Assert.Equal(1, userApps.Rows.Count);
+                Assert.Equal(app.SSOAppId, userApps.Rows[0]["PartnerSSOAppsSSOAppId"]);
             }
         }
         [Fact]

@@ -103,6 +103,14 @@ namespace DalveVan.Tests
             var received = Twilio();
             Assert.Contains(otp, received);
             Assert.Contains(string.Join(";", call.ToCharArray()), received);
+
+            // A device of the email passcode type is sent by mail too.
+            var emailDevice = new InterfaceDevice().FindDeviceByPrintedSerialNumber(conn, device.PrintedSerialNumber);
+            emailDevice.OTPType = (int)OtpType.EmailOTP;
+            Assert.True(new InterfaceDevice().UpdateDevice(conn, emailDevice));
+            mails = Mails().Length;
+            Assert.True(api.SendOtp(conn, partner, user.LoginName, null, null, (short)SendOtpDeliveryMethod.Email), api.ErrorMsg);
+            Assert.Contains(new InterfaceDevice().FindDeviceByPrintedSerialNumber(conn, device.PrintedSerialNumber).SendOTP, MailsSince(mails));
         }
     
         [Fact]

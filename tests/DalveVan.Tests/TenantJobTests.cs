@@ -243,7 +243,9 @@ namespace DalveVan.Tests
             {
                 var partner = Tenant(conn, "lock");
                 User(conn, partner, "eve");
-                Settings(conn, partner, s => s.MaxFailedUsernamePasswordLoginAttempts = 2);
+                // A day-long SMS passcode lifetime is past the 16-bit range and still loads.
+                Settings(conn, partner, s => { s.MaxFailedUsernamePasswordLoginAttempts = 2; s.SMSOTPLifeTimeSeconds = 86400; });
+                Assert.Equal(86400, new InterfacePartnerSettings().FindPartnerSettingsByPartnerId(conn, partner.Id).SMSOTPLifeTimeSeconds);
                 var api = new AuthServerApi();
                 Assert.Null(api.ValidateUser(conn, partner, "eve", "bad", true, LoginUserTypeEnum.LoginByUser, true));
                 Assert.Null(api.FindUser(conn, partner, "eve").DisabledDate);
@@ -277,6 +279,11 @@ namespace DalveVan.Tests
                 Assert.Contains("second event", result.Records[0].EventDescription);
                 Assert.Null(api.SyncEventLog(conn, partner));
                 Assert.Equal(AuditResultCode.SyncEventLogNothingToSync.Code, api.ErrorCode.Code);
+
+                // The system feed (no tenant) takes the events written without a tenant.
+                Assert.True(api.WriteAuditRecord(AuditAction.FindUser, AuditResultCode.Success, AuditSeverity.Information, AuditType.ServerAuth, "system feed event"));
+                var system = api.SyncEventLogEx(conn, null, "json", 1000);
+                Assert.Contains(system.Records, r => r.EventDescription.Contains("system feed event"));
             }
         }
 
@@ -288,6 +295,8 @@ namespace DalveVan.Tests
                 var partner = Tenant(conn, "health");
                 var api = new AuthServerApi();
                 Assert.True(api.CheckServer(conn, partner.AuthServerLoginName, partner.AuthServerLoginPassword));
+                var cyrillic = Tenant(conn, "партнёр");
+                Assert.True(api.CheckServer(conn, cyrillic.AuthServerLoginName, cyrillic.AuthServerLoginPassword), api.ErrorMsg);
                 Assert.False(api.CheckServer(conn, partner.AuthServerLoginName, "wrong"));
                 Assert.True(api.CheckServer(conn, "nobody", "wrong", false));
             }

@@ -38,6 +38,8 @@ namespace DalveVan.Tests
             Assert.True(Util.ValidateClientIp(list, "192.168.5.20:443"));
             Assert.False(Util.ValidateClientIp(list, "10.2.0.1"));
             Assert.False(Util.ValidateClientIp(list, ""));
+            Assert.True(Util.ValidateClientIp("2001:db8:\n", "2001:db8::5"));
+            Assert.False(Util.ValidateClientIp("2001:db8:\n", "2001:db9::5"));
         }
 
         [Fact]

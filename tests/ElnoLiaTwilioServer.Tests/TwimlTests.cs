@@ -15,7 +15,7 @@ namespace ElnoLiaTwilioServer.Tests
             response.AddSay("Your code is 1 2 3");
             response.AddPause(2);
             response.AddPlay("http://localhost/tone.mp3", new PlayLoop(3));
-            response.AddGather(new GatherNumDigits(4));
+            response.AddGather(new GatherNumDigits(4), new GatherAction("http://localhost/digits?a=1&b=2"));
             response.AddRedirect("http://localhost/next", new RedirectMethod(HttpMethod.Get));
             response.Render();
 
@@ -29,6 +29,7 @@ namespace ElnoLiaTwilioServer.Tests
             Assert.Equal("3", (string)verbs[2].Attribute("loop"));
             Assert.Equal("http://localhost/tone.mp3", verbs[2].Value);
             Assert.Equal("4", (string)verbs[3].Attribute("numDigits"));
+            Assert.Equal("http://localhost/digits?a=1&b=2", (string)verbs[3].Attribute("action"));
             Assert.Equal("GET", (string)verbs[4].Attribute("method"));
             Assert.Equal("http://localhost/next", verbs[4].Value);
         }

@@ -54,6 +54,23 @@ namespace SystemUpdateAppCore.Tests
         }
 
         [Fact]
+        public async Task FailureAfterTheWebConfigsAreWrittenPutsThemBack()
+        {
+            // An empty old salt cannot be replaced in appsettings.json, which is written after the web.configs.
+            var root = Installation(StandIn.Password);
+            foreach (var site in new[] { "MfaServer", "Saml2Idp" })
+            {
+                var path = Path.Combine(root, site, "web.config");
+                File.WriteAllText(path, File.ReadAllText(path).Replace("value=\"AB\"", "value=\"\""));
+            }
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(root, "ApiServer")).FullName, "appsettings.json"), "{}");
+
+            Assert.False(await Run(root));
+
+            Assert.Equal(Key, Secret(root, "System.Key"));
+        }
+
+        [Fact]
         public async Task WrongDatabasePasswordKeepsTheOldKeys()
         {
             var root = Installation("wrong");
