@@ -117,10 +117,16 @@ namespace DalveVan.Database
         public string ProtectPartnerSecret(Connection conn, int partnerId, string value, CryptoOperationEnum operation)
         {
             // A missing row, a null encryption type, an unparseable value and a database error all
-            // come back as null here, and every one of them takes the pass-through path.
+            // come back as null here; the last two leave a reason in SLastError and are raised.
+            SLastError = String.Empty;
             DalveVan.Crypto.KeyManagement km = GetKeyProviderInfo(conn, partnerId);
             if (km == null)
             {
+                if (!String.IsNullOrEmpty(SLastError))
+                {
+                    throw new InvalidOperationException(SLastError);
+                }
+
                 // With no key provider the value is returned unchanged for both encrypt and
                 // decrypt, so a caller cannot tell from the result whether any protection was
                 // applied.
@@ -142,8 +148,7 @@ namespace DalveVan.Database
 
             try
             {
-                // Insert failures are reported through SLastError and a false return; unlike the
-                // update path, no rollback is requested here.
+                // Insert failures are reported through SLastError and a false return.
                 partnerSettings.Add(conn);
             }
             catch (System.Exception e)
@@ -173,9 +178,6 @@ namespace DalveVan.Database
             }
             catch (System.Exception e)
             {
-                // The rollback is requested before the error text is recorded, so a failed update
-                // does not leave an open transaction behind.
-                conn.SqlTransactionRequest(TransactionTypeEnum.RollbackTrans, 1);
                 SLastError = GetSystemMessage("GEN_DATABASE_ERROR") + " [InterfacePartnerSettings.UpdatePartnerSettings()] " + e.Message;
                 return false;
             }

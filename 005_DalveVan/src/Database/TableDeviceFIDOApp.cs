@@ -297,15 +297,15 @@ namespace DalveVan.Database
             // The trailing true appears to allow a null value. Note that in SQL, "= NULL" matches
             // no rows, so a null user id or name finds nothing.
             command.AddAndSetParameterInt("PartnerUserId", PartnerUserId, true);
-            command.AddAndSetParameterVarchar("UserDefinedName", secretKeyName, 50, true);
-            command.AddAndSetParameterVarchar("AppIdFriendlyName", AppIdFriendlyName, 200, true);
+            command.AddAndSetParameterNVarchar("UserDefinedName", secretKeyName, 50, true);
+            command.AddAndSetParameterNVarchar("AppIdFriendlyName", AppIdFriendlyName, 200, true);
 
             try {
                 if (conn.GetSqlTransaction(1) != null) {
                     command.Transaction = conn.GetSqlTransaction(1);
                 }
 
-                var dr = command.ExecuteReader();
+                using var dr = command.ExecuteReader();
 
                 // Only the first matching row is loaded. If there are duplicates, which one wins
                 // depends on the server's row order.
@@ -355,7 +355,7 @@ namespace DalveVan.Database
                     command.Transaction = conn.GetSqlTransaction(1);
                 }
 
-                var dr = command.ExecuteReader();
+                using var dr = command.ExecuteReader();
 
                 if (dr.Read()) {
                     hasRows = true;

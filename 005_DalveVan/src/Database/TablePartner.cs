@@ -325,7 +325,7 @@ namespace DalveVan.Database
                         command.Transaction = conn.GetSqlTransaction();
                     }
 
-                    SqlDataReader dataReader = command.ExecuteReader();
+                    using SqlDataReader dataReader = command.ExecuteReader();
                     if (dataReader.Read())
                     {
                         readNextRow = true;
@@ -370,9 +370,9 @@ namespace DalveVan.Database
             {
                 SqlCommand command = new SqlCommand(sql, conn.SqlConn);
 
-                // The login name parameter is sent as varchar of length 50, while SetParameters
-                // writes the same column as nvarchar(50).
-                command.AddAndSetParameterVarchar("AuthServerLoginName", loginName, 50, null);
+                // The login name parameter is sent as nvarchar of length 50, the same way
+                // SetParameters writes the column.
+                command.AddAndSetParameterNVarchar("AuthServerLoginName", loginName, 50, null);
 
                 try
                 {
@@ -381,7 +381,7 @@ namespace DalveVan.Database
                         command.Transaction = conn.GetSqlTransaction();
                     }
 
-                    SqlDataReader dataReader = command.ExecuteReader();
+                    using SqlDataReader dataReader = command.ExecuteReader();
                     if (dataReader.Read())
                     {
                         readNextRow = true;
@@ -426,7 +426,7 @@ namespace DalveVan.Database
                         command.Transaction = conn.GetSqlTransaction();
                     }
 
-                    SqlDataReader dataReader = command.ExecuteReader();
+                    using SqlDataReader dataReader = command.ExecuteReader();
                     if (dataReader.Read())
                     {
                         readNextRow = true;
@@ -480,7 +480,7 @@ namespace DalveVan.Database
                         command.Transaction = conn.GetSqlTransaction();
                     }
 
-                    SqlDataReader dataReader = command.ExecuteReader();
+                    using SqlDataReader dataReader = command.ExecuteReader();
                     if (dataReader.Read())
                     {
                         readNextRow = true;
@@ -533,7 +533,7 @@ namespace DalveVan.Database
                         command.Transaction = conn.GetSqlTransaction();
                     }
 
-                    SqlDataReader dataReader = command.ExecuteReader();
+                    using SqlDataReader dataReader = command.ExecuteReader();
                     if (dataReader.Read())
                     {
                         // A partnerId of -1 means the caller has no saved partner yet, so any row

@@ -190,9 +190,7 @@ namespace DalveVan.Database
 
 			SqlCommand command = new SqlCommand(sql, conn.SqlConn);
 
-            // The name is bound as varchar here, while SetParameters writes it as nvarchar, both
-            // with length 200.
-            command.AddAndSetParameterVarchar("GroupName", groupName, 200);
+            command.AddAndSetParameterNVarchar("GroupName", groupName, 200);
             command.AddAndSetParameterInt("PartnerId", partnerId);
 
 			try
@@ -202,7 +200,7 @@ namespace DalveVan.Database
                     command.Transaction = conn.GetSqlTransaction();
                 }
 
-                SqlDataReader dataReader = command.ExecuteReader();
+                using SqlDataReader dataReader = command.ExecuteReader();
 
                 if (dataReader.Read())
                 {
@@ -260,16 +258,17 @@ namespace DalveVan.Database
                     command.Transaction = conn.GetSqlTransaction();
                 }
 
-                SqlDataReader dataReader = command.ExecuteReader();
-
-                if (dataReader.Read())
+                using (SqlDataReader dataReader = command.ExecuteReader())
                 {
-                    exists = true;
+                    if (dataReader.Read())
+                    {
+                        exists = true;
 
-                    ReadDataReader(dataReader);
+                        ReadDataReader(dataReader);
+                    }
+
+                    dataReader.Close();
                 }
-
-                dataReader.Close();
             }
             catch (Exception ex)
             {

@@ -242,16 +242,18 @@ namespace DalveVan.Database
                 {
                     command.Transaction = conn.GetSqlTransaction(1);
                 }
-                var dataReader = command.ExecuteReader();
-                // Only the first matching row is loaded. If several rows share an issuer, which
-                // row is loaded depends on the order the server returns them in.
-                if (dataReader.Read())
+                using (var dataReader = command.ExecuteReader())
                 {
-                    found = true;
-                    ReadDataReader(dataReader);
-                }
+                    // Only the first matching row is loaded. If several rows share an issuer, which
+                    // row is loaded depends on the order the server returns them in.
+                    if (dataReader.Read())
+                    {
+                        found = true;
+                        ReadDataReader(dataReader);
+                    }
 
-                dataReader.Close();
+                    dataReader.Close();
+                }
             }
             catch (Exception ex)
             {
@@ -283,8 +285,6 @@ namespace DalveVan.Database
             }
             var command = new SqlCommand(sql, conn.SqlConn);
 
-            // appName is bound as nvarchar, while SetParameters writes SSOAppName as varchar. Both
-            // use length 100.
             command.AddAndSetParameterNVarchar("SSOAppName", appName, 100);
 
             try
@@ -293,7 +293,7 @@ namespace DalveVan.Database
                 {
                     command.Transaction = conn.GetSqlTransaction(1);
                 }
-                var dataReader = command.ExecuteReader();
+                using var dataReader = command.ExecuteReader();
                 if (dataReader.Read())
                 {
                     found = true;
@@ -342,7 +342,7 @@ namespace DalveVan.Database
                 {
                     command.Transaction = conn.GetSqlTransaction(1);
                 }
-                var dataReader = command.ExecuteReader();
+                using var dataReader = command.ExecuteReader();
                 if (dataReader.Read())
                 {
                     found = true;
@@ -465,9 +465,8 @@ namespace DalveVan.Database
             }
             command.AddAndSetParameterInt("PartnerId", PartnerId);
             command.AddAndSetParameterInt("SSOAppId", SSOAppId);
-            // SSOAppName and SSOAttributeListValuePairs are sent as varchar, and the other text
-            // fields as nvarchar.
-            command.AddAndSetParameterVarchar("SSOAppName", SSOAppName, 100, true);
+            // SSOAttributeListValuePairs is sent as varchar, and the other text fields as nvarchar.
+            command.AddAndSetParameterNVarchar("SSOAppName", SSOAppName, 100, true);
             command.AddAndSetParameterSmallInt("SSOSubjectType", SSOSubjectType, true);
             command.AddAndSetParameterSmallInt("SSOSubjectSource", SSOSubjectSource, true);
             command.AddAndSetParameterNVarchar("SSOSPLoginURL", SSOSPLoginURL, 250, true);

@@ -128,7 +128,7 @@ namespace DalveVan.Database
             try
             {
                 if (conn.GetSqlTransaction() != null) { command.Transaction = conn.GetSqlTransaction(); }
-                SqlDataReader dataReader = command.ExecuteReader();
+                using SqlDataReader dataReader = command.ExecuteReader();
 
                 // Only the first row read is loaded. If several rows match the partner and policy
                 // name, the others are ignored, and without an ORDER BY which row comes first is
@@ -207,14 +207,15 @@ namespace DalveVan.Database
             try
             {
                 if (conn.GetSqlTransaction() != null) { command.Transaction = conn.GetSqlTransaction(); }
-                SqlDataReader dataReader = command.ExecuteReader();
-
-                if (dataReader.Read())
+                using (SqlDataReader dataReader = command.ExecuteReader())
                 {
-                    result = true;
-                    ReadDataReader(dataReader);
+                    if (dataReader.Read())
+                    {
+                        result = true;
+                        ReadDataReader(dataReader);
+                    }
+                    dataReader.Close();
                 }
-                dataReader.Close();
             }
             catch (Exception ex)
             {

@@ -37,9 +37,8 @@ namespace DalveVan.Services.Dashboard
         /// </returns>
         public DataSet GetDataSet(int partnerId, string timeZone, DateTime? startDate = null, DateTime? endDate = null)
         {
-            // Each call adds its table to the inherited Dataset, which is created once per rule
-            // instance, so a second call on the same instance adds a second table with the same
-            // name.
+            // Each call replaces its table in the inherited Dataset, which is created once per
+            // rule instance.
             var model = new Database.InterfacePartnerUserAudit();
             try
             {
@@ -71,6 +70,8 @@ namespace DalveVan.Services.Dashboard
                     // throws, and the catch rewraps that as a plain Exception carrying only the
                     // message.
                     ParseRows(dataTable, rows, startDate.Value, endDate.Value);
+                    if (Dataset.Tables.Contains(dataTable.TableName))
+                        Dataset.Tables.Remove(dataTable.TableName);
                     Dataset.Tables.Add(dataTable);
 
                     return Dataset;
@@ -117,11 +118,11 @@ namespace DalveVan.Services.Dashboard
             // Emits one failed row and one success row for every day from startDate to endDate
             // inclusive, with zero where no request fell on that day. For example, 1 to 3 March
             // gives six rows.
-            while (startDate <= endDate)
+            while (startDate.Date <= endDate.Date)
             {
                 var rowFailure = dataTable.NewRow();
                 // The day key uses startDate.Date, so a start time of day is ignored in the
-                // lookup, though the loop still compares the full value against endDate.
+                // lookup, and the loop likewise compares calendar days against endDate.
                 rowFailure["Date"] = startDate.Date;
                 rowFailure["Type"] = "failed";
                 var keyFailed = new Tuple<DateTime, string>(startDate.Date, "failed");

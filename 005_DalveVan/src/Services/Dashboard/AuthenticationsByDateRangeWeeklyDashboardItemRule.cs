@@ -66,6 +66,8 @@ namespace DalveVan.Services.Dashboard
                     // Both dates must be non-null; Value throws otherwise and the catch rewraps
                     // the error.
                     ParseRows(dataTable, rows, startDate.Value, endDate.Value);
+                    if (Dataset.Tables.Contains(dataTable.TableName))
+                        Dataset.Tables.Remove(dataTable.TableName);
                     Dataset.Tables.Add(dataTable);
 
                     return Dataset;
@@ -108,7 +110,7 @@ namespace DalveVan.Services.Dashboard
                 }
             }
 
-            while (startDate <= endDate)
+            while (startDate.Date <= endDate.Date)
             {
                 // Steps startDate back one day at a time until it reaches a Monday, so the first
                 // bucket is the week that contains the requested start, and it may begin before
