@@ -25,7 +25,7 @@ using Org.BouncyCastle.Utilities.IO.Pem;
 
 namespace DalveVan
 {
-    public partial class AuthServerApi : renveRa
+    public partial class AuthServerApi : LastErrorBase
     {
         public List<TableDeviceFIDOApp> ValidateAppU2FInit(Connection conn, TablePartner partner, string appId, string authServerPartnerUserLoginName, string printedSerialNumber = null)
         {

@@ -7,7 +7,7 @@ using DalveVan.Enums;
 
 namespace DalveVan;
 
-public class InterfaceBatch : renveRa
+public class InterfaceBatch : LastErrorBase
 {
     public bool DeleteBatch(Connection conn, bool keepDevices, params int[] batchIds)
     {

@@ -5,7 +5,7 @@ using DalveVan.Enums;
 
 namespace DalveVan;
 
-public class InterfacePartnerUserTransaction : renveRa
+public class InterfacePartnerUserTransaction : LastErrorBase
 {
     public TablePartnerUserTransaction GetPartnerUserTransactionTranactionByRefrence(Connection conn,
                                                                                      int partnerUserId,

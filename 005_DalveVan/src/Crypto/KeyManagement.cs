@@ -6,7 +6,7 @@ using DalveVan.Extensions;
 
 namespace DalveVan.Crypto
 {
-    public class KeyManagement : renveRa
+    public class KeyManagement : LastErrorBase
     {
         private const int MKeySize = 256;
         private KeyManagementProviderEnum _mKmProvider;

@@ -11,7 +11,7 @@ using DalveVan.Extensions;
 
 namespace DalveVan.Crypto
 {
-    public class KeyManagementHelpers : renveRa
+    public class KeyManagementHelpers : LastErrorBase
     {
         public static byte[] GetKmsKey(KeyManagement km)
         {

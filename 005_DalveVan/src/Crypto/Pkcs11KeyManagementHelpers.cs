@@ -13,7 +13,7 @@ using Net.Pkcs11Interop.HighLevelAPI;
 
 namespace DalveVan.Crypto
 {
-    public class Pkcs11KeyManagementHelpers : renveRa
+    public class Pkcs11KeyManagementHelpers : LastErrorBase
     {
         private const string DefaultMechanism = "CKM_AES_KEY_WRAP";
 

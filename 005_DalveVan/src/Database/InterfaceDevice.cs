@@ -3,7 +3,7 @@ using DalveVan.Extensions;
 
 namespace DalveVan.Database
 {
-    public class InterfaceDevice : renveRa
+    public class InterfaceDevice : LastErrorBase
     {
         #region Sub Types DeviceDuplicate, ImportDeviceStats
 

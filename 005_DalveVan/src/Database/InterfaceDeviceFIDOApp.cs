@@ -12,7 +12,7 @@ namespace DalveVan.Database
     /// Service layer over the DeviceFIDOApp table. Errors are reported by returning false or null
     /// and setting SLastError, not by throwing, except where noted.
     /// </summary>
-    public class InterfaceDeviceFIDOApp : renveRa
+    public class InterfaceDeviceFIDOApp : LastErrorBase
     {
         /// <summary>
         /// Builds an unsaved record with a fresh session id, a hashed app id and a random

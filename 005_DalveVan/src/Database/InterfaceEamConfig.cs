@@ -2,7 +2,7 @@ using System;
 
 namespace DalveVan.Database
 {
-    public class InterfaceEamConfig : renveRa
+    public class InterfaceEamConfig : LastErrorBase
     {
         public TableEamConfig GetEamConfigByPartnerId(Connection conn, int partnerId)
         {

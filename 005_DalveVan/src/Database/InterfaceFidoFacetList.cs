@@ -7,7 +7,7 @@ namespace DalveVan.Database
     /// <summary>
     /// Summary description for InterfaceFidoFacetList.
     /// </summary>
-    public class InterfaceFidoFacetList : renveRa
+    public class InterfaceFidoFacetList : LastErrorBase
     {
         /// <summary>
         /// Delete the Fidofacet by appId

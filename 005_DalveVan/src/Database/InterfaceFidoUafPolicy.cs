@@ -2,7 +2,7 @@ using System;
 
 namespace DalveVan.Database
 {
-    public class InterfaceFidoUAFPolicy : renveRa
+    public class InterfaceFidoUAFPolicy : LastErrorBase
     {
         public TableFIDOPolicyJson GetUafPolicyByPartnerId(Connection conn, int partnerId)
         {

@@ -6,7 +6,7 @@ namespace DalveVan.Database;
 /// <summary>
 /// Data access for background jobs and their card-printing details.
 /// </summary>
-public class InterfaceJob : renveRa
+public class InterfaceJob : LastErrorBase
 {
     /// <summary>
     /// This method skips PerformHouseKeeping, unlike the others, so SLastError left over from an

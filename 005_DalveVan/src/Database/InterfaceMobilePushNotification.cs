@@ -7,7 +7,7 @@ using DalveVan.Extensions;
 
 namespace DalveVan.Database
 {
-    public class InterfaceMobilePushNotification : renveRa
+    public class InterfaceMobilePushNotification : LastErrorBase
     {
         public void DeleteMobilePushNotificationByDeviceId(Connection conn, int partnerId, int deviceId)
         {

@@ -2,7 +2,7 @@ using System;
 
 namespace DalveVan.Database
 {
-    public class InterfaceOidcAuthorizationCode : renveRa
+    public class InterfaceOidcAuthorizationCode : LastErrorBase
     {
         public bool AddAuthorizationCode(Connection conn, TableOidcAuthorizationCode code)
         {

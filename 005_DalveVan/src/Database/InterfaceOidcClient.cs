@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace DalveVan.Database
 {
-    public class InterfaceOidcClient : renveRa
+    public class InterfaceOidcClient : LastErrorBase
     {
         public TableOidcClient GetOidcClient(Connection conn, int id)
         {

@@ -2,7 +2,7 @@ using System;
 
 namespace DalveVan.Database
 {
-    public class InterfaceOidcConsentGrant : renveRa
+    public class InterfaceOidcConsentGrant : LastErrorBase
     {
         public TableOidcConsentGrant GetActiveGrant(Connection conn, int partnerId, string clientId, string subject)
         {

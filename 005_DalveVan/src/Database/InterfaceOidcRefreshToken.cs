@@ -2,7 +2,7 @@ using System;
 
 namespace DalveVan.Database
 {
-    public class InterfaceOidcRefreshToken : renveRa
+    public class InterfaceOidcRefreshToken : LastErrorBase
     {
         public bool AddRefreshToken(Connection conn, TableOidcRefreshToken token)
         {

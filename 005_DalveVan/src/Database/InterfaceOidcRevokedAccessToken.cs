@@ -2,7 +2,7 @@ using System;
 
 namespace DalveVan.Database
 {
-    public class InterfaceOidcRevokedAccessToken : renveRa
+    public class InterfaceOidcRevokedAccessToken : LastErrorBase
     {
         public bool RevokeAccessToken(Connection conn, int partnerId, string clientId, string subject,
             string jti, DateTime expiresAt, string reason)

@@ -4,7 +4,7 @@ using DalveVan.Enums;
 
 namespace DalveVan.Database;
 
-public class InterfacePartnerApi : renveRa
+public class InterfacePartnerApi : LastErrorBase
 {
     public bool DeletePartnerApi(Connection conn, params int[] partnerKeyIds)
     {

@@ -8,7 +8,7 @@ namespace DalveVan.Database
   /// <summary>
   /// Summary description for InterfacePartnerGroups.
   /// </summary>
-  public class InterfacePartnerGroups : renveRa
+  public class InterfacePartnerGroups : LastErrorBase
   {
     /// <summary>
     /// Deletes the groups and their membership rows together in one transaction. The ids are joined

@@ -6,7 +6,7 @@ using DalveVan.Enums;
 
 namespace DalveVan.Database
 {
-  public class InterfacePartnerGroupsUsers : renveRa
+  public class InterfacePartnerGroupsUsers : LastErrorBase
   {
     /// <summary>
     /// Deletes the row described by the given object. Returns false with SLastError set if Delete

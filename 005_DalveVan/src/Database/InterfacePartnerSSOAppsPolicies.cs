@@ -7,7 +7,7 @@ namespace DalveVan.Database;
 /// Data access for a tenant's application access policies. Every method reports failure through
 /// SLastError plus a false or null result and never rethrows.
 /// </summary>
-public class InterfacePartnerSsoAppsPolicies : renveRa
+public class InterfacePartnerSsoAppsPolicies : LastErrorBase
 {
     public bool DeletePartnerSsoAppsPolicies(Connection conn, int partnerId, params int[] partnerSsoAppsPoliciesIds)
     {

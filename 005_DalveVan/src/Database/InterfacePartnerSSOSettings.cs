@@ -10,7 +10,7 @@ namespace DalveVan.Database;
 /// Builds and loads a tenant's sign-on settings. The default settings carry a fresh self-signed
 /// signing certificate.
 /// </summary>
-public class InterfacePartnerSsoSettings : renveRa
+public class InterfacePartnerSsoSettings : LastErrorBase
 {
     public TablePartnerSSOSettings GetDefaultSettings(KeyManagement keyManagement, string domainName)
     {

@@ -9,7 +9,7 @@ namespace DalveVan.Database
     /// <summary>
     /// Interface for Partner Settings operations.
     /// </summary>
-    public class InterfacePartnerSettings : renveRa
+    public class InterfacePartnerSettings : LastErrorBase
     {
         /// <summary>
         /// Find partner settings by partner ID.

@@ -12,7 +12,7 @@ namespace DalveVan.Database
     /// Partner-level SSO app operations. Every method that writes to several tables wraps the work
     /// in transaction slot 1.
     /// </summary>
-    public class InterfacePartnerSsoApps : renveRa
+    public class InterfacePartnerSsoApps : LastErrorBase
     {
         public bool AddPartnerSsoCustomApp(Connection conn, TablePartnerSSOApps partnerSsoApps)
         {

@@ -6,7 +6,7 @@ namespace DalveVan.Database
     /// <summary>
     /// Links partner SSO apps to access policies.
     /// </summary>
-    public class InterfacePartnerSsoAppsPoliciesApps : renveRa
+    public class InterfacePartnerSsoAppsPoliciesApps : LastErrorBase
     {
         public TablePartnerSSOAppsPoliciesApps GetPartnerSsoAppsPoliciesAppsByPartnerIdByAppid(Connection conn,
             int partnerId, int partnerSsoAppsPoliciesId, int ssoAppId)

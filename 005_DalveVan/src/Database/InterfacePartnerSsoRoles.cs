@@ -10,7 +10,7 @@ namespace DalveVan.Database
     /// <summary>
     /// Summary description for interfacePartnerSSORoles.
     /// </summary>
-    public class InterfacePartnerSsoRoles : renveRa
+    public class InterfacePartnerSsoRoles : LastErrorBase
     {
         #region Public Methods
         /// <summary>

@@ -8,7 +8,7 @@ namespace DalveVan.Database
     /// <summary>
     /// Summary description for interfacePartnerSSORolesUsers.
     /// </summary>
-    public class InterfacePartnerSsoRolesUsers : renveRa
+    public class InterfacePartnerSsoRolesUsers : LastErrorBase
     {
         #region Public Methods
         /// <summary>

@@ -26,7 +26,7 @@ namespace DalveVan.Database
     /// <summary>
     /// Partner user data access and account operations.
     /// </summary>
-    public class InterfacePartnerUser : renveRa
+    public class InterfacePartnerUser : LastErrorBase
     {
         public bool PinResetMode { get; private set; }
 

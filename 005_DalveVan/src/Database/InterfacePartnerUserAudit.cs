@@ -8,7 +8,7 @@ using TablePartnerUserAudit = DalveVan.AuthServerAPI.Database.tables.TablePartne
 
 namespace DalveVan.Database
 {
-    public class InterfacePartnerUserAudit : DalveVan.renveRa
+    public class InterfacePartnerUserAudit : DalveVan.LastErrorBase
     {
         /// <summary>
         /// Gets authentication requests for a specific partner within a date range.

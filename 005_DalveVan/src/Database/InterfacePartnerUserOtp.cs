@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 
 namespace DalveVan.Database
 {
-    public class InterfacePartnerUserOtp : renveRa
+    public class InterfacePartnerUserOtp : LastErrorBase
     {
         /// <summary>
         /// Stores a used passcode inside its own transaction and returns false instead of throwing

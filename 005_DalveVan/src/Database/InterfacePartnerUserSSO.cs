@@ -8,7 +8,7 @@ namespace DalveVan.Database;
 /// <summary>
 /// Data access for assigning access policies to individual users or to roles within a tenant.
 /// </summary>
-public class InterfacePartnerUserSso : renveRa
+public class InterfacePartnerUserSso : LastErrorBase
 {
     /// <summary>
     /// Resolves the apps a user reaches through role membership. PartnerUserSSO rows are matched by

@@ -8,7 +8,7 @@ namespace DalveVan.Database
     /// Service methods for SSO activation records. Lookup and session failures are reported through
     /// SLastError and a null or false result rather than an exception.
     /// </summary>
-    public class InterfacePartnerUserSsoActivation : renveRa
+    public class InterfacePartnerUserSsoActivation : LastErrorBase
     {
         public TablePartnerUserSSOActivation CreateSecureSsoSession(Connection conn, int partnerid, int partnerUserId,
                                                                     short durationMinutes, SecureSSOSessionTokenTypeEnum tokenType,

@@ -7,7 +7,7 @@ namespace DalveVan.Database;
 /// Data access for the catalogue of sign-on apps. Rows with a NULL Partner Id are shared by all
 /// tenants, and other rows belong to one tenant.
 /// </summary>
-public class InterfaceSsoApps : renveRa
+public class InterfaceSsoApps : LastErrorBase
 {
     public DataSet GetPublicSsoAppsList(Connection conn)
     {

@@ -14,7 +14,7 @@ using System.Collections.Generic;
 
 namespace DalveVan.Database
 {
-    public class InterfacePartner : renveRa
+    public class InterfacePartner : LastErrorBase
     {
         /// <summary>Delete a partner</summary>
         public bool DeletePartner (Connection conn, params int[] partnerIds)

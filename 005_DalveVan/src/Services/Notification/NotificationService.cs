@@ -26,7 +26,7 @@ namespace DalveVan.Services.Notification
     /// <summary>
     /// Notification service for SMTP/SMS/Voice notifications
     /// </summary>
-    public class NotificationService : renveRa, INotificationService
+    public class NotificationService : LastErrorBase, INotificationService
     {
         private readonly INotificationTemplateService _templateService;
         private readonly EmailService _emailService;

@@ -17,7 +17,7 @@ namespace DalveVan.Services.Notification
     /// Service implementation for managing notification templates
     /// Uses SQL commands for database operations and supports placeholder rendering
     /// </summary>
-    public class NotificationTemplateService : renveRa, INotificationTemplateService
+    public class NotificationTemplateService : LastErrorBase, INotificationTemplateService
     {
         #region Table and Stored Procedure Names
 

@@ -7,12 +7,12 @@ using static System.Reflection.MethodBase;
 
 namespace DalveVan
 {
-	public class renveRa
+	public class LastErrorBase
 	{
 		protected CultureInfo CultureInfo;
         protected string SLastError = string.Empty;
 
-        public renveRa()
+        public LastErrorBase()
         {
             CultureInfo = Thread.CurrentThread.CurrentUICulture;
         }
