@@ -113,10 +113,10 @@ namespace DalveVan.Policies
             {
                 // A null DataSet denies access as a missing assignment; a DataSet whose first
                 // table is empty allows access with no policies checked.
-                var ditsgsu = _policyDataProvider.GetPartnerSsoUserAppsByPartnerIdByPartnerUseridByAppId(
+                var userAppPolicies = _policyDataProvider.GetPartnerSsoUserAppsByPartnerIdByPartnerUseridByAppId(
                     _conn, _partnerUser.PartnerId, _partnerUser.Id, _ssoAppId);
 
-                if (ditsgsu == null)
+                if (userAppPolicies == null)
                 {
                     string deniedMsg = SyleLioMessageUtility.GetSystemMessage("SSOPOLICY_NO_USER_APP_ASSIGNMENT");
                     // Falls back to a built-in English message when the lookup returns nothing or
@@ -135,7 +135,7 @@ namespace DalveVan.Policies
 
                 // Assumes Tables[0] exists; a DataSet with no tables throws, and the catch turns
                 // that into a denial.
-                if (ditsgsu.Tables[0].Rows.Count == 0)
+                if (userAppPolicies.Tables[0].Rows.Count == 0)
                 {
                     string implicitAllowMsg =
                         $"No SSO policies defined for username: {_partnerUser.LoginName}. Access granted (implicit allow).";
@@ -145,7 +145,7 @@ namespace DalveVan.Policies
                     return true;
                 }
 
-                foreach (DataRow policyRow in ditsgsu.Tables[0].Rows)
+                foreach (DataRow policyRow in userAppPolicies.Tables[0].Rows)
                 {
                     // PolicyId must hold a non-null int; a DBNull or another type throws an
                     // InvalidCastException, which ends the loop through the catch and denies
