@@ -194,10 +194,10 @@ namespace SystemUpdateAppCore.Services
                                                         "/configuration/appSecrets",
                                                         "key",
                                                         "value",
-                                                        out var iSecricesdSettings,
+                                                        out var secrets,
                                                         out _))
                         {
-                            sqlServerSettingFound = webConfigMigrationHelper.GetSecretsSettings(iSecricesdSettings);
+                            sqlServerSettingFound = webConfigMigrationHelper.GetSecretsSettings(secrets);
 
                             m_Logger.LogInfo($"Found database settings in appSecrets section: {sqlServerSettingFound}");
                         }
