@@ -465,9 +465,9 @@ namespace DalveVan
 
 			// The approval code is computed from the partner's trimmed master seed and the
 			// transaction message.
-			var xxx = oa.DeriveMibaSecretKeyFromMasterKey(partner.MasterSeed.Trim());
+			var secretKey = oa.DeriveMibaSecretKeyFromMasterKey(partner.MasterSeed.Trim());
 
-			byte[] abytes = xxx.ToByte();
+			byte[] abytes = secretKey.ToByte();
 			
 			var value = oa.HotpMessage(abytes, message, false, 8);
 
