@@ -467,9 +467,9 @@ namespace DalveVan
 			// transaction message.
 			var secretKey = oa.DeriveMibaSecretKeyFromMasterKey(partner.MasterSeed.Trim());
 
-			byte[] abytes = secretKey.ToByte();
+			byte[] secretKeyBytes = secretKey.ToByte();
 			
-			var value = oa.HotpMessage(abytes, message, false, 8);
+			var value = oa.HotpMessage(secretKeyBytes, message, false, 8);
 
 			ptut.ApprovalCode = value;
 			// The insert runs before any notification, so a failed insert sends nothing.
