@@ -162,17 +162,17 @@ namespace DalveVan.Saml2Util
         {
             // Every step is inside the try, so any failure returns whatever has been built so far.
             // That can be the bare root URL with no hash segment.
-            string quadHash = _defaultIdpUrl;
+            string issuerName = _defaultIdpUrl;
             try
             {
                 //Check for other URL
                 var configUrl = SyleLioConfiguration.IdpRootUrl;
                 if (!string.IsNullOrEmpty(configUrl))
                 {
-                    quadHash = configUrl;
+                    issuerName = configUrl;
                 }
-                if (!quadHash.EndsWith("/")) {
-                    quadHash = quadHash + "/";
+                if (!issuerName.EndsWith("/")) {
+                    issuerName = issuerName + "/";
                 }
 
 
@@ -181,67 +181,67 @@ namespace DalveVan.Saml2Util
                 // the issuer.
                 string sha1Hash = SyleLioEncryptionUtility.CreateSha1Hash(domainName, true).ToHex();
 
-                quadHash += sha1Hash;
-                quadHash += "/";
+                issuerName += sha1Hash;
+                issuerName += "/";
             }
             catch
             {
             }
 
-            return quadHash;
+            return issuerName;
         }
 
         public static string CreateIdPStartUpUrl(string domainName)
         {
-            string quadHash = "https://sso.idp.example/";
+            string startUpUrl = "https://sso.idp.example/";
             try
             {
                 //Check for other URL
                 var configUrl = SyleLioConfiguration.IdpRootUrl;
                 if (!string.IsNullOrEmpty(configUrl))
                 {
-                    quadHash = configUrl;
+                    startUpUrl = configUrl;
                 }
 
 
-                if (!quadHash.EndsWith("/")) {
-                    quadHash = quadHash + "/";
+                if (!startUpUrl.EndsWith("/")) {
+                    startUpUrl = startUpUrl + "/";
                 }
 
-                quadHash += "login/";
-                quadHash += domainName;
+                startUpUrl += "login/";
+                startUpUrl += domainName;
             }
             catch
             {
             }
 
-            return quadHash;
+            return startUpUrl;
         }
 
         public static string CreateIdPMetaDataUrl(string domainName)
         {
-            string quadHash = "https://sso.idp.example/";
+            string metaDataUrl = "https://sso.idp.example/";
             try
             {
                 //Check for other URL
                 var configUrl = SyleLioConfiguration.IdpRootUrl;
                 if (!string.IsNullOrEmpty(configUrl))
                 {
-                    quadHash = configUrl;
+                    metaDataUrl = configUrl;
                 }
 
-                if (!quadHash.EndsWith("/")) {
-                    quadHash = quadHash + "/";
+                if (!metaDataUrl.EndsWith("/")) {
+                    metaDataUrl = metaDataUrl + "/";
                 }
 
-                quadHash += "meta/";
-                quadHash += domainName;
+                metaDataUrl += "meta/";
+                metaDataUrl += domainName;
             }
             catch
             {
             }
 
-            return quadHash;
+            return metaDataUrl;
         }
 
 
