@@ -68,7 +68,7 @@ namespace DalveVan
                 return null;
             }
 
-            List<TableDevice> fidoDevicesList = GefidoDevices(conn, user, null);
+            List<TableDevice> fidoDevicesList = GetFidoDevices(conn, user, null);
             fidoDevices = GetSignDataObjects(conn, fidoDevicesList, partner.Id, user.Id, appId);
             return fidoAppDevice;
         }

@@ -65,7 +65,7 @@ namespace DalveVan
                 return null;
             }
 
-            List<TableDevice> userDevices = GefidoDevices(conn, partnerUser, printedSerialNumber);
+            List<TableDevice> userDevices = GetFidoDevices(conn, partnerUser, printedSerialNumber);
             
             if (appId.IsNullOrEmpty())            
             {
@@ -216,7 +216,7 @@ namespace DalveVan
             return CheckValue(partner, partnerUser, AuditResultCode.BogusSerialNumber, auditType, auditAction, sessionId, "ASAPI_FRUADULENT_SESSIONID");
         }
 
-        private List<TableDevice> GefidoDevices(Connection conn, TablePartnerUser partnerUser, string printedSerialumber)
+        private List<TableDevice> GetFidoDevices(Connection conn, TablePartnerUser partnerUser, string printedSerialumber)
         {
             List<TableDevice> devices = new List<TableDevice>();
 
