@@ -657,7 +657,7 @@ namespace DalveVan
         public bool InsertMobilePushNotification(Connection conn, TablePartner partner, string username, int pushType, string relyingPartnerUrl, string deviceName, string token)
         {
             TableMobilePushNotification mobilePushNotification = new TableMobilePushNotification();
-            InterfaceMobilePushNotification _mobileBushNotification = new InterfaceMobilePushNotification();
+            InterfaceMobilePushNotification interfaceMobilePushNotification = new InterfaceMobilePushNotification();
 
             mobilePushNotification.PartnerUser = username;
             mobilePushNotification.PartnerId = partner.Id;
@@ -670,7 +670,7 @@ namespace DalveVan
             
             try
             {
-                _mobileBushNotification.InsertMobilePushNotification(conn, mobilePushNotification);
+                interfaceMobilePushNotification.InsertMobilePushNotification(conn, mobilePushNotification);
             }
             catch (Exception ex)
             {
