@@ -369,7 +369,7 @@ namespace DalveVan
         /// </summary>
         public bool SyncDirectory(Connection conn, TablePartner partner, SyncDirectoryUser[] adusers, short groupNumber, bool lastGroup)
         {
-            var tpartner = partner.Id;
+            var partnerId = partner.Id;
 
             try
             {
@@ -377,12 +377,12 @@ namespace DalveVan
                 {
                     ErrorMsg = GetSystemMessage("ASAPI_PARTNER_USER_SYNC_BEGIN");
                     ErrorCode = AuditResultCode.Success;
-                    WriteAuditRecord(AuditAction.UserSynchronization, AuditResultCode.Success, AuditSeverity.Information, AuditType.ServerAuth, ErrorMsg, tpartner);
+                    WriteAuditRecord(AuditAction.UserSynchronization, AuditResultCode.Success, AuditSeverity.Information, AuditType.ServerAuth, ErrorMsg, partnerId);
                 }
 
                 ErrorMsg = GetSystemMessage("ASAPI_PARTNER_USER_SYNC_STARTED").Replace("%1", groupNumber.ToString());
                 ErrorCode = AuditResultCode.Success;
-                WriteAuditRecord(AuditAction.UserSynchronization, AuditResultCode.Success, AuditSeverity.Information, AuditType.ServerAuth, ErrorMsg, tpartner);
+                WriteAuditRecord(AuditAction.UserSynchronization, AuditResultCode.Success, AuditSeverity.Information, AuditType.ServerAuth, ErrorMsg, partnerId);
 
                 var interfacePartnerUser = new InterfacePartnerUser();
 
@@ -425,7 +425,7 @@ namespace DalveVan
 
                                 ErrorMsg = ErrorMsg.Replace("%1", spuser.Username);
                                 ErrorCode = AuditResultCode.Success;
-                                WriteAuditRecord(AuditAction.UserSynchronization, AuditResultCode.Success, AuditSeverity.Information, AuditType.ServerAuth, ErrorMsg, tpartner);
+                                WriteAuditRecord(AuditAction.UserSynchronization, AuditResultCode.Success, AuditSeverity.Information, AuditType.ServerAuth, ErrorMsg, partnerId);
                                 // `continue` keeps an existing user from reaching the add block,
                                 // including after a failed update.
                                 continue;
@@ -434,7 +434,7 @@ namespace DalveVan
                             {
                                 ErrorMsg = GetSystemMessage("ASAPI_PARTNER_USER_SYNC_UPDATE_ERROR").Replace("%1", spuser.Username) + " " + ex.Message;
                                 ErrorCode = AuditResultCode.SyncUserFailed;
-                                WriteAuditRecord(AuditAction.UserSynchronization, AuditResultCode.SyncUserFailed, AuditSeverity.ActionRequired, AuditType.ServerAuth, ErrorMsg, tpartner);
+                                WriteAuditRecord(AuditAction.UserSynchronization, AuditResultCode.SyncUserFailed, AuditSeverity.ActionRequired, AuditType.ServerAuth, ErrorMsg, partnerId);
                                 continue;
                             }
                         }
@@ -464,33 +464,33 @@ namespace DalveVan
 
                             ErrorMsg = GetSystemMessage("ASAPI_PARTNER_USER_SYNC_ADD").Replace("%1", spuser.Username);
                             ErrorCode = AuditResultCode.Success;
-                            WriteAuditRecord(AuditAction.UserSynchronization, AuditResultCode.Success, AuditSeverity.Information, AuditType.ServerAuth, ErrorMsg, tpartner);
+                            WriteAuditRecord(AuditAction.UserSynchronization, AuditResultCode.Success, AuditSeverity.Information, AuditType.ServerAuth, ErrorMsg, partnerId);
                         }
                         catch (Exception ex)
                         {
                             ErrorMsg = GetSystemMessage("ASAPI_PARTNER_USER_SYNC_ADD_ERROR").Replace("%1", spuser.Username) + " " + ex.Message;
                             ErrorCode = AuditResultCode.SyncUserFailed;
-                            WriteAuditRecord(AuditAction.UserSynchronization, AuditResultCode.SyncUserFailed, AuditSeverity.ActionRequired, AuditType.ServerAuth, ErrorMsg, tpartner);
+                            WriteAuditRecord(AuditAction.UserSynchronization, AuditResultCode.SyncUserFailed, AuditSeverity.ActionRequired, AuditType.ServerAuth, ErrorMsg, partnerId);
                         }
                     }
                 }
 
                 ErrorMsg = GetSystemMessage("ASAPI_PARTNER_USER_SYNC_SUCCEEDED").Replace("%1", groupNumber.ToString());
                 ErrorCode = AuditResultCode.Success;
-                WriteAuditRecord(AuditAction.UserSynchronization, AuditResultCode.Success, AuditSeverity.Information, AuditType.ServerAuth, ErrorMsg, tpartner);
+                WriteAuditRecord(AuditAction.UserSynchronization, AuditResultCode.Success, AuditSeverity.Information, AuditType.ServerAuth, ErrorMsg, partnerId);
 
                 if (lastGroup)
                 {
                     ErrorMsg = GetSystemMessage("ASAPI_PARTNER_USER_SYNC_COMPLETED");
                     ErrorCode = AuditResultCode.Success;
-                    WriteAuditRecord(AuditAction.UserSynchronization, AuditResultCode.Success, AuditSeverity.Information, AuditType.ServerAuth, ErrorMsg, tpartner);
+                    WriteAuditRecord(AuditAction.UserSynchronization, AuditResultCode.Success, AuditSeverity.Information, AuditType.ServerAuth, ErrorMsg, partnerId);
                 }
             }
             catch (Exception ex)
             {
                 ErrorMsg = GetSystemMessage("ASAPI_PARTNER_USER_SYNC_FAILURE").Replace("%1", ex.Message);
                 ErrorCode = AuditResultCode.SyncUserFailed;
-                WriteAuditRecord(AuditAction.UserSynchronization, AuditResultCode.SyncUserFailed, AuditSeverity.ActionRequired, AuditType.ServerAuth, ErrorMsg, tpartner);
+                WriteAuditRecord(AuditAction.UserSynchronization, AuditResultCode.SyncUserFailed, AuditSeverity.ActionRequired, AuditType.ServerAuth, ErrorMsg, partnerId);
                 return false;
             }
             return true;
