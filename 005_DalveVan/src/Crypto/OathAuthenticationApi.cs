@@ -327,12 +327,12 @@ namespace DalveVan.Crypto
                 case KeyManagementProviderEnum.Kms:
                 case KeyManagementProviderEnum.Pkcs11:
                 case KeyManagementProviderEnum.YubiHsm:
-                    byte[] keyk = masterKey.ToByte();
+                    byte[] masterKeyBytes = masterKey.ToByte();
                     // The master key is unsealed, used, and the derived secret is sealed again
                     // with the same provider, so it leaves this method in the same sealed form as
                     // the input.
-                    keyk = km.KeyProvider == KeyManagementProviderEnum.SyleLioLocal ? km.LocalDec(keyk, 20) : km.RemoteDec(keyk, 20);
-                    byte[] token2 = SyleLioEncryptionUtility.CreateHmacsha1Hash(keyk, tokenBytes);
+                    masterKeyBytes = km.KeyProvider == KeyManagementProviderEnum.SyleLioLocal ? km.LocalDec(masterKeyBytes, 20) : km.RemoteDec(masterKeyBytes, 20);
+                    byte[] token2 = SyleLioEncryptionUtility.CreateHmacsha1Hash(masterKeyBytes, tokenBytes);
                     token2 = km.KeyProvider == KeyManagementProviderEnum.SyleLioLocal
                                  ? km.LocalEnc(token2)
                                  : km.RemoteEnc(token2);
