@@ -465,11 +465,11 @@ namespace DalveVan
 
 			// The approval code is computed from the partner's trimmed master seed and the
 			// transaction message.
-			var xxx = oa.DeriveMibaSecretKeyFromMasterKey(partner.MasterSeed.Trim());
+			var secretKey = oa.DeriveMibaSecretKeyFromMasterKey(partner.MasterSeed.Trim());
 
-			byte[] abytes = xxx.ToByte();
+			byte[] secretKeyBytes = secretKey.ToByte();
 			
-			var value = oa.HotpMessage(abytes, message, false, 8);
+			var value = oa.HotpMessage(secretKeyBytes, message, false, 8);
 
 			ptut.ApprovalCode = value;
 			// The insert runs before any notification, so a failed insert sends nothing.
