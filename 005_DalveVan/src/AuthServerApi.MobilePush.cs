@@ -50,7 +50,7 @@ namespace DalveVan
 			}
 
 			partnerId = device.PartnerId.Value;
-			if (device.DeviceType != 9)
+			if (device.DeviceType != (int)DeviceType.MobileAuthenticatorId)
 			{
 				ErrorMsg = GetSystemMessage("ASAPI_PARTNER_DEVICE_NOT_VALID")
 				.Replace("%1", device.PrintedSerialNumber);

@@ -1460,7 +1460,7 @@ namespace DalveVan.Database
                                 break;
                             }
 
-                            if (deviceTemplate.DeviceType == -1)
+                            if (deviceTemplate.DeviceType == (short)DeviceTypesEnum.None)
                             {
                                 printedSerialNumber = importValue;
                             }

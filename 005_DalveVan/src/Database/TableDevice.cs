@@ -1468,11 +1468,11 @@ namespace DalveVan.Database
         }
 
         /// <summary>
-        /// 9 is the same device type literal that the push-device SQL queries filter on.
+        /// SyleLioAuthenticatorMobile (9) is the device type that the push-device SQL queries filter on.
         /// </summary>
         public Boolean IsMobileAuthenticator()
         {
-            return DeviceType == 9;
+            return DeviceType == (short)DeviceTypesEnum.SyleLioAuthenticatorMobile;
         }
 
         /// <summary>

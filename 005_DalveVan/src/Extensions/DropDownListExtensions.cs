@@ -374,8 +374,8 @@ namespace DalveVan.Extensions
                 dropDownList.Items.Add(new WebForms.ListItem(SyleLioMessageUtility.GetHtmlEncodedSystemMessage(MessageMapping.GEN_LabelDeviceStatusAll), DeviceEnabledStatusEnum.All.ToString("D")));
             }
 
-            // New is listed for every deviceType except 12, including the default -1.
-            if ((deviceType == -1 || deviceType != 12))
+            // New is listed for every deviceType except FIDO, including the default None.
+            if ((deviceType == (short)DeviceTypesEnum.None || deviceType != (short)DeviceTypesEnum.FIDO))
             {
                 dropDownList.Items.Add(new WebForms.ListItem(SyleLioMessageUtility.GetHtmlEncodedSystemMessage(MessageMapping.GEN_LabelDeviceStatusNew), DeviceEnabledStatusEnum.New.ToString("D")));
             }
