@@ -384,7 +384,7 @@ namespace DalveVan
 				else
 				{
 					deviceId = tables.First().Id;
-					allPrintedSerialNumberDevicesDisabled = tables.First().Status.Value == 1;
+					allPrintedSerialNumberDevicesDisabled = tables.First().Status.Value == (int)DeviceEnabledStatusEnum.Disabled;
 				}
 			}
 			else

@@ -555,9 +555,9 @@ namespace DalveVan
 
         private bool GenerateOffLineCodeDevice(KeyManagement keyManagement, TableDevice device, int numberOfflineCodes)
         {
-            // Only devices with status 0 produce codes. Any other status, or a null device, yields
+            // Only enabled devices produce codes. Any other status, or a null device, yields
             // none.
-            if (device == null || device.Status != 0)
+            if (device == null || device.Status != (int)DeviceEnabledStatusEnum.Enabled)
             {
                 return false;
             }

@@ -219,8 +219,8 @@ namespace DalveVan
 			// if a device is found validate the state
 			if (device != null)
 			{
-				// Status 1 blocks enrollment. Any other status is allowed through.
-				if (device.Status == 1)
+				// A disabled device blocks enrollment. Any other status is allowed through.
+				if (device.Status == (int)DeviceEnabledStatusEnum.Disabled)
 				{
 					ErrorMsg = GetSystemMessage("ASAPI_PARTNER_DEVICE_DISABLED").Replace("%1", device.PrintedSerialNumber);
 					ErrorCode = AuditResultCode.DeviceDisabled;

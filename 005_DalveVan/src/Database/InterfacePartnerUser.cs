@@ -1750,7 +1750,7 @@ namespace DalveVan.Database
 
                         // Assigns a SN present in the system to this acct
                         findDevice.AssignedPartnerUserId = findUserId;
-                        findDevice.Status = -1;
+                        findDevice.Status = (short)DeviceEnabledStatusEnum.New;
 
                         if (!interfaceDevice.UpdateDeviceNoNewTran(conn, findDevice))
                         {

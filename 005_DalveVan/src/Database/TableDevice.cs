@@ -1455,11 +1455,11 @@ namespace DalveVan.Database
         }
 
         /// <summary>
-        /// A null Status counts as enabled. Only the value 0 is enabled otherwise.
+        /// A null Status counts as enabled. Only Enabled is enabled otherwise.
         /// </summary>
         public Boolean IsEnabled()
         {
-            return Status != null ? Status == 0 : true;
+            return Status != null ? Status == (short)DeviceEnabledStatusEnum.Enabled : true;
         }
 
         public Boolean IsDisabled()
