@@ -408,7 +408,7 @@ namespace DalveVan
 				}
 				// The new device gets the session's partner id and version. It is assigned to this
 				// user under the printed serial number before it is inserted.
-				device = interfaceDevice.CreateDefaultDevice(conn, keyManager, deviceFIDOApp.PartnerId, -1, -1, 12, 8, 30, 256, null, string.Empty, null, null, deviceFIDOApp.Version.ToString(), 0, 5, MobileUsage.DEFAULT_NONE, string.Empty, string.Empty);
+				device = interfaceDevice.CreateDefaultDevice(conn, keyManager, deviceFIDOApp.PartnerId, -1, -1, (int)DeviceTypesEnum.FIDO, (int)OTPTypesEnum.FIDOU2F, 30, 256, null, string.Empty, null, null, deviceFIDOApp.Version.ToString(), (short)DeviceEnabledStatusEnum.Enabled, 5, MobileUsage.DEFAULT_NONE, string.Empty, string.Empty);
 				{
 					device.AssignedPartnerUserId = partnerUserId;
 					device.PrintedSerialNumber = printedSerialNumber;
@@ -436,8 +436,8 @@ namespace DalveVan
 
 			deviceFIDOApp.PartnerUserId = partnerUserId;
 			deviceFIDOApp.DeviceId = device.Id;
-			// State 1 marks the session row as an enrolled key.
-			deviceFIDOApp.State = 1; // enrolled
+			// EnrollCompleted marks the session row as an enrolled key.
+			deviceFIDOApp.State = (int)DeviceFidoStatusEnum.EnrollCompleted;
 			deviceFIDOApp.AttestationDERCert = fidoEnrollmentResponse.AttestationCertRaw.ToBase64ForUrl();
 			deviceFIDOApp.SupportedTransports = fidoEnrollmentResponse.Transports;
 

@@ -306,7 +306,7 @@ namespace DalveVan
 
                     foreach (var fidoApp in tableDeviceFIDOApps)
                     {
-                        if (fidoApp.State == 0)
+                        if (fidoApp.State == (int)DeviceFidoStatusEnum.EnrollInit)
                             continue;
 
                         // Generate a new session id for the sign request.

@@ -88,9 +88,9 @@ namespace DalveVan.Database
             {
                 TableFIDOFacetList TFFCList = new TableFIDOFacetList();
 
-                // The final argument 0 is the same FidoType that UpdateAllFidoFacetListApps writes
+                // The final argument U2F is the same FidoType that UpdateAllFidoFacetListApps writes
                 // for every row.
-                return TFFCList.SelectByPartnerIdByAppIdByFacetApp(conn, partnerId, appId, facetOrigin, 0);
+                return TFFCList.SelectByPartnerIdByAppIdByFacetApp(conn, partnerId, appId, facetOrigin, (short)FacetListTypeEnum.U2F);
             }
             catch (Exception e)
             {
@@ -113,7 +113,7 @@ namespace DalveVan.Database
             try
             {
                 // Deleting the appid entries
-                if (!this.DeleteFidoFacetListByAppId(conn, partnerId, appId, 0, false))
+                if (!this.DeleteFidoFacetListByAppId(conn, partnerId, appId, (short)FacetListTypeEnum.U2F, false))
                 {
                     conn.SqlTransactionRequest(TransactionTypeEnum.RollbackTrans, 1);
                     return false;
@@ -123,7 +123,7 @@ namespace DalveVan.Database
                 // when apps is empty.
                 TableFIDOFacetList fidoFacets = new TableFIDOFacetList()
                 {
-                    FidoType = 0,
+                    FidoType = (short)FacetListTypeEnum.U2F,
                     AppId = appId,
                     PartnerId = partnerId
                 };
@@ -135,7 +135,7 @@ namespace DalveVan.Database
                 {
                     // The same object is reused for every row, so all key fields are set again
                     // before each Add.
-                    fidoFacets.FidoType = 0;
+                    fidoFacets.FidoType = (short)FacetListTypeEnum.U2F;
                     fidoFacets.AppId = appId;
                     fidoFacets.FacetApp = app;
                     fidoFacets.PartnerId = partnerId;
