@@ -806,9 +806,9 @@ namespace DalveVan
 
                 Base32Url base32 = new Base32Url(true, true);
                 string secretKeyB32 = base32.Encode(bytes);
-                // OTPType 0 is HOTP and any other value starts as TOTP; the four special types
+                // ciHOTP gives HOTP and any other value starts as TOTP; the four special types
                 // below then overwrite this.
-                string type = device2.OTPType == 0 ? "hotp" : "totp";
+                string type = device2.OTPType == (int)OTPType.ciHOTP ? "hotp" : "totp";
                 // A null window size defaults to 30; a negative OTP length defaults to 6 digits,
                 // while 0 is passed through unchanged.
                 short window = device2.OTPWindowSize.GetValueOrDefault(30);

@@ -84,9 +84,9 @@ namespace DalveVan.Database
             newDevice.SerialNumberDerivationMethod = DalveVan.Constants.DerivationMethod.None;
             newDevice.SecretKeyDerivationMethod = DalveVan.Constants.DerivationMethod.None;
             newDevice.TimeDrift = timeDrift;
-            // Fallbacks when -1 is passed: OTP length 8, OTP type 1, window size 120.
+            // Fallbacks when -1 is passed: OTP length 8, OTP type Time, window size 120.
             newDevice.OTPLength = otpLength == -1 ? 8 : otpLength;
-            newDevice.OTPType = otpType == -1 ? 1 : otpType;
+            newDevice.OTPType = otpType == -1 ? (int)DalveVan.Enums.OTPTypesEnum.Time : otpType;
             newDevice.DeviceType = (Int16)deviceType;
             newDevice.OTPWindowSize = (Int16)(otpWindowSize == -1 ? 120 : otpWindowSize);
             // Every new device starts with the class-wide MaxUses default and with both counters
