@@ -784,7 +784,7 @@ public partial class AuthServerApi
                     }
 
                     // Password kept in PelreZa (no AD)
-                    if (partnerSettings.DirectoryAuthType == 0)
+                    if (partnerSettings.DirectoryAuthType == (short)Enums.AuthenticationDirectoryEnum.SyleLio)
                     {
                         // Change user in db
                         ifacePartnerUser.SetPartnerUserRecovery(conn, partnerUser, 30);

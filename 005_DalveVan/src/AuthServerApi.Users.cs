@@ -269,7 +269,7 @@ namespace DalveVan
             TablePartnerSettings partnerSettings = intfPartnerSettings.FindPartnerSettingsByPartnerId(conn, partnerId);
             partnerSettings ??= intfPartnerSettings.GetDefaultSettings();
 
-            if (partnerSettings.DirectoryAuthType == 0)
+            if (partnerSettings.DirectoryAuthType == (short)AuthenticationDirectoryEnum.SyleLio)
             {
                 TablePartnerUser partnerUser = intfPartnerUser.LogonPartnerUser(conn, partnerId, authServerPartnerUserLoginName, authServerPartnerUserPassword, ignoreLogin2FactorAuth, loginType, remote, IpAddressData);
                 if (partnerUser is null)
@@ -294,7 +294,7 @@ namespace DalveVan
                 return partnerUser;
             }
 
-            if (partnerSettings.DirectoryAuthType == 1)
+            if (partnerSettings.DirectoryAuthType == (short)AuthenticationDirectoryEnum.ActiveDirectory)
             {
                 string probeDomain;
 

@@ -244,7 +244,7 @@ namespace DalveVan.Database
 
                 if (!partner.SMSGatewayProvider.HasValue)
                 {
-                    partner.SMSGatewayProvider = -1;
+                    partner.SMSGatewayProvider = (short?)SmsProvidersEnum.None;
                 }
 
                 //get default values

@@ -699,7 +699,7 @@ namespace DalveVan.Services.Notification
                 var toPhone = request.Recipients.First();
 
                 // Twilio integration
-                if (partner.SMSGatewayProvider == 2)
+                if (partner.SMSGatewayProvider == (short)SmsProvidersEnum.Twilio)
                 {
                     // TwilioClient.Init sets process-wide static credentials. Each send
                     // re-initialises them with this partner's account just before calling the API.
@@ -746,9 +746,9 @@ namespace DalveVan.Services.Notification
                     return NotificationResult.Failed("Voice gateway not configured for this partner.");
                 }
 
-                // Voice is only handled when the provider value is 2; every other configured value
+                // Voice is only handled when the provider is Twilio; every other configured value
                 // is rejected with its number in the message.
-                if (partner.SMSGatewayProvider != 2)
+                if (partner.SMSGatewayProvider != (short)SmsProvidersEnum.Twilio)
                 {
                     return NotificationResult.Failed($"Voice provider {partner.SMSGatewayProvider} not supported.");
                 }
