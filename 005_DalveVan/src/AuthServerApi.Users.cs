@@ -504,7 +504,7 @@ namespace DalveVan
                     return false;
                 }
             }
-            else if (options != 1)
+            else if (options != (int)EnrollUserOptionsEnum.DeviceOnly)
             {
                 LogPartnerUserLoginMissing(loginName, partnerId);
                 return false;
@@ -512,7 +512,7 @@ namespace DalveVan
 
             InterfacePartnerUser intfPartnerUser = new();
 
-            if (options == 0 || options == 2)
+            if (options == (int)EnrollUserOptionsEnum.UserOnly || options == (int)EnrollUserOptionsEnum.UserAndDevice)
             {
                 if (intfPartnerUser.FindPartnerUser(conn, partner.Id, loginName, false) is not null)
                 {
@@ -534,7 +534,7 @@ namespace DalveVan
                 }
             }
 
-            if ((options == 1 || options == 2) && !psn.IsNullOrEmpty() && new InterfaceDevice().FindDeviceByPrintedSerialNumber(conn, psn) is not null)
+            if ((options == (int)EnrollUserOptionsEnum.DeviceOnly || options == (int)EnrollUserOptionsEnum.UserAndDevice) && !psn.IsNullOrEmpty() && new InterfaceDevice().FindDeviceByPrintedSerialNumber(conn, psn) is not null)
             {
                 LogPartnerDeviceAlreadyInUse(psn, partnerId, null, AuditAction.EnrollUser, AuditSeverity.ActionRequired);
                 return false;
@@ -576,11 +576,11 @@ namespace DalveVan
                 if (remote)
                 {
                     string strMessage = "User added.";
-                    if (options == 1)
+                    if (options == (int)EnrollUserOptionsEnum.DeviceOnly)
                     {
                         strMessage = loginName.IsNullOrEmpty() ? "Token " + deviceId + " added." : "Token " + deviceId + " added for user.";
                     }
-                    else if (options == 2)
+                    else if (options == (int)EnrollUserOptionsEnum.UserAndDevice)
                     {
                         strMessage = "User and token " + deviceId + " added.";
                     }

@@ -270,7 +270,7 @@ namespace DalveVan.Database
                 if (!loginName.IsNullOrEmpty())
                     loginName = loginName.Trim();
 
-                if (0 == options || 2 == options)
+                if (options == (int)EnrollUserOptionsEnum.UserOnly || options == (int)EnrollUserOptionsEnum.UserAndDevice)
                 {
                     var minPasswordLength = Util.GetVpnResetPinLength();
 
@@ -390,7 +390,7 @@ namespace DalveVan.Database
                     partnerUser = findTPartnerUser;
                 }
 
-                if (options == 1 || options == 2)
+                if (options == (int)EnrollUserOptionsEnum.DeviceOnly || options == (int)EnrollUserOptionsEnum.UserAndDevice)
                 {
                     // Add the default device.
                     var interfacePartnerSettings = new InterfacePartnerSettings();
@@ -464,7 +464,7 @@ namespace DalveVan.Database
             // Commit add
             conn.SqlTransactionRequest(TransactionTypeEnum.CommitTrans);
 
-            if (options == 1 || options == 2)
+            if (options == (int)EnrollUserOptionsEnum.DeviceOnly || options == (int)EnrollUserOptionsEnum.UserAndDevice)
             {
                 deviceId = device.UniqueIdentifier;
             }
@@ -482,7 +482,7 @@ namespace DalveVan.Database
                     // Send the email
                     if (partnerSettings != null)
                     {
-                        if (options == 0 || options == 2)
+                        if (options == (int)EnrollUserOptionsEnum.UserOnly || options == (int)EnrollUserOptionsEnum.UserAndDevice)
                         {
                             if (!SendActivationEmail(conn, partnerUser, partnerSettings, device, NotificationTemplateEnum.Enroll, isPreview, ipAddressData, ref preview, ref lastError, userActivationTemplateName))
                             {
