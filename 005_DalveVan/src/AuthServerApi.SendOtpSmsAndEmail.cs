@@ -97,7 +97,7 @@ public partial class AuthServerApi
                         // Check for an alternate delivery address
                         if (!alternateDeliveryAddress.IsNullOrEmpty())
                         {
-                            if (deliveryMethodIn == 1)
+                            if (deliveryMethodIn == (short)Enums.SendOtpDeliveryMethod.Email)
                             {
                                 partnerUser.Email = alternateDeliveryAddress;
                             }
@@ -136,7 +136,7 @@ public partial class AuthServerApi
                 // Check for an alternate delivery address
                 if (!alternateDeliveryAddress.IsNullOrEmpty())
                 {
-                    if (deliveryMethodIn == 1)
+                    if (deliveryMethodIn == (short)Enums.SendOtpDeliveryMethod.Email)
                     {
                         partnerUser.Email = alternateDeliveryAddress;
                     }
@@ -154,7 +154,7 @@ public partial class AuthServerApi
                 partnerUser.FirstName = "Name";
                 partnerUser.LastName = "Last";
 
-                if (deliveryMethodIn == 1)
+                if (deliveryMethodIn == (short)Enums.SendOtpDeliveryMethod.Email)
                 {
                     partnerUser.Email = alternateDeliveryAddress;
                 }
