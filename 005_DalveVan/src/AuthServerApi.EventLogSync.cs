@@ -602,15 +602,15 @@ namespace DalveVan
         {
             switch (severity)
             {
-                case 0:
+                case (int)AuditSeverity.Success:
                     return "SUCCESS";
-                case 1:
+                case (int)AuditSeverity.Information:
                     return "INFO";
-                case 2:
+                case (int)AuditSeverity.Warning:
                     return "WARNING";
-                case 3:
+                case (int)AuditSeverity.ActionRequired:
                     return "ACTION";
-                case 4:
+                case (int)AuditSeverity.Severe:
                     return "ERROR";
                 default:
                     return $"{severity}";

@@ -575,7 +575,7 @@ namespace DalveVan
 			}
 			
 			//Validate inputs
-			if (transactionStatus == AuthServerTransactionStatusEnum.All || (int)transactionStatus == 0)
+			if (transactionStatus == AuthServerTransactionStatusEnum.All || transactionStatus == AuthServerTransactionStatusEnum.Open)
 			{
 				LogPartnerUserUpdateTransactionStatusInvalid(partnerId, partnerUserId);
 				return false;

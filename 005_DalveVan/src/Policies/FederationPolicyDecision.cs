@@ -355,16 +355,16 @@ namespace DalveVan.Policies
                     break;
             }
 
-            // Access type 1 blocks the whole day before any window is read.
-            if (accessType == 1)
+            // NoAccess blocks the whole day before any window is read.
+            if (accessType == (short)AccessTimeRestrictionsEnum.NoAccess)
             {
                 errorMsg = GetMessage("SSOPOLICYVIOLATIONNDAILYACCCESS");
                 return false;
             }
 
-            // Access type 0 means no time restriction; any other value falls through to the window
+            // NoRestriction means no time restriction; any other value falls through to the window
             // check.
-            if (accessType == 0)
+            if (accessType == (short)AccessTimeRestrictionsEnum.NoRestriction)
             {
                 errorMsg = GetMessage("SSOPOLICY_TIME_NO_RESTRICTION");
                 return true;
