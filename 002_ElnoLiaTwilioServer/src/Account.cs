@@ -55,9 +55,9 @@ namespace ElnoLia.TwilioServer
 				// reads as Unknown.
 				switch (Status)
 				{
-					case 2:
+					case (int)AccountStatusCodes.Active:
 						return AccountStatusCodes.Active;
-					case 4:
+					case (int)AccountStatusCodes.Suspended:
 						return AccountStatusCodes.Suspended;
 					default:
 						return AccountStatusCodes.Unknown;
