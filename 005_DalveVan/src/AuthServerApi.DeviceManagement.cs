@@ -717,7 +717,7 @@ namespace DalveVan
             // as its result.
             var audit = new TablePartnerUserAudit
             {
-                PartnerId = (int?)(partnerId == null ? (int?)null : partnerId),
+                PartnerId = partnerId,
                 PartnerUserId = partnerUserId,
                 Type = (short)AuditType.ServerAuth.Id(),
                 AuthenticationMethod = authenticationMethod,

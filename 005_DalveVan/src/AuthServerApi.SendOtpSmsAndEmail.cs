@@ -39,7 +39,7 @@ public partial class AuthServerApi
             string templateName = null
         )
     {
-        int partnerId = partner == null ? -1 : (int)partner.Id;
+        int partnerId = partner == null ? -1 : partner.Id;
         DalveVan.Database.InterfacePartnerSettings ifacePartnerSettings = new Database.InterfacePartnerSettings();
         int partnerUserId = -1;
 
@@ -83,7 +83,7 @@ public partial class AuthServerApi
                 if (storedDevice.AssignedPartnerUserId != null)
                 {
                     partnerUser = ifacePartnerUser!.GetPartnerUser(conn, (int)storedDevice.AssignedPartnerUserId);
-                    partnerUserId = (int)(partnerUser == null ? -1 : partnerUser.Id);
+                    partnerUserId = partnerUser == null ? -1 : partnerUser.Id;
 
                     if (partnerUser != null)
                     {
@@ -125,7 +125,7 @@ public partial class AuthServerApi
             if (!authServerPartnerUserLoginName.IsNullOrEmpty())
             {
                 partnerUser = ifacePartnerUser!.FindPartnerUser(conn, partnerId, authServerPartnerUserLoginName, null);
-                partnerUserId = (int)(partnerUser == null ? -1 : partnerUser.Id);
+                partnerUserId = partnerUser == null ? -1 : partnerUser.Id;
 
                 if (partnerUser == null)
                 {
@@ -221,7 +221,7 @@ public partial class AuthServerApi
         else
         {
             // Find all devices matching the printed serial number
-            deviceList = interfaceDevice.FindDeviceByPrintedSerialNumber(conn, (int)partnerUser.Id, printedSerialNumber);
+            deviceList = interfaceDevice.FindDeviceByPrintedSerialNumber(conn, partnerUser.Id, printedSerialNumber);
         }
 
         // Create default device
@@ -489,7 +489,7 @@ public partial class AuthServerApi
         int partnerUserId = device != null && device.AssignedPartnerUserId != null ? (int)device.AssignedPartnerUserId : -1;
 
         // Calculate the OTP and show it on the panel
-        string resultkey = Util.GenerateRandomOtp((int)(device!.OTPType == (short)Enums.OtpType.QRCode || device.OTPType == (short)Enums.OtpType.SmartCode || device.OTPType == (short)Enums.OtpType.Extended || device.OTPType == (short)Enums.OtpType.ExtQrCode ? Configuration.SyleLioConfiguration.GetConfigParameterInt("Server.DefaultSendOtpLength", 8) : device.OTPLength));
+        string resultkey = Util.GenerateRandomOtp(device!.OTPType == (short)Enums.OtpType.QRCode || device.OTPType == (short)Enums.OtpType.SmartCode || device.OTPType == (short)Enums.OtpType.Extended || device.OTPType == (short)Enums.OtpType.ExtQrCode ? Configuration.SyleLioConfiguration.GetConfigParameterInt("Server.DefaultSendOtpLength", 8) : device.OTPLength);
         device.SendOTP = resultkey;
         device.SendOTPExpirationDate = expirationDate;
 
@@ -541,8 +541,8 @@ public partial class AuthServerApi
     /// <returns>Returns true if succefull, false if it failed</returns>
     private bool SendSms(DalveVan.Database.Connection conn, DalveVan.Database.TablePartner partner, DalveVan.Database.TablePartnerUser partnerUser, DalveVan.Database.TableDevice device, string otp, Enums.SendOtpDeliveryMethod deliveryMethod)
     {
-        int partnerId = partner == null ? -1 : (int)partner.Id;
-        int partnerUserId = partnerUser == null ? -1 : (int)partnerUser.Id;
+        int partnerId = partner == null ? -1 : partner.Id;
+        int partnerUserId = partnerUser == null ? -1 : partnerUser.Id;
 
         bool ok = false;
 
@@ -707,7 +707,7 @@ public partial class AuthServerApi
         )
     {
         // Partner ID, used for logging
-        int partnerId = partner == null ? -1 : (int)partner.Id;
+        int partnerId = partner == null ? -1 : partner.Id;
 
         // Partner interface
         Database.InterfacePartnerUser ifacePartnerUser = new Database.InterfacePartnerUser();
@@ -720,7 +720,7 @@ public partial class AuthServerApi
             authServerPartnerUserLoginName = string.Empty;
         }
         Database.TablePartnerUser partnerUser = ifacePartnerUser.FindPartnerUserByEmailOrLoginName(conn, partnerId, authServerPartnerUserLoginName);
-        int partnerUserId = partnerUser == null ? -1 : (int)partnerUser.Id;
+        int partnerUserId = partnerUser == null ? -1 : partnerUser.Id;
 
         // Check partner user
         if (partnerUser == null)

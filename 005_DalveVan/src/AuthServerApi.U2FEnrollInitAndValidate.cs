@@ -304,8 +304,8 @@ namespace DalveVan
             if (userAuthenticated)
             {
                 int newDeviceCounter = (signResponse.Counter[0] << 24) + (signResponse.Counter[1] << 16) + (signResponse.Counter[2] << 8) + signResponse.Counter[3];
-                int deviceCounter = (int)fidoAppDevice.LastCounter;
-                if ((int)newDeviceCounter <= (int)deviceCounter)
+                int deviceCounter = fidoAppDevice.LastCounter;
+                if (newDeviceCounter <= deviceCounter)
                 {
                     ErrorMsg = GetSystemMessage("ASAPI_PARTNER_USER_FIDO_COUNTER_INVALID").Replace("%1", device.PrintedSerialNumber).Replace("%2", newDeviceCounter.ToString()).Replace("%3", deviceCounter.ToString());
                     ErrorCode = AuditResultCode.PartnerUserFIDOU2FInvalidSignDataInvalid;

@@ -154,7 +154,7 @@ namespace DalveVan.Models.DashboardItem
                     
                     // Each value is followed by its link, giving [period, v1, url1, v2, url2, v3,
                     // url3] to match the header.
-                    row.Add((int)val); // add value
+                    row.Add(val); // add value
                     row.Add(AuditUrl(val, auditSeverity, localStartDate, localEndDate)); // add link if not 0
                 }
 
