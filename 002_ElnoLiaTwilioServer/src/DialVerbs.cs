@@ -267,8 +267,7 @@ namespace ElnoLia.TwilioServer {
 
     protected override VerbAttribute[] _attributes {
       get {
-        var attrs = _dialAttributes;
-        return attrs;
+        return _dialAttributes;
       }
       set { _dialAttributes = value as DialAttribute[]; }
     }

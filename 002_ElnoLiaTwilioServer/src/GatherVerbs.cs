@@ -216,8 +216,7 @@ namespace ElnoLia.TwilioServer {
 
     protected override VerbAttribute[] _attributes {
       get {
-        var attrs = _gatherAttributes;
-        return attrs;
+        return _gatherAttributes;
       }
       set { _gatherAttributes = value as GatherAttribute[]; }
     }

@@ -77,8 +77,7 @@ namespace ElnoLia.TwilioServer {
 
     protected override VerbAttribute[] _attributes {
       get {
-        var attrs = _numberAttributes;
-        return attrs;
+        return _numberAttributes;
       }
       set { _numberAttributes = value as NumberAttribute[]; }
     }

@@ -68,8 +68,7 @@ namespace ElnoLia.TwilioServer {
 
     protected override VerbAttribute[] _attributes {
       get {
-        var attrs = _PauseAttributes;
-        return attrs;
+        return _PauseAttributes;
       }
       set { _PauseAttributes = value as PauseAttribute[]; }
     }

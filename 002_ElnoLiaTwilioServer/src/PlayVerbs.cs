@@ -62,8 +62,7 @@ namespace ElnoLia.TwilioServer {
 
     protected override VerbAttribute[] _attributes {
       get {
-        var attrs = _playAttributes;
-        return attrs;
+        return _playAttributes;
       }
       set { _playAttributes = value as PlayAttribute[]; }
     }

@@ -71,8 +71,7 @@ namespace ElnoLia.TwilioServer {
 
     protected override VerbAttribute[] _attributes {
       get {
-        var attrs = _RedirectAttributes;
-        return attrs;
+        return _RedirectAttributes;
       }
       set { _RedirectAttributes = value as RedirectAttribute[]; }
     }

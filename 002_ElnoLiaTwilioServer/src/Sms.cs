@@ -339,8 +339,7 @@ namespace ElnoLia.TwilioServer {
 
     protected override VerbAttribute[] _attributes {
       get {
-        var attrs = _smsAttributes;
-        return attrs;
+        return _smsAttributes;
       }
       // Only arrays typed as SmsAttribute[] survive the as cast; any other VerbAttribute[] is
       // stored as null.

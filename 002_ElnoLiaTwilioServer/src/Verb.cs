@@ -93,8 +93,7 @@ namespace ElnoLia.TwilioServer
                 reportStream.Seek(0, SeekOrigin.Begin);
 
                 StreamReader sr = new StreamReader(reportStream);
-                string tidyXML = sr.ReadToEnd();
-                return tidyXML;
+                return sr.ReadToEnd();
             }
             catch (Exception)
             {
