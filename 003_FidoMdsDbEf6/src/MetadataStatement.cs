@@ -9,8 +9,7 @@ namespace FidoMdsDbEf6
         {
             using (var ctx = new FidoMdsDbContext(string.Empty))
             {
-                var entity = ctx.MetadataStatements.Where(mds => mds.Aaguid == aaguid).FirstOrDefault();
-                return entity;
+                return ctx.MetadataStatements.Where(mds => mds.Aaguid == aaguid).FirstOrDefault();
             }
         }
 
