@@ -84,9 +84,7 @@ namespace SystemUpdateAppCore.Operations
                 }
 
                 // Step 4: Execute the maintenance release
-                var result = await ExecuteMaintenanceRelease(context, upgradeResult, progress);
-                
-                return result;
+                return await ExecuteMaintenanceRelease(context, upgradeResult, progress);
             }
             catch (Exception ex)
             {

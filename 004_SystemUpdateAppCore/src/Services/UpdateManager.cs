@@ -72,9 +72,7 @@ namespace SystemUpdateAppCore.Services
 
                 // The operation's own false result is passed through unchanged; only exceptions
                 // are turned into false here.
-                var result = await operation.ExecuteAsync(context, progress);
-
-                return result;
+                return await operation.ExecuteAsync(context, progress);
             }
             catch (OperationCanceledException ex)
             {

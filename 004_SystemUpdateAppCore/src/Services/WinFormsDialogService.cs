@@ -62,8 +62,7 @@ namespace SystemUpdateAppCore.Services
         /// <returns></returns>
         public async Task<UpgradeDialogResult?> ShowUpgradeDialogAsync()
         {
-            var dlgResult = await ShowUpgradeDialogAsync("Select Package Source");
-            return dlgResult;
+            return await ShowUpgradeDialogAsync("Select Package Source");
         }
 
         /// <summary>
