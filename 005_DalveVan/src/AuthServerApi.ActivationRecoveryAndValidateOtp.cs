@@ -206,8 +206,7 @@ namespace DalveVan
 
                 var recipients = new List<string>();
 
-                var emailAddress = partnerUser.Email;
-                recipients.Add(emailAddress);
+                recipients.Add(partnerUser.Email);
 
                 //Get Email object into collection 
                 InterfacePartnerUserEmail objPartnerUserEmail = new InterfacePartnerUserEmail();

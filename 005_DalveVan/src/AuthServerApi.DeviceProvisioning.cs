@@ -539,9 +539,7 @@ namespace DalveVan
             // Handle secret key encoding
             //
             Base32Url base32 = new Base32Url(true, true);
-            string secretKeyRet = base32.Encode(bytes);
-
-            return secretKeyRet;
+            return base32.Encode(bytes);
         }
 
         /// <summary>

@@ -759,8 +759,7 @@ public partial class AuthServerApi
                     var emailAddresses = new List<string>();
 
                     // Add primary email address
-                    var primaryEmailAddress = partnerUser.Email!;
-                    emailAddresses.Add(primaryEmailAddress);
+                    emailAddresses.Add(partnerUser.Email!);
 
                     // Add secondary email address
                     var interfacePartnerUserEmail = new DalveVan.AuthServerAPI.Database.Interfaces.PartnerUser.InterfacePartnerUserEmail();

@@ -403,8 +403,7 @@ namespace DalveVan
 				return null;
 			}
 			var tok = new InterfacePartnerUserSsoActivation();
-			var token = tok.FindAccountByMobileSessionToken(conn, sessionTokenId, mobileIp);
-			return token;
+			return tok.FindAccountByMobileSessionToken(conn, sessionTokenId, mobileIp);
 		}
 
 		#endregion

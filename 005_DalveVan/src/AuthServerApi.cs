@@ -503,8 +503,7 @@ namespace DalveVan
 
         public string GetSystemMessage(string messageName)
         {
-            var x = messageName.GetSystemMessage();
-            return x;
+            return messageName.GetSystemMessage();
         }
 
         /// <summary>

@@ -252,8 +252,7 @@ namespace DalveVan
 				if (conn.GetSqlTransaction() != null)
 					cmd.Transaction = conn.GetSqlTransaction();
 				cmd.CommandTimeout = commandTimeout;
-				var retVal =  cmd.ExecuteScalar();
-				return retVal != null;
+				return cmd.ExecuteScalar() != null;
 			}
 			catch (Exception e)
 			{
@@ -488,8 +487,7 @@ namespace DalveVan
 		        ticks = (int)GetCurrentUnixTime();
 	        }
 
-	        var T = (ticks - t0)/timeWindow;
-            return T;
+	        return (ticks - t0)/timeWindow;
         }
 
         /// <summary>

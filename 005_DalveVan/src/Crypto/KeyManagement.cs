@@ -217,44 +217,38 @@ namespace DalveVan.Crypto
         {
             var testdata64 = Convert.FromBase64String(base64Data);
             var data = RemoteDecVariableData(testdata64);
-            var decodedText = new UTF8Encoding().GetString(data);
-            return decodedText;
+            return new UTF8Encoding().GetString(data);
         }
 
         public string LocalDecVariableStringFromBase64(string base64Data)
         {
             var testdata64 = Convert.FromBase64String(base64Data);
             var data = LocalDecVariableData(testdata64);
-            var decodedText = new UTF8Encoding().GetString(data);
-            return decodedText;
+            return new UTF8Encoding().GetString(data);
         }
 
         public byte[] RemoteEncVariableStringData(string data)
         {
             var pkData = new UTF8Encoding().GetBytes(data);
-            var results = RemoteEncVariableData(pkData);
-            return results;
+            return RemoteEncVariableData(pkData);
         }
 
         public byte[] LocalEncVariableStringData(string data)
         {
             var pkData = new UTF8Encoding().GetBytes(data);
-            var results = LocalEncVariableData(pkData);
-            return results;
+            return LocalEncVariableData(pkData);
         }
 
         public string RemoteEncVariableStringDataToBase64(string data)
         {
             var pkData = new UTF8Encoding().GetBytes(data);
-            var results = Convert.ToBase64String(RemoteEncVariableData(pkData));
-            return results;
+            return Convert.ToBase64String(RemoteEncVariableData(pkData));
         }
 
         public string LocalEncVariableStringDataToBase64(string data)
         {
             var pkData = new UTF8Encoding().GetBytes(data);
-            var results = Convert.ToBase64String(LocalEncVariableData(pkData));
-            return results;
+            return Convert.ToBase64String(LocalEncVariableData(pkData));
         }
 
         public string ProtectVariableString(string value, CryptoOperationEnum operation)

@@ -355,9 +355,7 @@ namespace DalveVan.Database
 
         public bool IsSecretKeyNameInUse(Connection conn, TableDeviceFIDOApp deviceFidoApp, string secretKeyName)
         {
-            var inUse = deviceFidoApp.SelectBySecretKeyNameByAppId(conn, secretKeyName);
-
-            return inUse;
+            return deviceFidoApp.SelectBySecretKeyNameByAppId(conn, secretKeyName);
         }
 
         public bool UpdateDevice(Connection conn, TableDeviceFIDOApp deviceFidoApp)

@@ -3043,8 +3043,7 @@ namespace DalveVan.Database
                 var emailAddresses = new List<string>();
 
                 // Send to primary address always
-                var emailToSend = partnerUser.Email;
-                emailAddresses.Add(emailToSend);
+                emailAddresses.Add(partnerUser.Email);
 
                 // Send to an alternate addres if it exists
                 var email = new InterfacePartnerUserEmail();

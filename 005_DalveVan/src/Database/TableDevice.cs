@@ -1600,8 +1600,7 @@ namespace DalveVan.Database
         /// </summary>
         public string GetTokenActivationQrCodeUrl()
         {
-            var url = SyleLioConfiguration.ApiServerBaseURL + "activate.aspx?tokenid=" + UniqueIdentifier;
-            return url;
+            return SyleLioConfiguration.ApiServerBaseURL + "activate.aspx?tokenid=" + UniqueIdentifier;
         }
 
         /// <summary>

@@ -645,8 +645,7 @@ namespace DalveVan.Extensions
             {
                 // Case-sensitive, and numeric text parses to an enum value even if no member has
                 // that number.
-                NotificationTransportEnum result = (NotificationTransportEnum)Enum.Parse(typeof(NotificationTransportEnum), value);
-                return result;
+                return (NotificationTransportEnum)Enum.Parse(typeof(NotificationTransportEnum), value);
             }
             catch (Exception)
             {

@@ -1134,9 +1134,7 @@ namespace DalveVan.Saml2Util
                     // The PFX is exported while the RSA provider is still open. Moving this line
                     // after the using block would leave the certificate without a usable private
                     // key to export.
-                    byte[] pkcs12 = certificate.Export(X509ContentType.Pfx, password);
-
-                    return pkcs12;
+                    return certificate.Export(X509ContentType.Pfx, password);
                 }
             }
             catch (Exception e)

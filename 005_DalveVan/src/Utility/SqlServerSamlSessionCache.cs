@@ -142,8 +142,7 @@ namespace DalveVan.Utility
                     conn.SqlConn))
                 {
                     cmd.Parameters.AddWithValue("@RequestId", requestId);
-                    object result = cmd.ExecuteScalar();
-                    return result != null;
+                    return cmd.ExecuteScalar() != null;
                 }
             }
             catch (Exception ex)

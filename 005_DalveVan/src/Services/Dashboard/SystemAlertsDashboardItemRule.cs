@@ -43,8 +43,7 @@ namespace DalveVan.Services.Dashboard
             // The current moment goes through the same conversion as the week and month
             // boundaries, so all three values the query receives are in one time zone.
             var now = DateTime.Now.ConvertServerTimeToLocalTime(timeZone);
-            var dataSet = interfacePartnerUserAudit.GetSystemAlerts(partnerId, startOfWeek, startOfMonth, now);
-            return dataSet;
+            return interfacePartnerUserAudit.GetSystemAlerts(partnerId, startOfWeek, startOfMonth, now);
         }
     }
 }

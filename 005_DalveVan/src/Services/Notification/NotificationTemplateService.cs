@@ -1227,8 +1227,7 @@ namespace DalveVan.Services.Notification
 
                     // The new row is created with IsDefault set, so AddTemplate first clears any
                     // other default for this partner, code and type.
-                    var result = AddTemplate(conn, newTemplate);
-                    return result != null;
+                    return AddTemplate(conn, newTemplate) != null;
                 }
             }
             catch (Exception ex)

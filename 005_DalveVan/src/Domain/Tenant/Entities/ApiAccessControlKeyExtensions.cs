@@ -12,8 +12,7 @@ namespace DalveVan.Domain.Tenant.Entities
 			foreach (var item in items)
 			{
 				var excepts = requiredApiPermissionTypes.Except(item.ApiPermissions);
-				var any = excepts.Any();
-				if (!any)
+				if (!excepts.Any())
 				{
 					retVal.Add(item);
 				}
