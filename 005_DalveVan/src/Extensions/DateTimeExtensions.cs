@@ -41,7 +41,7 @@ namespace DalveVan.Extensions
             DateTime sToday = DateTime.Now;
             // DayOfWeek counts Sunday as 0, so it is remapped to make Monday 0 and Sunday 6.
             int iDayOfWeek = (int)sToday.DayOfWeek;
-            if (iDayOfWeek == 0)
+            if (iDayOfWeek == (int)DayOfWeek.Sunday)
             {
                 iDayOfWeek = 6; //sunday
             }
