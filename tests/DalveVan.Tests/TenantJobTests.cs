@@ -298,6 +298,7 @@ namespace DalveVan.Tests
                 var cyrillic = Tenant(conn, "партнёр");
                 Assert.True(api.CheckServer(conn, cyrillic.AuthServerLoginName, cyrillic.AuthServerLoginPassword), api.ErrorMsg);
                 Assert.False(api.CheckServer(conn, partner.AuthServerLoginName, "wrong"));
+                Assert.False(api.CheckServer(conn, partner.AuthServerLoginName, partner.AuthServerLoginPassword.ToUpperInvariant()));
                 Assert.True(api.CheckServer(conn, "nobody", "wrong", false));
             }
         }

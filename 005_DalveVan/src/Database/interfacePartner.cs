@@ -362,7 +362,7 @@ namespace DalveVan.Database
 
             if (partner.SelectAutherserverLoginName(conn, authServerLoginName))
             {
-                if (!partner.AuthServerLoginPassword.Equals(authServerLoginPassword, StringComparison.OrdinalIgnoreCase))
+                if (!partner.AuthServerLoginPassword.Equals(authServerLoginPassword))
                 {
                     SLastError = GetSystemMessage("PI_LOGIN_FAILED") + "2";
 
