@@ -504,7 +504,7 @@ public class SystemKeyRotation
             }
 
             row.BeginEdit();
-            row["Master Seed"] = OathAuthenticationApi.CreateMasterKey(newKm);
+            row["Master Seed"] = OathAuthenticationApi.SetData(newKm, OathAuthenticationApi.GetData(currentKm, (string)row["Master Seed"]));
             row.EndEdit();
         }
 

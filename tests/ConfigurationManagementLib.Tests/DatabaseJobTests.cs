@@ -88,7 +88,8 @@ namespace ConfigurationManagementLib.Tests
                 + "CREATE TABLE Device (Id INT IDENTITY(1,1) PRIMARY KEY, [Secret Key] NVARCHAR(165), [Secret Key Challenge Server] NVARCHAR(165), [Secret Key Challenge Client] NVARCHAR(165))");
             var old = SystemKeyRotation.GetDefaultKeyManagementInfo(Sample.Iv, Sample.Key, "AB");
             const string secret = "3132333435363738393031323334353637383930", challenge = "0a0b0c0d0e0f101112131415161718191a1b1c1d";
-            Scalar(db, "INSERT INTO Partner ([Master Seed]) VALUES (@p0)", OathAuthenticationApi.CreateMasterKey(old));
+            var seed = OathAuthenticationApi.CreateMasterKey(old);
+            Scalar(db, "INSERT INTO Partner ([Master Seed]) VALUES (@p0)", seed);
             Scalar(db, "INSERT INTO PartnerUser ([Login Password]) VALUES (@p0)", old.LocalEncVariableStringDataToBase64("Grüße-Straße-2024"));
             Scalar(db, "INSERT INTO Device ([Secret Key], [Secret Key Challenge Server], [Secret Key Challenge Client]) VALUES (@p0, @p1, NULL)",
                 OathAuthenticationApi.SetData(old, secret), OathAuthenticationApi.SetData(old, challenge));
@@ -123,7 +124,7 @@ namespace ConfigurationManagementLib.Tests
             Assert.Equal(secret, OathAuthenticationApi.GetData(km, (string)Scalar(db, "SELECT [Secret Key] FROM Device")));
             Assert.Equal(challenge, OathAuthenticationApi.GetData(km, (string)Scalar(db, "SELECT [Secret Key Challenge Server] FROM Device")));
             Assert.Null(Scalar(db, "SELECT [Secret Key Challenge Client] FROM Device WHERE [Secret Key Challenge Client] IS NOT NULL"));
-            Assert.Equal(40, OathAuthenticationApi.GetData(km, (string)Scalar(db, "SELECT [Master Seed] FROM Partner")).Length);
+            Assert.Equal(OathAuthenticationApi.GetData(old, seed), OathAuthenticationApi.GetData(km, (string)Scalar(db, "SELECT [Master Seed] FROM Partner")));
         }
     }
 }
