@@ -744,7 +744,7 @@ namespace ConfigurationManagementLib
             }
             else
             {
-                if (!TryLoadXmlDocument(_currentMfaWebConfigPath, out var currentDocument))
+                if (!TryLoadXmlDocument(_currentMfaWebConfigPath, out _currentMfaDocument))
                 {
                     WriteLogError("Due to previous errors I cannot continue.");
                     return false;
@@ -757,7 +757,7 @@ namespace ConfigurationManagementLib
             }
             else
             {
-                if (!TryLoadXmlDocument(_currentSaml2WebConfigPath, out var currentDocument))
+                if (!TryLoadXmlDocument(_currentSaml2WebConfigPath, out _currentSaml2Document))
                 {
                     WriteLogError("Due to previous errors I cannot continue.");
                     return false;
@@ -868,10 +868,20 @@ namespace ConfigurationManagementLib
                 return false;
             }
             
-            WriteLogInfo("Copying backup of  " + currentProductionFolder + " to " + currentProductionFolder + "-old");
-            File.Copy(currentProductionFolder, currentProductionFolder + "-old");
+            if (preview)
+            {
+                WriteLogInfo(" - Preview mode is enabled. No changes will be saved to the web.config files.");
+                return true;
+            }
+
+            // The backup sits beside the folder, so a trailing separator must not put it inside.
+            var backupFolder = currentProductionFolder.TrimEnd('\\', '/') + "-old";
+            WriteLogInfo("Copying backup of  " + currentProductionFolder + " to " + backupFolder);
+            Directory.CreateDirectory(backupFolder);
+            Util.CopyDirectoryRecursive(currentProductionFolder, backupFolder);
             WriteLogInfo("Saving changes to " + currentProductionFolder + "....");
-            this._newMfaDocument.Save(currentProductionFolder ?? "");
+            this._currentMfaDocument?.Save(_currentMfaWebConfigPath);
+            this._currentSaml2Document?.Save(_currentSaml2WebConfigPath);
             WriteLogInfo(" Saving changes to " + currentProductionFolder + ". DONE");
             return true;
         }

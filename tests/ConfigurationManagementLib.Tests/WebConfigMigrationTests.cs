@@ -57,6 +57,11 @@ namespace ConfigurationManagementLib.Tests
             Assert.Equal(Sample.Iv, (string)json["AppSettings"]["KeyManagement"]["IV"]);
             Assert.Equal(Sample.Key, (string)json["AppSettings"]["KeyManagement"]["SyleLioLocal"]["Key"]);
             Assert.True(File.Exists(mfa + "-bkup"));
+
+            var other = Sample.Installation(Sample.Config(Settings, Sample.Secrets), Sample.Json);
+            Assert.True(new WebConfigMigrationHelper().PerformInplaceUpgrade(other, false));
+            Assert.Equal("true", Setting(Path.Combine(other, "Saml2Idp", "web.config"), "appSettings", "FIDO.PasswordlessEnabled"));
+            Assert.Null(Setting(Path.Combine(other + "-old", "MfaServer", "web.config"), "appSettings", "FIDO.PasswordlessEnabled"));
         }
 
         [Fact]
