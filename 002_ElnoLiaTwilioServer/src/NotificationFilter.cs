@@ -41,9 +41,11 @@ namespace ElnoLia.TwilioServer
 
 		private void Initialize()
 		{
-			// The operators are not set here, so they remain Equal.
+			// The bounds are inclusive unless a caller sets other operators.
 			MessageDateStart = null;
 			MessageDateEnd = null;
+			MessageDateStartOperator = LogicalOperator.EqualityOperator.GreaterOrEqual;
+			MessageDateEndOperator = LogicalOperator.EqualityOperator.LessOrEqual;
 		}
 
 		#endregion

@@ -91,6 +91,8 @@ namespace ElnoLiaTwilioServer.Tests
             var notification = client.GetNotifications(new NotificationFilter { Log = 0, MessageDateStart = DateTime.UtcNow.AddDays(-1), MessageDateStartOperator = LogicalOperator.EqualityOperator.GreaterOrEqual })
                 .Single(n => n.CallSid == call.Sid);
             Assert.Equal(11200, client.GetNotificationForSid(notification.Sid).ErrorCode);
+            Assert.Contains(client.GetNotifications(new NotificationFilter { MessageDateStart = DateTime.UtcNow.AddDays(-1), MessageDateEnd = DateTime.UtcNow.AddDays(1) }),
+                n => n.Sid == notification.Sid);
         }
 
         [Fact]
