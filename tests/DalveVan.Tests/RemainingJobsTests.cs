@@ -290,8 +290,13 @@ namespace DalveVan.Tests
             TablePartnerUser user;
             using (var conn = Open())
             {
-                (partner, user, _) = Seed(conn, (int)DeviceTypesEnum.FIDO);
+                TableDevice device;
+                (partner, user, device) = Seed(conn, (int)DeviceTypesEnum.FIDO);
                 Seed(conn, (int)DeviceTypesEnum.FIDO); // another partner's rows stay out of the counts
+                device.DeviceType = (short)DeviceTypesEnum.MobileApp;
+                device.PrintedSerialNumber += "m";
+                device.AssignedPartnerUserId = -1;
+                Assert.True(new InterfaceDevice().InsertDevice(conn, device));
             }
             var api = new AuthServerApi();
             api.WriteAuditRecord(Constants.AuditAction.OTPValidation, Constants.AuditResultCode.Success, Constants.AuditSeverity.Success, Constants.AuditType.ServerAuth, "ok", partner.Id, user.Id);
@@ -303,11 +308,14 @@ namespace DalveVan.Tests
                 Assert.Single(factory.Rules, r => r.Applies(item)).GetDataSet(partner.Id, "UTC", DateTime.Today.AddDays(-40), DateTime.Today.AddDays(1)).Tables[0]);
             Assert.Equal(new object[] { 2, 1, 3 }, rows[1].Rows[0].ItemArray.Take(3));
             Assert.Equal(1, rows[2].Rows[0]["ActionRequiredThisWeekCount"]);
-            Assert.Equal(1, rows[3].Rows[0]["FidoTokenCount"]);
+            Assert.Equal(new object[] { 0, 0, 1, 1 }, new[] { "HardTokensCount", "DesktopTokensCount", "MobileTokensCount", "FidoTokenCount" }.Select(c => rows[3].Rows[0][c]));
             Assert.Equal(1, rows[4].Rows[0]["EnabledPartnerUserCountThisWeek"]);
             int Count(int id, string type) => rows[id].Rows.Cast<System.Data.DataRow>().Where(r => (string)r["Type"] == type).Sum(r => Convert.ToInt32(r["Count"]));
             foreach (var id in new[] { 5, 6, 7, 8 })
                 Assert.Equal(new[] { 2, 1 }, new[] { Count(id, "success"), Count(id, "failed") });
+            var day = $"{DateTime.Today:MM/dd/yyyy}";
+            Assert.Contains(new Models.DashboardItem.AuthenticationsByApiKeyAndIpBarChartItem(rows[5].DataSet).Rows, r => r.Name == day);
+            Assert.Contains(new Models.DashboardItem.AuthenticationsByDateRangeDailyBarChartItem(rows[6].DataSet).Rows, r => r.Name == day);
 
             var report = new DalveVan.Services.TrueUpReport.TrueUpReportService().GenerateReportData(partner.Id, partner.PartnerName, 0, DateTime.Today.AddMonths(3),
                 new Models.TrueUpReportSettings(true, true, true, true, false, false, false, false, false, true, 2m));

@@ -429,9 +429,9 @@ namespace DalveVan.Database
 						                          DisabledTokenCount,
 					                              NewTokenCount,
 						                          AllTokenCount,
-						                          MobileTokensCount,
 						                          HardTokensCount,
 						                          DesktopTokensCount,
+						                          MobileTokensCount,
 						                          FidoTokenCount)
                         SELECT 
 	                        (SELECT Count(*) 

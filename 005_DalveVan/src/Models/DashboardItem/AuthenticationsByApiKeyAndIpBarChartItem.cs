@@ -22,7 +22,7 @@ namespace DalveVan.Models.DashboardItem
       foreach (DataRow dr in dataSet.Tables[0].Rows)
       {
         AddRow($"{dr["Date"].ToDateTime():MM/dd/yyyy}",
-          dr["Count"].ToInt32());
+          dr["Count"].ToInt32(), false);
       }
 
     }
