@@ -50,6 +50,7 @@ namespace DalveVan.Tests
             Assert.False(Util.IsIntInDelimitedString("", 5, ','));
             Assert.Equal("Ann Lee", Util.CreateFullUserName("Ann", "Lee"));
             Assert.Equal("Lee, Ann", Util.CreateFullUserName("Ann", "Lee", ", ", true));
+            Assert.Equal(new[] { "a\"b", "c\\" }, Newtonsoft.Json.JsonConvert.DeserializeObject<string[]>(Extensions.StringArrayExtensions.GetJson(new[] { "a\"b", "c\\" })));
         }
     }
 }

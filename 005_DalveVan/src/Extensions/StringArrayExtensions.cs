@@ -13,15 +13,14 @@ namespace DalveVan.Extensions
         /// </returns>
         public static string GetJson(this string[] value)
         {
-            // A null array gives "[]". Items are quoted but not escaped, so a value holding a
-            // quote or backslash yields invalid JSON; {"a","b"} gives ["a", "b"].
+            // A null array gives "[]". Items are quoted and escaped; {"a","b"} gives ["a", "b"].
             string json = "[";
 
             if (value != null)
             {
                 for (int i = 0; i < value.Length; i++)
                 {
-                    json += "\"" + value[i] + "\"";
+                    json += "\"" + value[i].JavaScriptStringEncode() + "\"";
                     if (i < value.Length - 1)
                     {
                         json += ", ";
