@@ -408,10 +408,9 @@ namespace DalveVan
                                     if (!spuser.MobileNumber.IsNullOrEmpty())
                                     {
                                         // Numbers are parsed with "US" as the default region. When
-                                        // parsing fails, the error text is stored as CellPhone in
-                                        // place of a number.
-                                        var (pn, _, err) = ElsaRix.Types.PhoneNumber.TryCreate(spuser.MobileNumber, "US");
-                                        partnerUser.CellPhone = pn?.E164 ?? err;
+                                        // parsing fails, the directory's text is stored as given.
+                                        var (pn, _, raw) = ElsaRix.Types.PhoneNumber.TryCreate(spuser.MobileNumber, "US");
+                                        partnerUser.CellPhone = pn?.E164 ?? raw;
                                     }
                                     partnerUser.LastName = !spuser.SirName.IsNullOrEmpty() ? spuser.SirName : partnerUser.LastName;
                                     partnerUser.Update(conn);
@@ -443,15 +442,15 @@ namespace DalveVan
                         try
                         {
                             ElsaRix.Types.PhoneNumber pn;
-                            string err;
-                            (pn, _, err) = ElsaRix.Types.PhoneNumber.TryCreate(spuser.MobileNumber, "US");
+                            string raw;
+                            (pn, _, raw) = ElsaRix.Types.PhoneNumber.TryCreate(spuser.MobileNumber, "US");
 
                             partnerUser = new TablePartnerUser
                             {
                                 LoginName = spuser.Username,
                                 FirstName = spuser.GivenName,
                                 Email = spuser.Email,
-                                CellPhone = pn?.E164 ?? err,
+                                CellPhone = pn?.E164 ?? raw,
                                 LastName = spuser.SirName,
                                 AdminPrivilege = @"N",
                                 SuperAdminPrivilege = @"N",
