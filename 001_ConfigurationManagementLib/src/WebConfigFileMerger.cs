@@ -28,7 +28,7 @@ namespace ConfigurationManagementLib
 
             foreach (XmlNode node in sourceAppSettings.ChildNodes)
             {
-                if (node.NodeType == XmlNodeType.Element)
+                if (node.NodeType == XmlNodeType.Element && node.Name == "add")
                 {
                     var sourceElement = (XmlElement)node;
                     var key = sourceElement.GetAttribute("key");
@@ -60,7 +60,7 @@ namespace ConfigurationManagementLib
 
             foreach (XmlNode node in sourceConnectionStrings.ChildNodes)
             {
-                if (node.NodeType == XmlNodeType.Element)
+                if (node.NodeType == XmlNodeType.Element && node.Name == "add")
                 {
                     var sourceElement = (XmlElement)node;
                     var name = sourceElement.GetAttribute("name");

@@ -10,9 +10,9 @@ namespace ConfigurationManagementLib.Tests
         {
             var dir = Sample.Temp();
             string source = Path.Combine(dir, "source.config"), target = Path.Combine(dir, "target.config");
-            File.WriteAllText(source, Sample.Config("<add key='Site.Name' value='Prod'/><add key='Connection.Database' value='AuthDb'/>", "",
-                "<add name='MFA' connectionString='Data Source=db1'/><add name='FIDOMDS' connectionString='Data Source=db2'/>"));
-            File.WriteAllText(target, Sample.Config("<add key='Site.Name' value='Default'/>", "<add key='Connection.Database' value='NewDb'/>"));
+            File.WriteAllText(source, Sample.Config("<clear/><remove key='Site.Theme'/><add key='Site.Name' value='Prod'/><add key='Connection.Database' value='AuthDb'/>", "",
+                "<clear/><add name='MFA' connectionString='Data Source=db1'/><add name='FIDOMDS' connectionString='Data Source=db2'/>"));
+            File.WriteAllText(target, Sample.Config("<add key='Site.Name' value='Default'/><add key='Site.Theme' value='Dark'/>", "<add key='Connection.Database' value='NewDb'/>"));
 
             WebConfigFileMerger.MergeWebConfig(source, target);
 
@@ -22,6 +22,9 @@ namespace ConfigurationManagementLib.Tests
             Assert.Equal("NewDb", Value("//appSecrets/add[@key='Connection.Database']/@value"));
             Assert.Equal("Data Source=db1", Value("//connectionStrings/add[@name='MFA']/@connectionString"));
             Assert.Equal("Data Source=db2", Value("//connectionStrings/add[@name='FIDOMDS']/@connectionString"));
+            // remove and clear entries are not merged as adds.
+            Assert.Equal("Dark", Value("//appSettings/add[@key='Site.Theme']/@value"));
+            Assert.Equal(0, new System.Xml.XPath.XPathDocument(target).CreateNavigator().Select("//add[@key='' or @name='']").Count);
         }
     }
 }
