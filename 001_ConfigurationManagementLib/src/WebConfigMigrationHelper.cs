@@ -84,8 +84,8 @@ namespace ConfigurationManagementLib
         public const string ConnectionType = "Connection.ConnectionType";
         /// <summary>
         /// Each appSettings/appSecrets key is paired with the connection-string key below it.
-        /// ReplaceConnectionStringValues lowercases connection-string keys before lookup, so the
-        /// Config... constants must stay lowercase to match.
+        /// ReplaceConnectionStringValues matches connection-string keys without regard to case
+        /// and writes them back lowercased.
         /// </summary>
         public const string DatabaseNameKey = "Connection.Database";
         public const string ConfigConnectionStringDatabaseNameKey = "initial catalog";
@@ -409,6 +409,8 @@ namespace ConfigurationManagementLib
                 // dynamic member access below resolves against the real keys.
                 settings.Converters.Add(new ExpandoObjectConverter());
                 settings.Converters.Add(new StringEnumConverter());
+                // Date-like strings stay strings, so they are written back as they were read.
+                settings.DateParseHandling = DateParseHandling.None;
                 // Deserializing the JSON literal null yields null. In that case no value is
                 // touched, nothing is written, and true is returned.
                 dynamic jsonObj = JsonConvert.DeserializeObject(jsonText, settings);
@@ -846,7 +848,7 @@ namespace ConfigurationManagementLib
 
                 if (_currentSaml2Document != null)
                 {
-                    this.GetSectionSetting(_currentMfaDocument, AppSecretsSection, "key", "value", out var sectionConfig, out var warnings);
+                    this.GetSectionSetting(_currentSaml2Document, AppSecretsSection, "key", "value", out var sectionConfig, out var warnings);
                     ShowSectionInfo(AppSecretsSection, sectionConfig);
                     ShowSectionWarnings(AppSecretsSection, warnings);
                     if (!sectionConfig.ContainsKey(DatabaseNameKey))
@@ -1439,27 +1441,15 @@ namespace ConfigurationManagementLib
             // Parses a connection string into lowercase key/value pairs, swaps in the collected
             // values, and rebuilds it. For example, "Data Source=x;Initial Catalog=old;Integrated
             // Security=True" with _serverName db1 and _databaseName AuthDb gives "data
-            // source=db1;initial catalog=AuthDb;integrated security=True".
-            var configPairs = new Dictionary<string, string>();
-            var connectionStringParts = connectionStringValue.Split(';');
-            foreach (var part in connectionStringParts)
-            {    
-                // Empty segments, such as the one after a trailing ';', are skipped, and so are
-                // segments without '='. Those segments are therefore dropped from the rebuilt
-                // string.
-                if (string.IsNullOrEmpty(part.Trim()))
-                {
-                    continue;
-                }
-                if (!part.Contains("="))
-                {
-                    continue;
-                }
-                var configPair = part.Split('=');   
-                // Keys are trimmed and lowercased, while values keep their surrounding spaces.
-                // Only the exact lowercase keys in the constants match, so aliases such as
-                // "server" or "database" are left alone.
-                configPairs.Add(configPair[0].Trim().ToLower(), configPair[1]);
+            // source=db1;initial catalog=AuthDb;integrated security=True". A quoted value, which
+            // may hold '=' or ';', stays whole and is quoted again where it needs it. Only the
+            // exact keys in the constants match, so aliases such as "server" or "database" are
+            // left alone.
+            var configPairs = new System.Data.Common.DbConnectionStringBuilder { ConnectionString = connectionStringValue };
+            // The inner string of an entity-style connection string gets the same values.
+            if (configPairs.ContainsKey("provider connection string"))
+            {
+                configPairs["provider connection string"] = ReplaceConnectionStringValues(configPairs["provider connection string"].ToString());
             }
 
             // A value is replaced only when its key already appears. Nothing is added, and an
@@ -1486,21 +1476,7 @@ namespace ConfigurationManagementLib
             
             // The pairs are rejoined with ';' and no trailing separator. Keys come back lowercased
             // and without surrounding spaces.
-            var sb = new System.Text.StringBuilder();
-            var isFirst = true;
-            foreach (var config in configPairs)
-            {
-                if (isFirst)
-                {
-                    sb.Append($"{config.Key}={config.Value}");
-                    isFirst = false;
-                }
-                else
-                {
-                    sb.Append($";{config.Key}={config.Value}");
-                }
-            }
-            return sb.ToString();
+            return configPairs.ConnectionString;
         }
 
         private bool TryLoadXmlDocument(string filePath, out XmlDocument xmlDocument)

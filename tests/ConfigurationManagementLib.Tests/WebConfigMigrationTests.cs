@@ -44,22 +44,33 @@ namespace ConfigurationManagementLib.Tests
         [Fact]
         public void InPlaceUpgradeRewritesWebConfigAndAppSettingsJson()
         {
-            var current = Sample.Installation(Sample.Config(Settings, Sample.Secrets), Sample.Json);
+            // A password with separators, an entity-style connection string and a date-like JSON value.
+            var entity = "metadata=res://*/M.csdl;provider=System.Data.SqlClient;provider connection string=&quot;data source=old;initial catalog=Old;App=EntityFramework&quot;";
+            var current = Sample.Installation(Sample.Config(Settings, Sample.Secrets.Replace("value='pw'", "value='p=w;x'"),
+                    $"<add name='MFA' connectionString='Data Source=old;Initial Catalog=Old;uid=a;pwd=b'/><add name='Entities' connectionString='{entity}'/>"),
+                Sample.Json.Replace("{'ConnectionStrings'", "{'Started':'2024-01-01T00:00:00','ConnectionStrings'"));
             var mfa = Path.Combine(current, "MfaServer", "web.config");
 
             Assert.True(new WebConfigMigrationHelper().PerformInplaceUpgradeEx(current, current, false));
 
             Assert.Equal("https://mfa.example/", Setting(mfa, "appSettings", "ApiServer.InternalBaseURL"));
-            Assert.Equal("data source=db1;initial catalog=AuthDb;uid=sa;pwd=pw",
+            Assert.Equal("data source=db1;initial catalog=AuthDb;uid=sa;pwd=\"p=w;x\"",
                 Sample.Value(mfa, "//connectionStrings/add[@name='MFA']/@connectionString"));
-            var json = JObject.Parse(File.ReadAllText(Path.Combine(current, "ApiServer", "appsettings.json")));
-            Assert.Equal("data source=db1;initial catalog=AuthDb;uid=sa;pwd=pw", (string)json["ConnectionStrings"]["MFA"]);
+            Assert.Equal("metadata=res://*/M.csdl;provider=System.Data.SqlClient;provider connection string=\"data source=db1;initial catalog=AuthDb;app=EntityFramework\"",
+                Sample.Value(mfa, "//connectionStrings/add[@name='Entities']/@connectionString"));
+            var text = File.ReadAllText(Path.Combine(current, "ApiServer", "appsettings.json"));
+            Assert.Contains("\"Started\": \"2024-01-01T00:00:00\"", text);
+            var json = JObject.Parse(text);
+            Assert.Equal("data source=db1;initial catalog=AuthDb;uid=sa;pwd=\"p=w;x\"", (string)json["ConnectionStrings"]["MFA"]);
             Assert.Equal(Sample.Iv, (string)json["AppSettings"]["KeyManagement"]["IV"]);
             Assert.Equal(Sample.Key, (string)json["AppSettings"]["KeyManagement"]["SyleLioLocal"]["Key"]);
             Assert.True(File.Exists(mfa + "-bkup"));
 
             var other = Sample.Installation(Sample.Config(Settings, Sample.Secrets), Sample.Json);
+            var samlKey = new string('7', 64);
+            Sample.Write(Path.Combine(other, "Saml2Idp", "web.config"), Sample.Config(Settings, Sample.Secrets.Replace(Sample.Key, samlKey)));
             Assert.True(new WebConfigMigrationHelper().PerformInplaceUpgrade(other, false));
+            Assert.Equal(samlKey, Setting(Path.Combine(other, "Saml2Idp", "web.config"), "appSecrets", "System.Key"));
             Assert.Equal("true", Setting(Path.Combine(other, "Saml2Idp", "web.config"), "appSettings", "FIDO.PasswordlessEnabled"));
             Assert.Null(Setting(Path.Combine(other + "-old", "MfaServer", "web.config"), "appSettings", "FIDO.PasswordlessEnabled"));
         }
