@@ -188,6 +188,16 @@ namespace DalveVan.Tests
                 Assert.Equal("bob", api.ValidateUser(conn, partner.AuthServerLoginName, partner.AuthServerLoginPassword, "bob", "654321", true, LoginUserTypeEnum.LoginByUser, true).LoginName);
                 Assert.Null(api.ValidateUser(conn, partner.AuthServerLoginName, "wrong", "bob", "654321", true, LoginUserTypeEnum.LoginByUser, true));
 
+                // A salted SHA-256 password from a directory, hashed over the UTF-8 bytes.
+                byte[] salt = { 1, 2, 3, 4, 5, 6, 7, 8 };
+                var hash = System.Security.Cryptography.SHA256.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes("Grüße").Concat(salt).ToArray());
+                User(conn, partner, "ann");
+                var ann = new InterfacePartnerUser().FindPartnerUser(conn, partner.Id, "ann", null);
+                ann.LoginPassword = Km().LocalEncVariableStringDataToBase64("{ssha256}" + Convert.ToBase64String(hash.Concat(salt).ToArray()));
+                ann.Update(conn);
+                Assert.Equal("ann", api.ValidateUser(conn, partner, "ann", "Grüße", true, LoginUserTypeEnum.LoginByUser, true)?.LoginName);
+                Assert.Null(api.ValidateUser(conn, partner, "ann", "Größe", true, LoginUserTypeEnum.LoginByUser, true));
+
                 Assert.True(api.DeleteUser(conn, partner, "bob", true));
                 Assert.Null(api.FindUser(conn, partner, "bob"));
                 Assert.False(api.DeleteUser(conn, partner, "bob", true));

@@ -622,10 +622,8 @@ namespace DalveVan.Extensions
         /// </returns>
         public static byte[] ToMd5Hash(this string value)
         {
-            byte[] sourceBytes = new ASCIIEncoding().GetBytes(value);
+            byte[] sourceBytes = Encoding.UTF8.GetBytes(value);
 
-            // ASCII encoding maps non-ASCII characters to '?', so different inputs can give the
-            // same hash.
             using (var md5 = MD5.Create()) return md5.ComputeHash(sourceBytes);
         }
 

@@ -101,7 +101,7 @@ namespace DalveVan.Utility
         public static byte[] CreateSha256Hash(this string text, bool fips = true)
         {
             // this is one implementation of the abstract class SHA256
-            return CreateSha256Hash(new ASCIIEncoding().GetBytes(text), fips);
+            return CreateSha256Hash(Encoding.UTF8.GetBytes(text), fips);
         }
 
         public static byte[] CreateSha384Hash(byte[] ba, bool fips = true)
@@ -124,13 +124,13 @@ namespace DalveVan.Utility
         public static byte[] CreateSha384Hash(this string text, bool fips = true)
         {
             // this is one implementation of the abstract class SHA384
-            return CreateSha384Hash(new ASCIIEncoding().GetBytes(text), fips);
+            return CreateSha384Hash(Encoding.UTF8.GetBytes(text), fips);
         }
 
         public static byte[] CreateSha512Hash(this string text, bool fips = true)
         {
             // this is one implementation of the abstract class SHA512
-            return CreateSha512Hash(new ASCIIEncoding().GetBytes(text), fips);
+            return CreateSha512Hash(Encoding.UTF8.GetBytes(text), fips);
         }
 
         public static byte[] CreateSha512Hash(byte[] ba, bool fips = true)
@@ -152,7 +152,7 @@ namespace DalveVan.Utility
 
         public static byte[] CreateSsha256Hash(this string text, byte[] hashSalt, bool fips = true)
         {
-            byte[] sourceBytes = new ASCIIEncoding().GetBytes(text);
+            byte[] sourceBytes = Encoding.UTF8.GetBytes(text);
             byte[] plainTextWithSaltBytes =
                 new byte[sourceBytes.Length + hashSalt.Length];
             Buffer.BlockCopy(sourceBytes, 0, plainTextWithSaltBytes, 0, sourceBytes.Length);
@@ -163,7 +163,7 @@ namespace DalveVan.Utility
 
         public static byte[] CreateSsha384Hash(this string text, byte[] hashSalt, bool fips = true)
         {
-            byte[] sourceBytes = new ASCIIEncoding().GetBytes(text);
+            byte[] sourceBytes = Encoding.UTF8.GetBytes(text);
             byte[] plainTextWithSaltBytes =
                 new byte[sourceBytes.Length + hashSalt.Length];
             Buffer.BlockCopy(sourceBytes, 0, plainTextWithSaltBytes, 0, sourceBytes.Length);
@@ -174,7 +174,7 @@ namespace DalveVan.Utility
 
         public static byte[] CreateSsha512Hash(this string text, byte[] hashSalt, bool fips = true)
         {
-            byte[] sourceBytes = new ASCIIEncoding().GetBytes(text);
+            byte[] sourceBytes = Encoding.UTF8.GetBytes(text);
             byte[] plainTextWithSaltBytes =
                 new byte[sourceBytes.Length + hashSalt.Length];
             Buffer.BlockCopy(sourceBytes, 0, plainTextWithSaltBytes, 0, sourceBytes.Length);
