@@ -45,6 +45,8 @@ namespace DalveVan.Tests
             var api = new OathAuthenticationApi();
             Assert.Equal("28247970", api.GenerateOcra(none, "OCRA-1:HOTP-SHA256-8:QA08", Seed(32), "", "CLI22220SRV11110", "", "", ""));
             Assert.Equal("01984843", api.GenerateOcra(none, "OCRA-1:HOTP-SHA256-8:QA08", Seed(32), "", "CLI22221SRV11111", "", "", ""));
+            // A key whose first byte is zero keeps that byte (the case above with the first key byte zeroed).
+            Assert.Equal("48500716", api.GenerateOcra(none, "OCRA-1:HOTP-SHA256-8:QA08", "00" + Seed(32).Substring(2), "", "CLI22220SRV11110", "", "", ""));
             // A sealed SHA-256 key opens at its full 32 bytes.
             Assert.Equal("28247970", api.GenerateOcra(Local, "OCRA-1:HOTP-SHA256-8:QA08", OathAuthenticationApi.SetData(Local, Seed(32)), "", "CLI22220SRV11110", "", "", ""));
             // Session information longer than the S064 field is cut to its 64 bytes.

@@ -706,20 +706,8 @@ namespace DalveVan.Crypto
                 }
             }
             b = key.ToByte();
-            byte[] hash;
-            // A leading zero byte from the hex conversion is dropped before the key is used.
-            if (b[0] == 0)
-            {
-                byte[] keyBytesLessNull = new byte[b.Length - 1];
-                for (int j = 0; j < keyBytesLessNull.Length; j++)
-                {
-                    keyBytesLessNull[j] = b[j + 1];
-                }
-
-                hash = hmac_algorithm(crypto, keyBytesLessNull, dataInput);
-            }
-            else
-                hash = hmac_algorithm(crypto, b, dataInput);
+            // The hex conversion adds no sign byte, so a leading zero byte is part of the key.
+            byte[] hash = hmac_algorithm(crypto, b, dataInput);
 
             // put selected bytes into result int
             int offset = hash[hash.Length - 1] & 0xf;
