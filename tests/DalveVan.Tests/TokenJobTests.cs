@@ -111,6 +111,18 @@ namespace DalveVan.Tests
         }
 
         [Fact]
+        public void VirtualTokenCounterIsSharedWithinItsTenantOnly()
+        {
+            var (partner, _) = Tenant();
+            var (other, _) = Tenant();
+            var primary = Token(partner, null, DeviceType.FOB, OTPTypesEnum.Event, set: d => d.NextCounter = "5");
+            var copy = Token(partner, null, DeviceType.FOB, OTPTypesEnum.Event, set: d => { d.MatrixOptions = primary.PrintedSerialNumber; d.NextCounter = "1"; });
+            Token(other, null, DeviceType.FOB, OTPTypesEnum.Event, set: d => { d.PrintedSerialNumber = primary.PrintedSerialNumber; d.NextCounter = "900"; });
+            Assert.True(new InterfaceDevice().UpdateVirtualDeviceCounterByPrintedSerialNumber(_conn, primary.Id, partner.Id, primary.PrintedSerialNumber));
+            Assert.Equal("5", Reload(copy).NextCounter);
+        }
+
+        [Fact]
         public void EventTimeAndTemporaryCodesAreAcceptedOnce()
         {
             var (partner, user) = Tenant();

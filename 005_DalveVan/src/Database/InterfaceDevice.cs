@@ -1038,7 +1038,8 @@ namespace DalveVan.Database
 
         /// <summary>
         /// Sets Next Counter on every other token in the group to the group's highest value. The
-        /// group is the token with this printed serial plus the copies whose MatrixOptions hold it.
+        /// group is the partner's token with this printed serial plus the copies whose
+        /// MatrixOptions hold it.
         /// The cast to int fails for counters that are not numeric or exceed the int range. An
         /// empty serial returns false without setting SLastError.
         /// </summary>
@@ -1047,7 +1048,7 @@ namespace DalveVan.Database
             var sanitizedSerialNumber = printedSerialNumber.Replace("'", "''");
             var whereCriteria = " ([Printed Serial Number] = '" + sanitizedSerialNumber + "' OR [MatrixOptions] = '" + sanitizedSerialNumber + "')";
             String sqlStr = string.Format(@"UPDATE Device 
-                         SET [Next Counter] = (SELECT MAX(CAST([Next Counter] AS int)) FROM Device WHERE {0}) 
+                         SET [Next Counter] = (SELECT MAX(CAST([Next Counter] AS int)) FROM Device WHERE [Partner Id] = {1} AND {0}) 
                          WHERE [Partner Id] = {1} 
                            AND Id != {2} 
                            AND {3}", whereCriteria, partnerId, deviceId, whereCriteria);
