@@ -434,9 +434,11 @@ namespace DalveVan.Database
                         }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
-                    // Template resolution failed, nothing is rendered
+                    // Template resolution failed, so nothing is sent
+                    errorMsg = ex.Message;
+                    return false;
                 }
                 finally
                 {
