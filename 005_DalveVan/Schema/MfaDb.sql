@@ -605,7 +605,7 @@ INSERT INTO [dbo].[NotificationTemplate] ([TemplateCode], [TemplateName], [Notif
     ('SendTemporaryOtp', 'Default', 1, 1, 'Your temporary passcode', 'Your temporary passcode is {{otp}}.', 1, 1, 2, GETUTCDATE()),
     ('ActivateDevice', 'Default', 1, 1, 'Activate your token', 'Activate token {{token.printedSerialNumber}} with the code {{token.activationCode}}. {{instructions}}', 1, 1, 2, GETUTCDATE()),
     ('ActivateDevice', 'Default', 2, 1, NULL, 'Your token activation code is {{tokenid}}.', 1, 1, 2, GETUTCDATE()),
-    ('ActivateDeviceSms', 'Default', 2, 1, NULL, 'Your transaction is {{status}}.', 1, 1, 2, GETUTCDATE()),
+    ('TransactionStatusSms', 'Default', 2, 1, NULL, 'Your transaction is {{status}}.', 1, 1, 2, GETUTCDATE()),
     ('DeviceProvisioning', 'Default', 1, 1, 'Your token is provisioned', 'Token {{token.printedSerialNumber}} is provisioned for {{user.fullName}}.', 1, 1, 2, GETUTCDATE()),
     ('Enroll', 'Default', 1, 1, 'Your account at {{tenant.name}}', 'Your login name is {{user.loginName}} and your password is {{password}}.', 1, 1, 2, GETUTCDATE()),
     ('LoginInformation', 'Default', 1, 1, 'Your login information', 'Your login name is {{user.loginName}} and your password is {{password}}.', 1, 1, 2, GETUTCDATE()),

@@ -617,7 +617,7 @@ namespace DalveVan
 			if (pushSms || pushEmail)
 			{
 				var notificationTemplateService = new NotificationTemplateService();
-				var smsTemplate = notificationTemplateService.GetEffectiveTemplate(conn, partner.Id, NotificationTemplateEnum.ActivateDeviceSms, NotificationTransportEnum.Sms);
+				var smsTemplate = notificationTemplateService.GetEffectiveTemplate(conn, partner.Id, NotificationTemplateEnum.TransactionStatusSms, NotificationTransportEnum.Sms);
 				// Any status other than Rejected is reported to the user as approved.
 				var status = transactionStatus == AuthServerTransactionStatusEnum.Rejected ? GetSystemMessage("PSI_TRANSACTION_STATUS_REJECTED") : GetSystemMessage("PSI_TRANSACTION_STATUS_APPROVED");
 				string smsBody;

@@ -208,7 +208,8 @@ namespace DalveVan.Tests
         public void TransactionCodeGoesOutAndApprovesTheTransaction()
         {
             var (conn, partner, user, _) = Seed();
-            Template(conn, partner.Id, NotificationTemplateEnum.ActivateDeviceSms, NotificationTransportEnum.Sms, "Transaction of " + partner.PartnerName + " {{status}}");
+            Template(conn, partner.Id, NotificationTemplateEnum.TransactionStatusSms, NotificationTransportEnum.Sms, "Transaction of " + partner.PartnerName + " {{status}}");
+            Template(conn, partner.Id, NotificationTemplateEnum.ActivateDeviceSms, NotificationTransportEnum.Sms, "Activate with {{token.activationCode}}");
             var api = new AuthServerApi();
             int mails = Mails().Length;
             var tx = api.CreateTransaction(conn, partner.AuthServerLoginName, partner.AuthServerLoginPassword, user.LoginName, "Pay 100 to " + partner.PartnerName, "ref-1", true, true);
@@ -220,6 +221,7 @@ namespace DalveVan.Tests
             Assert.DoesNotContain("Transaction of " + partner.PartnerName, Twilio());
             Assert.True(Update(tx.ApprovalCode));
             Assert.Contains("Transaction of " + partner.PartnerName, Twilio());
+            Assert.DoesNotContain("Activate with", Twilio());
         }
     
         [Fact]

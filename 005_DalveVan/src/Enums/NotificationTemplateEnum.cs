@@ -192,6 +192,12 @@ namespace DalveVan.Enums
         /// Terms of Use notification email.
         /// </summary>
         [Description("Terms Of Use")]
-        TermsOfUse = 27
+        TermsOfUse = 27,
+
+        /// <summary>
+        /// SMS telling the user a transaction's new status.
+        /// </summary>
+        [Description("Transaction Status SMS")]
+        TransactionStatusSms = 28
     }
 }
